@@ -1,0 +1,301 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Claims;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
+using Microsoft.JSInterop;
+using TaltaZa.Shared.Abstract;
+using PeltaLin.Client.Helper;
+using PeltaLin.Client.Pages.Dialogs;
+using PeltaLin.Shared;
+using PeltaLin.Shared.DataViews;
+using PeltaLin.Shared.External;
+using PeltaLin.Shared.Responses;
+using PeltaLin.Shared.ShopClient;
+using PeltaLin.Shared.View;
+using System.Net.Http;
+using System.Net.Http.Json;
+
+namespace PeltaLin.Client.Pages
+{
+    public partial class Index
+    {
+        [Parameter] public string cancelpaycartId { get; set; }
+        [Parameter] public string deliverymethods { get; set; }
+        [Parameter] public string saleLocationId { get; set; }
+        [Parameter] public string itemId { get; set; }
+        [Parameter] public string RestaurantGuid { get; set; }
+        [Parameter] public string DisableSaleLocation { get; set; }
+        [Parameter] public string BusinessDataGuid { get; set; }
+        public bool IsCalculating { get; set; }
+        public bool IsLoading { get; set; }
+        public bool IsProcessing { get; set; }
+
+        [CascadingParameter]
+        private Task<AuthenticationState> authenticationStateTask { get; set; }
+
+        protected override async Task OnInitializedAsync()
+        {
+            this.IsLoading = true;
+            client = this.HttpClientHelper.GetClient();
+            user = (await authenticationStateTask)?.User;
+            // user can be null when the authentication task returns null, and this line would then
+            // throw.
+            if (user.Identity.IsAuthenticated)
+            {
+                _userEmail = (await authenticationStateTask)?.User.FindFirst(e => e.Type == ClaimTypes.Email)?.Value;
+                // An email taken from the login claim locks the email input. Without that claim
+                // the field stays editable.
+                _disableEmailInput = _userEmail != null;
+                var clientAddresses = await client.GetFromJsonAsync<List<ClientAddress>>("api/ClientAddress");
+                _clientAddresses = clientAddresses;
+            }
+
+            var restaurantConfigView = await client.GetFromJsonAsync<RestaurantConfigView>("Restaurant/GetRestaurantOptions");
+            RestaurantConfigView = restaurantConfigView;
+            // The restaurant link (RestaurantGuid) keeps the page open even when both online and
+            // in-table ordering are disabled. Loading continues after GoToMenu in either case.
+            if (!RestaurantConfigView.IsOrderSystemEnable && !RestaurantConfigView.IsInLocalOrdersEnable && string.IsNullOrEmpty(RestaurantGuid)) 
+            {
+                GoToMenu();
+            }
+
+            var response = await client.GetFromJsonAsync<RestaurantConfigResponse>("Restaurant/GetRestaurantConfig");
+            restaurantConfigResponse = response;
+
+            var brands = await client.GetFromJsonAsync<List<BrandResponse>>("Restaurant/GetBrands");
+            // Brands with no families and no day-menu families are dropped. Multibrand mode
+            // depends only on whether any brand remains after that.
+            this.OrderState.brands = brands.Where(w => w.Families.Count() > 0 || w.MenuDayFamilies.Count() > 0).ToList();
+            if (this.OrderState.brands.Count() > 0)
+            {
+                IsMultibrand = true;
+            }
+
+            var listRestaurant = await client.GetFromJsonAsync<List<RestaurantScheduleDayConfigResponse>>("Restaurant/GetSchedule");
+            restaurantScheduleList = listRestaurant;
+
+            // The kitchen counts as closed only when no schedule entry is open. An empty schedule
+            // also counts as closed.
+            if (restaurantScheduleList.Where(w => w.IsOpen).Count() == 0)
+            {
+                this.IsKitchenClosed = true;
+                this.CustomCloseMessage = await client.GetStringAsync("Restaurant/GetScheduleExceptionCustomCloseMessage");
+            }
+
+            var socialMediaUrls = await client.GetFromJsonAsync<SocialMediaUrlsView>("Restaurant/GetSocialMedia");
+            this.socialMediaUrls = socialMediaUrls;
+
+            var famResponse = await client.GetFromJsonAsync<Response<FamilyResponse>>("Restaurant/GetMenu");
+            familys = famResponse.Results.ToList();
+            this.OrderState.promotionNxMs = await client.GetFromJsonAsync<List<PromotionNxM>>("Promotion/GetPromotionNxM");
+            this.OrderState.promotionSetDeliveryCost = await client.GetFromJsonAsync<List<PromotionSetDeliveryCost>>("Promotion/GetPromotionSetDeliveryCost");
+            this.OrderState.promotionSetFixedPrice = await client.GetFromJsonAsync<List<PromotionSetFixedPrice>>("Promotion/GetPromotionSetFixedPrice");
+            this.OrderState.promotionFreeFromX = await client.GetFromJsonAsync<List<PromotionFreeFromX>>("Promotion/GetPromotionFreeFromX");
+            this.OrderState.ProductSurchargeList = await client.GetFromJsonAsync<List<ProductSurchargeView>>("ProductSurcharge/GetProductSurcharge");
+            var polygonZones = await client.GetFromJsonAsync<List<PolygonZone>>("api/PolygonZone");
+            // Zones are kept with the highest Priority first, so any lookup over this list meets
+            // higher-priority zones before lower ones.
+            _polygonZones = polygonZones.OrderByDescending(e => e.Priority).ToList();
+            _isPolygonMode = restaurantConfigResponse.IsPolygonZoneEnabled;
+            IsRedsys = await client.GetFromJsonAsync<bool>("RestaurantConfig/GetResysEnable");
+            IsRedsysBizum = await client.GetFromJsonAsync<bool>("RestaurantConfig/GetRedsysBizumEnable");
+            IsRedsysApplePay = await client.GetFromJsonAsync<bool>("RestaurantConfig/GetRedsysApplePayEnable");
+            if (!string.IsNullOrEmpty(BusinessDataGuid))
+            {
+                var businessData = await client.GetFromJsonAsync<BusinessData>("Client/GetBusinessData/" + BusinessDataGuid);
+                _businessData = businessData;
+            }
+            IsLoading = false;
+            // A numeric saleLocationId in the link, with in-table ordering open today, selects the
+            // table directly. A non-numeric or absent id falls through to the other link checks.
+            if (int.TryParse(saleLocationId, out var saleLocationIdInt) && restaurantScheduleList.Any(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.InLocalAvaliable))
+            {
+                var saleLocation = restaurantConfigResponse.SaleLocationResponse.FirstOrDefault(w => w.Id == saleLocationIdInt);
+                if(saleLocation != null)
+                {
+                    // Only reached when line 104 found a today entry that allows in-table orders,
+                    // so First cannot throw here. The match is on day of month only, so an entry
+                    // for the same day number in another month would also match.
+                    SetDay(restaurantScheduleList.First(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.InLocalAvaliable));
+                    this.ShowSetSalesLocation = true;
+                    // The delivery method must be set before the sale location. SetDeliveryMethod
+                    // clears the ticket and raises the sale-location dialog, which line 113 then
+                    // closes again.
+                    await SetDeliveryMethod(DeliveryMethods.InLocal);
+                    await SetSaleLocation(saleLocation);
+                    this.ShowSaleLocationDialog = false;
+                    // The sale-location banner stays visible for three seconds while
+                    // initialisation waits. Line 159 and the final StateHasChanged therefore run
+                    // only after this pause.
+                    await Task.Delay(3000);
+                    this.ShowSetSalesLocation = false;
+                    IsQRScan = true;
+                }
+                else
+                {
+                    OpenShowDaySelectDialog();
+                }
+            }
+            else if (deliverymethods == "2" && restaurantScheduleList.Any(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.InLocalAvaliable))
+            {
+                SetDay(restaurantScheduleList.First(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.InLocalAvaliable));
+                await SetDeliveryMethod(DeliveryMethods.InLocal);
+            }
+            else if (!string.IsNullOrEmpty(RestaurantGuid))
+            {
+                this.OrderState.IsOrderRestaurant = true;
+                this.ShowOrderRestaurant = true;
+            }
+            else if (_businessData != null && restaurantScheduleList.Any(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.DeliveryAvaliable))
+            {
+                if (_isPolygonMode)
+                {
+                    // Latitude and Longitude are read with .Value, so business data without
+                    // coordinates throws here in polygon mode.
+                    var polygonZone = await FindZone(new LatLng() { Lat = (decimal)_businessData.Latitude.Value, Lng = (decimal)_businessData.Longitude.Value });
+                    if (polygonZone is null)
+                    {
+                        _placeErrorMsg = "Dirección fuera de la zona!";
+                        // Returning here leaves IsLoading as set at line 103 and skips
+                        // StateHasChanged. The page stays on the error message without any day or
+                        // method being chosen.
+                        return;
+                    }
+
+                    this.OrderState.SetPolygonZone(polygonZone);
+                }
+                else
+                {
+                    // FirstOrDefault may give null when the business postal code is not
+                    // configured. That null is passed on to SetPostalCode as is.
+                    var postalCode = restaurantConfigResponse.PostalCodeConfigurationResponse.FirstOrDefault(e => e.PostalCode == _businessData.PostalCode);
+                    this.OrderState.SetPostalCode(postalCode);
+                }
+                
+                SetDay(restaurantScheduleList.First(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.DeliveryAvaliable));
+                await SetDeliveryMethod(DeliveryMethods.Delivery);
+            }
+            else
+            {
+                OpenShowDaySelectDialog();
+            }
+            this.IsLoading = false;
+            StateHasChanged();
+        }
+
+        private static void OnQrCodeScan(string code)
+        {
+            Console.WriteLine("OnQrCodeScan " + code);
+        }
+
+        protected override async Task OnAfterRenderAsync(bool firstRender)
+        {
+            // Runs after every render, not only the first, so loadJCode must tolerate being called
+            // repeatedly.
+            await JS.InvokeVoidAsync("loadJCode");
+        }
+
+        private void SetDay(RestaurantScheduleDayConfigResponse day)
+        {
+            this.OrderState.restaurantScheduleDayConfigSelected = day;
+            this.ShowDaySelectDialog = false;
+            // deliverymethods "0" picks delivery and "1" picks take-away, each only if the chosen
+            // day allows it. Any other value, including null, opens the order configuration
+            // dialog. The call is not awaited, so its work continues after SetDay returns.
+            if (deliverymethods == "0" && this.OrderState.restaurantScheduleDayConfigSelected.DeliveryAvaliable)
+            {
+                SetDeliveryMethod(DeliveryMethods.Delivery);
+            }
+            else if (deliverymethods == "1" && this.OrderState.restaurantScheduleDayConfigSelected.TakeAwayAvaliable)
+            {
+                SetDeliveryMethod(DeliveryMethods.TakeAway);
+            }
+            else
+            {
+                this.ShowConfigureOrderDialog = true;
+            }
+        }
+
+        private async Task SetDeliveryMethod(DeliveryMethods deliveryMethods)
+        {
+            // Changing the delivery method always discards the current ticket, so items chosen
+            // under the previous method never carry over.
+            this.OrderState.ClearTicket();
+            this.OrderState.Order.DeliveryMethodSelected = deliveryMethods;
+            if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
+            {
+                // With no postal code chosen yet, the customer is asked for an address:
+                // autocomplete in polygon mode, otherwise the postal code dialog. The
+                // business-data address is used only when a postal code is already set.
+                if (this.OrderState.postalCodeConfigurationSelected == null)
+                {
+                    if (_isPolygonMode)
+                    {
+                        _selectedPolygonZone = null;
+                        _autoCompleteAddress = null;
+                        _showAddressAutocomplete = true;
+                    }
+                    else 
+                    {
+                        this.ShowPostalCodeDialog = true;
+                    }
+                }
+                else if (_businessData != null)
+                {
+                    this.OrderState.Order.OrderBusinessDataView = new OrderBusinessDataView()
+                    {
+                        Address = _businessData.Line1 + ", " + _businessData.Line2 + ", " + _businessData.Town + ", " + _businessData.PostalCode,
+                        MailMessage = _businessData.MailMessage,
+                        Name = _businessData.Name,
+                        BusinessDataId = ((IdEntity)_businessData).Id
+                    };
+
+                    this.OrderState.Order.DeliveryAddress.Line1 = _businessData.Line1;//Calle
+                    this.OrderState.Order.DeliveryAddress.Line2 = _businessData.Line2;//Piso, Puerta
+                    this.OrderState.Order.DeliveryAddress.Town = _businessData.Town;//Población/Provincia
+                    this.OrderState.Order.DeliveryAddress.PostalCode = _businessData.PostalCode;//Código Postal
+                }
+            }
+            else if (DeliveryMethods.InLocal == this.OrderState.Order.DeliveryMethodSelected)
+            {
+                this.ShowSaleLocationDialog = true;
+            }
+            else if (DeliveryMethods.TakeAway == this.OrderState.Order.DeliveryMethodSelected)
+            {
+                // The take-away minimum replaces any earlier MinAmount. A cancelled-payment cart
+                // id in the link then offers to reload that order.
+                this.OrderState.MinAmount = (decimal)restaurantConfigResponse.TakeAwayMinimumOrder;
+                if (!string.IsNullOrEmpty(cancelpaycartId))
+                {
+                    this.ShowLoadOrder = true;
+                }
+
+                if (restaurantConfigResponse.NumberDiners)
+                {
+                    OpenNumberDiners();
+                }
+            }
+
+            // Selecting a method always resets the brand to 0 in multibrand mode, before the
+            // families are shown.
+            if (IsMultibrand)
+            {
+                this.OrderState.SelectedBrand = 0;
+            }
+
+            await ShowFamilies();
+            StateHasChanged();
+            await JS.InvokeVoidAsync("hideModal");
+        }
+
+        private async Task SetBrand(BrandResponse brand)
+        {
+            this.OrderState.SelectedBrand = brand.Id;
+            await ShowFamilies();
+            StateHasChanged();
+        }
+    }
+}
