@@ -16,10 +16,9 @@ public class JwtBearerValidationService
         _configuration = configuration;
         _jwtSecurityTokenHandler = jwtSecurityTokenHandler;
 
-        // The validation key is built from the ASCII bytes of the configured secret, while
-        // CreateToken signs with its UTF-8 bytes, so tokens created here validate only if both
-        // encodings give the same bytes.
-        var key = Encoding.ASCII.GetBytes(_configuration.GetSection("Jwt")?["SecurityKey"]);
+        // The validation key is built from the UTF-8 bytes of the configured secret, the same
+        // bytes that CreateToken signs with.
+        var key = Encoding.UTF8.GetBytes(_configuration.GetSection("Jwt")?["SecurityKey"]);
         _tokenValidationParameters = new TokenValidationParameters()
         {
             ValidateIssuerSigningKey = true,
@@ -65,10 +64,9 @@ public class JwtBearerValidationService
     {
         if (token == null)
             return false;
-        var tokenHandler = new JwtSecurityTokenHandler();
         try
         {
-            tokenHandler.ValidateToken(token, _tokenValidationParameters, out SecurityToken validatedToken);
+            _jwtSecurityTokenHandler.ValidateToken(token, _tokenValidationParameters, out SecurityToken validatedToken);
             return true;
         }
         catch (Exception)

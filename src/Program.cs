@@ -1,0 +1,40 @@
+using System.IdentityModel.Tokens.Jwt;
+using Blazored.LocalStorage;
+using Microsoft.AspNetCore.Components.Authorization;
+using NodaTime;
+using PeltaLin.Backend;
+using PeltaLin.Client;
+using PeltaLin.Client.Auth;
+using PeltaLin.Client.Helper;
+using PeltaLin.Server.Services;
+
+var builder = WebApplication.CreateBuilder(args);
+
+builder.Services.AddRazorPages();
+builder.Services.AddServerSideBlazor();
+builder.Services.AddHttpContextAccessor();
+builder.Services.AddHttpClient("TemplateClient");
+builder.Services.AddSingleton<IClock>(SystemClock.Instance);
+builder.Services.AddScoped<HttpClientHelper>();
+builder.Services.AddScoped<RestaurantTimeService>();
+builder.Services.AddBlazoredLocalStorage();
+builder.Services.AddAuthorizationCore();
+builder.Services.AddScoped<AuthenticationStateProvider, TokenAuthenticationStateProvider>();
+builder.Services.AddSingleton<JwtSecurityTokenHandler>();
+builder.Services.AddSingleton<JwtBearerValidationService>();
+
+// The restaurant platform's backend answers on this same host (stubs/PeltaLin.Backend).
+builder.Services.AddSingleton<BackendStore>();
+builder.Services.AddControllers().AddApplicationPart(typeof(BackendStore).Assembly);
+
+var app = builder.Build();
+
+app.MapStaticAssets();
+app.UseRouting();
+app.MapControllers();
+app.MapBlazorHub();
+app.MapFallbackToPage("/_Host");
+
+app.Run();
+
+public partial class Program { }
