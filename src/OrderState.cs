@@ -1,5 +1,4 @@
 using PeltaLin.Shared;
-using PeltaLin.Shared.DataViews;
 using PeltaLin.Shared.Responses;
 
 namespace PeltaLin.Client;
@@ -125,20 +124,17 @@ public class OrderState
                     //Check adds
                     if (rules > rulesToApply)
                     {
-                        // The next tier is the rule just after the applied one in InitAmount
-                        // order. When no rule applies, IndexOf gives -1, so the lowest tier is
-                        // chosen.
-                        var ruleToNext = postalCodeConfigurationSelected.PostalCodeConfigurationRulesResponse.OrderBy(o => o.InitAmount).ToList();
-                        var index = ruleToNext.IndexOf(postalCodeRulesResponseApply!);
-                        var nextRule = ruleToNext.OrderBy(o => o.InitAmount).ToList()[index + 1];
+                        // The next tier is the lowest one not reached yet.
+                        var nextRule = postalCodeConfigurationSelected.PostalCodeConfigurationRulesResponse.OrderBy(o => o.InitAmount).First(w => w.InitAmount >= total);
 
-                        // This only decides the wording: when the next tier's discount would bring
-                        // the already discounted cost to zero or below, the message promises free
-                        // delivery.
-                        var discount = Order.ShippingCosts - nextRule.Discount > 0 ? Order.ShippingCosts - nextRule.Discount : 0;
+                        // This only decides the wording: tiers do not add up, so when the next
+                        // tier's discount would bring the full delivery cost to zero or below, the
+                        // message promises free delivery. With cost 4 and the next tier (40, 3),
+                        // shipping there is 1, so the message offers to save 3.
+                        var discount = DeliveryCost - nextRule.Discount > 0 ? DeliveryCost - nextRule.Discount : 0;
                         // With a total of 25 and the next tier at 40, the message asks for 15
                         // more.
-                        var leftAmount = Math.Abs(nextRule.InitAmount - total);
+                        var leftAmount = nextRule.InitAmount - total;
 
                         DeliveryPromoAd = $"¡Añade {leftAmount.ToStringWithCurrency()} a tu pedido y {(discount > 0 ? $"ahorra {nextRule.Discount.ToStringWithCurrency()} en el envío" : " tendrás el envío GRATIS")}!";
                     }
@@ -167,12 +163,10 @@ public class OrderState
                     //Check adds
                     if (rules > rulesToApply)
                     {
-                        var ruleToNext = polygonZoneSelected.PolygonZoneConfigurationRules.OrderBy(o => o.InitAmount).ToList();
-                        var index = ruleToNext.IndexOf(rulesApply!);
-                        var nextRule = ruleToNext.OrderBy(o => o.InitAmount).ToList()[index + 1];
+                        var nextRule = polygonZoneSelected.PolygonZoneConfigurationRules.OrderBy(o => o.InitAmount).First(w => w.InitAmount >= total);
 
-                        var discount = Order.ShippingCosts - nextRule.Discount > 0 ? Order.ShippingCosts - nextRule.Discount : 0;
-                        var leftAmount = Math.Abs(nextRule.InitAmount - total);
+                        var discount = DeliveryCost - nextRule.Discount > 0 ? DeliveryCost - nextRule.Discount : 0;
+                        var leftAmount = nextRule.InitAmount - total;
 
                         DeliveryPromoAd = $"¡Añade {leftAmount.ToStringWithCurrency()} a tu pedido y {(discount > 0 ? $"ahorra {nextRule.Discount.ToStringWithCurrency()} en el envío" : " tendrás el envío GRATIS")}!";
                     }

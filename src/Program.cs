@@ -16,6 +16,7 @@ builder.Services.AddHttpContextAccessor();
 builder.Services.AddHttpClient("TemplateClient");
 builder.Services.AddSingleton<IClock>(SystemClock.Instance);
 builder.Services.AddScoped<HttpClientHelper>();
+builder.Services.AddScoped<OrderState>();
 builder.Services.AddScoped<RestaurantTimeService>();
 builder.Services.AddBlazoredLocalStorage();
 builder.Services.AddAuthorizationCore();

@@ -1,6 +1,5 @@
 using System;
 using PeltaLin.Shared;
-using PeltaLin.Shared.DataViews;
 namespace PeltaLin.Client.Helper;
 
 public static class ProductSurchargeHelper 

@@ -2,10 +2,8 @@ using FluentValidation;
 using Microsoft.AspNetCore.Components;
 using System.Collections.Generic;
 using System.Net.Http;
-using TaltaZa.Event.Handler;
-using TaltaZa.Helpers.Validator;
-using PeltaLin.Client.Services;
 using PeltaLin.Shared;
+using PeltaLin.Shared.Responses;
 using System.Linq;
 using System;
 
@@ -137,7 +135,7 @@ namespace PeltaLin.Client.Helper
                     {
                         // Each method check only limits its own delivery method. A method not
                         // named here passes all three checks.
-                        if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.DeliveryLocation || promotion.InLocalAvaliable)
+                        if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.InLocal || promotion.InLocalAvaliable)
                         {
                             if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.TakeAway || promotion.TakeAwayAvaliable)
                             {
@@ -291,7 +289,7 @@ namespace PeltaLin.Client.Helper
                                     DeliveryCost = promotion.DeliveryCost,
                                     OrderLineCreationId = lineSelected.OrderLineCreationId,
                                     Name = promotion.Name,
-                                    PromotionNxMId = promotion.Id
+                                    PromotionSetDeliveryCostId = promotion.Id
                                 };
                                 lineSelected.PromotionApplied = true;
                                 if (promotion.IsOnlyOnce)
@@ -330,7 +328,7 @@ namespace PeltaLin.Client.Helper
                     // If is not available with delivery method selected
                     if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.Delivery || promotion.DeliveryAvaliable)
                     {
-                        if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.DeliveryLocation || promotion.InLocalAvaliable)
+                        if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.InLocal || promotion.InLocalAvaliable)
                         {
                             if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.TakeAway || promotion.TakeAwayAvaliable)
                             {
@@ -383,7 +381,7 @@ namespace PeltaLin.Client.Helper
                                     if (IsOnlyOnceDone)
                                     {
                                         OrderLineView lineToApply = linesPromotion.Where(w => w.Quantity == 1).FirstOrDefault();
-                                        Item item = lineToApply == null ? null : promotion.Item.Where(w => w.Id == lineToApply.ItemId).FirstOrDefault();
+                                        ItemResponse item = lineToApply == null ? null : promotion.Item.Where(w => w.Id == lineToApply.ItemId).FirstOrDefault();
 
                                         if (item != null)
                                         {
@@ -404,7 +402,7 @@ namespace PeltaLin.Client.Helper
                                             {
                                                 Name = promotion.Name,
                                                 OrderLineCreationId = lineToApply.OrderLineCreationId,
-                                                PromotionNxMId = promotion.Id,
+                                                PromotionSetFixedPriceId = promotion.Id,
                                                 FixedPrice = promotion.PromotionPrice
                                             };
                                             orderState.Order.OrderPromotionSetFixedPriceList.Add(promotionFixedPriceApplied);
@@ -415,10 +413,10 @@ namespace PeltaLin.Client.Helper
 
                                     else
                                     {
-                                        // by lines, not is unique promo, apply promo to the first line (i.e. each Burger cost 4.1 by unit)
+                                        // by lines, not is unique promo, apply promo to every eligible line (i.e. each Burger cost 4.1 by unit)
                                         foreach (var line in linesPromotion)
                                         {
-                                            Item item = promotion.Item.Where(w => w.Id == line.ItemId).FirstOrDefault();
+                                            ItemResponse item = promotion.Item.Where(w => w.Id == line.ItemId).FirstOrDefault();
 
                                             if (item != null)
                                             {
@@ -436,13 +434,12 @@ namespace PeltaLin.Client.Helper
                                                 {
                                                     Name = promotion.Name,
                                                     OrderLineCreationId = line.OrderLineCreationId,
-                                                    PromotionNxMId = promotion.Id,
+                                                    PromotionSetFixedPriceId = promotion.Id,
                                                     FixedPrice = promotion.PromotionPrice
                                                 };
                                                 orderState.Order.OrderPromotionSetFixedPriceList.Add(promotionFixedPriceApplied);
 
                                             }
-                                            return;
                                         }
                                     }
                                 }
@@ -481,7 +478,7 @@ namespace PeltaLin.Client.Helper
                         // If is not available with delivery method selected
                         if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.Delivery || promotion.DeliveryAvaliable)
                         {
-                            if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.DeliveryLocation || promotion.InLocalAvaliable)
+                            if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.InLocal || promotion.InLocalAvaliable)
                             {
                                 if (orderState.Order.DeliveryMethodSelected != DeliveryMethods.TakeAway || promotion.TakeAwayAvaliable)
                                 {

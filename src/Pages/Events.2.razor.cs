@@ -257,7 +257,7 @@ namespace PeltaLin.Client.Pages
                                 {
                                     // Each Hide flag applies only to its own delivery method. For
                                     // example, an item with HideInDelivery still shows for pickup.
-                                    if (item.HideInSaleLocation is false || OrderState.Order.DeliveryMethodSelected != DeliveryMethods.SaleLocation)
+                                    if (item.HideInSaleLocation is false || OrderState.Order.DeliveryMethodSelected != DeliveryMethods.InLocal)
                                     {
                                         if (item.HideInDelivery is false || OrderState.Order.DeliveryMethodSelected != DeliveryMethods.Delivery)
                                         {
@@ -458,7 +458,7 @@ namespace PeltaLin.Client.Pages
                 // "Pagar después" is offered when cash on delivery is enabled, or when the order
                 // is for a sale location and cash is not disabled. Otherwise the dialog only
                 // returns the customer to the cart.
-                if (restaurantConfigResponse.EnablePayCashInDelivery || (OrderState.Order.DeliveryMethodSelected == DeliveryMethods.SaleLocation && restaurantConfigResponse.DisablePayCash is false))
+                if (restaurantConfigResponse.EnablePayCashInDelivery || (OrderState.Order.DeliveryMethodSelected == DeliveryMethods.InLocal && restaurantConfigResponse.DisablePayCash is false))
                 {
                     __builder.OpenElement(176, "button");
                     __builder.AddAttribute(177, "class", "add-to-cart");
@@ -467,7 +467,7 @@ namespace PeltaLin.Client.Pages
                         // The pay method is switched before resubmitting, so that
                         // HandleValidSubmit takes the pay-later path instead of the failed card
                         // path.
-                        OrderState.Order.PayMethodSelected = PayMethodsEnum.PayAfter;
+                        OrderState.Order.PayMethodSelected = PayMethodsEnum.CashPayment;
                         await HandleValidSubmit();
                     }));
                     __builder.AddMarkupContent(179, "Pagar después");
@@ -1413,7 +1413,7 @@ namespace PeltaLin.Client.Pages
                             __builder2.AddAttribute(707, "class", "pay-button");
                             __builder2.AddAttribute(708, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
                             {
-                                OrderState.Order.PayMethodSelected = PayMethodsEnum.PayAfter;
+                                OrderState.Order.PayMethodSelected = PayMethodsEnum.CashPayment;
                             }));
                             __builder2.AddMarkupContent(709, "\r\n                                Pagar en la entrega\r\n                                ");
                             __builder2.AddMarkupContent(710, "<span style=\"color: tomato;\"><i class=\"fa fa-money-bill\"></i> <i class=\"fa fa-credit-card\"></i></span>");
@@ -1585,7 +1585,7 @@ namespace PeltaLin.Client.Pages
                         __builder2.AddAttribute(815, "class", "pay-button");
                         __builder2.AddAttribute(816, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
                         {
-                            OrderState.Order.PayMethodSelected = PayMethodsEnum.PayAfter;
+                            OrderState.Order.PayMethodSelected = PayMethodsEnum.CashPayment;
                         }));
                         __builder2.AddMarkupContent(817, "\r\n                            Pagar después\r\n                            ");
                         __builder2.AddMarkupContent(818, "<span style=\"color: tomato;\"><i class=\"fa fa-money-bill\"></i> <i class=\"fa fa-credit-card\"></i></span>");
@@ -1611,7 +1611,7 @@ namespace PeltaLin.Client.Pages
                         __builder2.AddAttribute(827, "class", "pay-button");
                         __builder2.AddAttribute(828, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
                         {
-                            OrderState.Order.PayMethodSelected = PayMethodsEnum.PayAfter;
+                            OrderState.Order.PayMethodSelected = PayMethodsEnum.CashPayment;
                         }));
                         __builder2.AddMarkupContent(829, "\r\n                            Enviar pedido\r\n                            ");
                         __builder2.AddMarkupContent(830, "<span style=\"color: tomato;\"><i class=\"fa fa-paper-plane\"></i></span>");
@@ -1670,14 +1670,14 @@ namespace PeltaLin.Client.Pages
                 __builder.AddAttribute(864, "class", "modal-footer");
                 __builder.OpenElement(865, "button");
                 __builder.AddAttribute(866, "class", "pay-button");
-                __builder.AddAttribute(867, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => SetDelayedPaymentMethod(PaymentTypeEnum.Local)));
+                __builder.AddAttribute(867, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => SetDelayedPaymentMethod(PaymentTypeEnum.Cash)));
                 __builder.AddMarkupContent(868, "\r\n                    Pagar en efectivo\r\n                    ");
                 __builder.AddMarkupContent(869, "<span style=\"color: tomato;\"><i class=\"fa fa-money-bill\"></i></span>");
                 __builder.CloseElement();
                 __builder.AddMarkupContent(870, "\r\n                <hr style=\"border-color: transparent;\">\r\n                ");
                 __builder.OpenElement(871, "button");
                 __builder.AddAttribute(872, "class", "pay-button");
-                __builder.AddAttribute(873, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => SetDelayedPaymentMethod(PaymentTypeEnum.Stripe)));
+                __builder.AddAttribute(873, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => SetDelayedPaymentMethod(PaymentTypeEnum.DataPhone)));
                 __builder.AddMarkupContent(874, "\r\n                    Pagar con tarjeta\r\n                    ");
                 __builder.AddMarkupContent(875, "<span style=\"color: tomato;\"><i class=\"fa fa-credit-card\"></i></span>");
                 __builder.CloseElement();

@@ -57,7 +57,7 @@ public partial class Events
     private ItemResponse selectedItem = new();
     private OrderLineView orderLineViewToDelete = new();
 
-    public List<OrderLineTopping>
+    public List<OrderLineToppingView>
         selectedOrderLineTopping = new();
 
     public bool ToppingManagerValid = true;
@@ -441,14 +441,14 @@ public partial class Events
 
             if (
                 OrderState.Order.PayMethodSelected ==
-                PayMethodsEnum.Tarjeta
+                PayMethodsEnum.PayNowWithCard
             )
             {
                 await PayStripe();
             }
             else if (
                 OrderState.Order.PayMethodSelected ==
-                PayMethodsEnum.Cash
+                PayMethodsEnum.CashPayment
             )
             {
                 // With the card terminal enabled and not take-away, the user chooses cash or

@@ -73,19 +73,19 @@ namespace PeltaLin.Client.Pages
             // listed only when at least one of its items is visible too, and, in multibrand mode,
             // when it belongs to the selected brand. Regular families come before the day menu
             // families.
-            if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.ATDomicilio)
+            if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
             {
                 allFamilys.AddRange(familys.Where(w => !w.IsDisable && !w.HideInDelivery && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInDelivery && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
                 allFamilys.AddRange(menuDay.Where(w => !w.IsDisable && !w.HideInDelivery && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInDelivery && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
             }
 
-            if (DeliveryMethods.ATLocal == this.OrderState.Order.DeliveryMethodSelected)
+            if (DeliveryMethods.TakeAway == this.OrderState.Order.DeliveryMethodSelected)
             {
                 allFamilys.AddRange(familys.Where(w => !w.IsDisable && !w.HideInTakeAway && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInTakeAway && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
                 allFamilys.AddRange(menuDay.Where(w => !w.IsDisable && !w.HideInTakeAway && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInTakeAway && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
             }
 
-            if (DeliveryMethods.SaleLocation == this.OrderState.Order.DeliveryMethodSelected)
+            if (DeliveryMethods.InLocal == this.OrderState.Order.DeliveryMethodSelected)
             {
                 allFamilys.AddRange(familys.Where(w => !w.IsDisable && !w.HideInSaleLocation && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInSaleLocation && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
                 allFamilys.AddRange(menuDay.Where(w => !w.IsDisable && !w.HideInSaleLocation && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInSaleLocation && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));

@@ -342,7 +342,7 @@ public partial class Index : ComponentBase
         {
             this.OrderState.Order.Name = _selectedAddress.ContactName;
             this.OrderState.Order.Phone = _selectedAddress.Phone;
-            if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.deliver)
+            if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
             {
                 OrderState.Order.DeliveryAddress.Line1 = _selectedAddress.Line1;
                 OrderState.Order.DeliveryAddress.Line2 = _selectedAddress.Line2;
@@ -365,7 +365,7 @@ public partial class Index : ComponentBase
             // client's mail.
             OrderState.Order.Mail = _userEmail ?? this.OrderState.client.Mail;
             OrderState.Order.Phone = this.OrderState.client.Phone;
-            if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.deliver)
+            if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
             {
                 OrderState.Order.DeliveryAddress.Line1 = this.OrderState.client.Line1;
                 OrderState.Order.DeliveryAddress.Line2 = this.OrderState.client.Line2;
@@ -406,14 +406,14 @@ public partial class Index : ComponentBase
 
     private void SetBizum()
     {
-        OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.bizum;
+        OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.RedsysBizum;
         // Bizum and Apple Pay go through the card payment path and differ only in PaymentTypeEnum.
-        OrderState.Order.PayMethodSelected = PayMethodsEnum.card;
+        OrderState.Order.PayMethodSelected = PayMethodsEnum.PayNowWithCard;
     }
     private void SetApplePAy()
     {
-        OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.applepay;
-        OrderState.Order.PayMethodSelected = PayMethodsEnum.card;
+        OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.RedsysApplePay;
+        OrderState.Order.PayMethodSelected = PayMethodsEnum.PayNowWithCard;
     }
 
 
@@ -434,22 +434,22 @@ public partial class Index : ComponentBase
                 await _LocalStorageService.RemoveItemsAsync(new[] { "rwgToken", "rwgTokenUnixTimestamp" });
             }
 
-            if (OrderState.Order.PayMethodSelected == PayMethodsEnum.card)
+            if (OrderState.Order.PayMethodSelected == PayMethodsEnum.PayNowWithCard)
             {
                 await PayStripe();
             }
-            else if (OrderState.Order.PayMethodSelected == PayMethodsEnum.cash)
+            else if (OrderState.Order.PayMethodSelected == PayMethodsEnum.CashPayment)
             {
 
                 // Dataphone is offered only for non-pickup orders and only when the restaurant
                 // enables it; otherwise cash is fixed and sent at once.
-                if (this.restaurantConfigResponse.IsDataphoneAvailable && this.OrderState.Order.DeliveryMethodSelected != DeliveryMethods.pickup)
+                if (this.restaurantConfigResponse.IsDataphoneAvailable && this.OrderState.Order.DeliveryMethodSelected != DeliveryMethods.InLocal)
                 {
                     this.SelectDelayedPaymentMethod = true;
                 }
                 else
                 {
-                    OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.cash;
+                    OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.Cash;
                     await PayCash();
                 }
             }
@@ -461,13 +461,13 @@ public partial class Index : ComponentBase
     protected async Task SetDelayedPaymentMethod(PaymentTypeEnum paymentTypeEnum)
     {
         this.SelectDelayedPaymentMethod = false;
-        if (paymentTypeEnum == PaymentTypeEnum.cash)
+        if (paymentTypeEnum == PaymentTypeEnum.Cash)
         {
-            this.OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.cash;
+            this.OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.Cash;
         }
-        else if (paymentTypeEnum == PaymentTypeEnum.dataphone)
+        else if (paymentTypeEnum == PaymentTypeEnum.DataPhone)
         {
-            this.OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.dataphone;
+            this.OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.DataPhone;
         }
 
         await PayCash();
@@ -481,7 +481,7 @@ public partial class Index : ComponentBase
 
     protected void NextShowCartDialog()
     {
-        if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.pickup)
+        if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.InLocal)
         {
             this.CloseCartDialog();
             this.ShowPaySelected = true;

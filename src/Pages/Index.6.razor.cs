@@ -41,7 +41,7 @@ namespace PeltaLin.Client.Pages
         private SocialMediaUrlsView socialMediaUrls = new SocialMediaUrlsView();
         private ItemResponse selectedItem = new ItemResponse();
         private OrderLineView orderLineViewToDelete = new OrderLineView();
-        public List<OrderLineTopping> selectedOrderLineTopping = new List<OrderLineTopping>();
+        public List<OrderLineToppingView> selectedOrderLineTopping = new List<OrderLineToppingView>();
         public bool ToppingManagerValid = true;
         private List<ClientView> clientViews = new();
         private RestaurantConfigView RestaurantConfigView = new();

@@ -199,7 +199,7 @@ namespace PeltaLin.Client.Pages
             // The guest can cancel only a Pending or Confirmed reservation that was not paid
             // online; every other case gets the contact message instead.
             bool isOpen = reservation.Status == ReservationStatus.Pending || reservation.Status == ReservationStatus.Confirmed;
-            if (isOpen && reservation.PayMethodSelected != PayMethodsEnum.Online)
+            if (isOpen && reservation.PayMethodSelected != PayMethodsEnum.PayNowWithCard)
             {
                 AddButton(builder, 44, CancelReservation, "Cancelar reserva");
             }

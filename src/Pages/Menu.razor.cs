@@ -68,13 +68,13 @@ namespace PeltaLin.Client.Pages
 
         public bool IsProcessing { get; set; }
         ToppingManager toppingManager;
-        public List<OrderLineTopping> selectedOrderLineTopping = new();
+        public List<OrderLineToppingView> selectedOrderLineTopping = new();
         public bool ToppingManagerValid = true;
         public bool IsAdvancedPlan;
         public bool ShowTranslateSelector;
         string searchBarState = "";
         private bool IsMultibrand;
-        private List<Brand> brands = new();
+        private List<BrandResponse> brands = new();
         private int SelectedBrand;
         private string BrandSelectionMessage;
         private PersistingComponentStateSubscription persistingSubscription;
@@ -127,7 +127,7 @@ namespace PeltaLin.Client.Pages
 
             ShowTranslateSelector = await client.GetFromJsonAsync<bool>("Restaurant/GetShowTranslateSelector");
 
-            var allBrands = await client.GetFromJsonAsync<List<Brand>>("Restaurant/GetBrands");
+            var allBrands = await client.GetFromJsonAsync<List<BrandResponse>>("Restaurant/GetBrands");
             brands = allBrands.Where(w => w.Families.Count() > 0).ToList();
             if (brands.Count() > 0)
             {
@@ -224,7 +224,7 @@ namespace PeltaLin.Client.Pages
             persistingSubscription.Dispose();
         }
 
-        private async Task SetBrand(Brand brand)
+        private async Task SetBrand(BrandResponse brand)
         {
             SelectedBrand = brand.Id;
             await ShowFamilies();
@@ -680,7 +680,7 @@ namespace PeltaLin.Client.Pages
             }
         }
 
-        private static string BrandStyle(Brand brand)
+        private static string BrandStyle(BrandResponse brand)
         {
             return "background-color: " + brand.Color + "; background-image: url('" + brand.Logo + "');";
         }

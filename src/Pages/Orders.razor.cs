@@ -152,14 +152,14 @@ namespace PeltaLin.Client.Pages
 
             if (order.DeliveryMethodSelected == DeliveryMethods.InLocal)
             {
-                if (order.PayMethodSelected == PayMethodsEnum.CreditCard)
+                if (order.PayMethodSelected == PayMethodsEnum.PayNowWithCard)
                 {
                     builder.OpenElement(43, "p");
                     builder.AddAttribute(44, "class", "order-status-description");
                     builder.AddContent(45, (MarkupString)orderResume.PayCreditInLocalSuccessMessage);
                     builder.CloseElement();
                 }
-                if (order.PayMethodSelected == PayMethodsEnum.Cash)
+                if (order.PayMethodSelected == PayMethodsEnum.CashPayment)
                 {
                     builder.OpenElement(46, "p");
                     builder.AddAttribute(47, "class", "order-status-description");
@@ -191,7 +191,7 @@ namespace PeltaLin.Client.Pages
             builder.AddContent(59, order.FriendlyCode);
             builder.CloseElement();
             builder.CloseElement();
-            if (order.DeliveryMethodSelected == DeliveryMethods.PickUp)
+            if (order.DeliveryMethodSelected == DeliveryMethods.TakeAway)
             {
                 builder.AddMarkupContent(60, "<p>Recuerda que el número de pedido <strong>será necesario</strong> en el momento de recoger tu pedido para identificarlo</p>");
             }

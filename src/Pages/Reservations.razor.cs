@@ -573,7 +573,7 @@ namespace PeltaLin.Client.Pages
                 builder.AddAttribute(263, "type", "submit");
                 builder.AddAttribute(264, "class", "pay-button " + (IsRedsys && !IsPolicyCheck ? "disable" : ""));
                 // The click marks the card payment before the submit reaches ShowResume.
-                builder.AddAttribute(265, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => reservation.PayMethodSelected = PayMethodsEnum.Pay));
+                builder.AddAttribute(265, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => reservation.PayMethodSelected = PayMethodsEnum.PayNowWithCard));
                 builder.AddContent(267, "Pagar con tarjeta");
                 builder.CloseElement();
                 BuildPrivacyNotice(builder, 269);
@@ -584,7 +584,7 @@ namespace PeltaLin.Client.Pages
                 builder.AddAttribute(292, "type", "submit");
                 builder.AddAttribute(293, "class", "pay-button");
                 // Cash sends ShowResume to InitiateCashpayment instead of the payment endpoint.
-                builder.AddAttribute(294, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => reservation.PayMethodSelected = PayMethodsEnum.Cash));
+                builder.AddAttribute(294, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => reservation.PayMethodSelected = PayMethodsEnum.CashPayment));
                 builder.AddContent(296, "Reservar");
                 builder.CloseElement();
                 BuildPrivacyNotice(builder, 298);
@@ -710,12 +710,12 @@ namespace PeltaLin.Client.Pages
         private void SetBizum()
         {
             this.reservation.PaymentTypeEnum = PaymentTypeEnum.RedsysBizum;
-            this.reservation.PayMethodSelected = PayMethodsEnum.Pay;
+            this.reservation.PayMethodSelected = PayMethodsEnum.PayNowWithCard;
         }
         private void SetApplePAy()
         {
             this.reservation.PaymentTypeEnum = PaymentTypeEnum.RedsysApplePay;
-            this.reservation.PayMethodSelected = PayMethodsEnum.Pay;
+            this.reservation.PayMethodSelected = PayMethodsEnum.PayNowWithCard;
         }
         public async Task ShowResume()
         {
@@ -740,7 +740,7 @@ namespace PeltaLin.Client.Pages
                 // form, and a render is requested before GoRedsys runs so the form can carry its
                 // values. A SessionId leads to the Stripe redirect with the key from
                 // restaurantConfigResponse.
-                if (reservation.PayMethodSelected == PayMethodsEnum.Pay)
+                if (reservation.PayMethodSelected == PayMethodsEnum.PayNowWithCard)
                 {
                     Console.WriteLine("Init Pay!");
                     var result = await client.PostAsJsonAsync("api/reservation/initiatepayment", reservation);

@@ -294,27 +294,27 @@ namespace PeltaLin.Client.Pages
         /// </summary>
         private static string GetDayName(int weekday)
         {
-            if (weekday == (int)DaysOfWeek.Monday)
+            if (weekday == (int)DayOfWeek.Monday)
             {
                 return "Lunes";
             }
-            else if (weekday == (int)DaysOfWeek.Tuesday)
+            else if (weekday == (int)DayOfWeek.Tuesday)
             {
                 return "Martes";
             }
-            else if (weekday == (int)DaysOfWeek.Wednesday)
+            else if (weekday == (int)DayOfWeek.Wednesday)
             {
                 return "Miércoles";
             }
-            else if (weekday == (int)DaysOfWeek.Thursday)
+            else if (weekday == (int)DayOfWeek.Thursday)
             {
                 return "Jueves";
             }
-            else if (weekday == (int)DaysOfWeek.Friday)
+            else if (weekday == (int)DayOfWeek.Friday)
             {
                 return "Viernes";
             }
-            else if (weekday == (int)DaysOfWeek.Saturday)
+            else if (weekday == (int)DayOfWeek.Saturday)
             {
                 return "Sábado";
             }

@@ -74,7 +74,7 @@ namespace PeltaLin.Client.Shared
         [Inject]
         private IJSRuntime JS { get; set; }
 
-        public List<OrderLineTopping> selectedOrderLineTopping = new List<OrderLineTopping>();
+        public List<OrderLineToppingView> selectedOrderLineTopping = new List<OrderLineToppingView>();
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {

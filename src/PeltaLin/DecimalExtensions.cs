@@ -1,6 +1,6 @@
 using System.Globalization;
 
-namespace PeltaLin.Client;
+namespace PeltaLin;
 
 public static class DecimalExtensions
 {
