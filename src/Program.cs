@@ -1,5 +1,6 @@
 using System.IdentityModel.Tokens.Jwt;
 using Blazored.LocalStorage;
+using FluentValidation;
 using Microsoft.AspNetCore.Components.Authorization;
 using NodaTime;
 using PeltaLin.Backend;
@@ -23,6 +24,7 @@ builder.Services.AddAuthorizationCore();
 builder.Services.AddScoped<AuthenticationStateProvider, TokenAuthenticationStateProvider>();
 builder.Services.AddSingleton<JwtSecurityTokenHandler>();
 builder.Services.AddSingleton<JwtBearerValidationService>();
+builder.Services.AddValidatorsFromAssemblyContaining<Program>();
 
 // The restaurant platform's backend answers on this same host (stubs/PeltaLin.Backend).
 builder.Services.AddSingleton<BackendStore>();

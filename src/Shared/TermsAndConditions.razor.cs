@@ -8,7 +8,7 @@ using Microsoft.AspNetCore.Components.Web;
 
 namespace PeltaLin.Client.Shared
 {
-    public partial class TermsAndConditions
+    public partial class TermsAndConditions : ComponentBase
     {
         /// <summary>
         /// Raised when the user clicks the close button at the top of the modal. The parent decides

@@ -1,0 +1,107 @@
+// Stand-in for the restaurant platform's backend: orders placed by guests, kept in memory.
+using Microsoft.AspNetCore.Mvc;
+using PeltaLin.Server.Services;
+using PeltaLin.Shared;
+using PeltaLin.Shared.Responses;
+
+namespace PeltaLin.Backend.Controllers;
+
+[ApiController]
+[Route("orders")]
+public class OrdersController : ControllerBase
+{
+    private readonly BackendStore _store;
+    private readonly JwtBearerValidationService _jwt;
+
+    public OrdersController(BackendStore store, JwtBearerValidationService jwt)
+    {
+        _store = store;
+        _jwt = jwt;
+    }
+
+    /// <summary>
+    /// Stores an order that is paid later (on delivery, at pickup or at the table).
+    /// </summary>
+    [HttpPost("InitiateCashpayment")]
+    public InitiateCashpaymentResponse InitiateCashpayment(OrderView order)
+    {
+        if (!CanTake(order))
+            return new InitiateCashpaymentResponse { HasErrors = true };
+        return new InitiateCashpaymentResponse { orderGuid = Store(order).OrderGuid };
+    }
+
+    [HttpGet("GetOrderResume/{orderGuid}")]
+    public ActionResult<OrderResumeView> GetOrderResume(string orderGuid)
+    {
+        var order = Find(orderGuid);
+        if (order == null)
+            return NotFound();
+        var seed = _store.Seed;
+        return new OrderResumeView
+        {
+            order = order,
+            HidePrices = seed.Config.HidePrices,
+            RestaurantName = seed.RestaurantName,
+            RestaurantAddress = seed.RestaurantAddress,
+            RestaurantPhone = seed.RestaurantPhone,
+            InLocalPendingPaymentMessage = seed.InLocalPendingPaymentMessage,
+            PayCreditInLocalSuccessMessage = seed.PayCreditInLocalSuccessMessage,
+            PayCashInLocalSuccessMessage = seed.PayCashInLocalSuccessMessage
+        };
+    }
+
+    [HttpGet("GetOrder/{orderGuid}")]
+    public ActionResult<OrderView> GetOrder(string orderGuid)
+    {
+        var order = Find(orderGuid);
+        return order == null ? NotFound() : order;
+    }
+
+    private OrderView Find(string orderGuid)
+    {
+        lock (_store.Orders)
+            return _store.Orders.FirstOrDefault(o => o.Order.OrderGuid == orderGuid)?.Order;
+    }
+
+    /// <summary>
+    /// An order is taken when it has lines and says where it goes: an address with a postal code
+    /// or a zone for delivery, a table for the restaurant.
+    /// </summary>
+    private static bool CanTake(OrderView order) =>
+        order.OrderLines.Count > 0 && order.DeliveryMethodSelected switch
+        {
+            DeliveryMethods.Delivery => !string.IsNullOrEmpty(order.DeliveryAddress?.PostalCode) || order.PolygonZoneId != 0,
+            DeliveryMethods.InLocal => order.OrderSaleLocationView?.IdSaleLocation > 0,
+            _ => true
+        };
+
+    private OrderView Store(OrderView order)
+    {
+        lock (_store.Orders)
+        {
+            order.OrderGuid = Guid.NewGuid().ToString();
+            order.FriendlyCode = (1001 + _store.Orders.Count).ToString();
+            order.CreatedTime = _store.Now;
+            order.Confirmed = 0;
+            order.Delivered = order.IsCancel = order.PaidOut = false;
+            order.Delay = 0;
+            var coupon = _store.Seed.Coupons.FirstOrDefault(c => string.Equals(c.Code, order.CouponCode, StringComparison.OrdinalIgnoreCase));
+            if (coupon?.UsesLeft > 0)
+                coupon.UsesLeft--;
+            _store.Orders.Add(new StoredOrder { Order = order, Owner = SignedInEmail() });
+        }
+        return order;
+    }
+
+    /// <summary>
+    /// The e-mail of the customer whose bearer token came with the call, if it is valid.
+    /// </summary>
+    private string SignedInEmail()
+    {
+        var header = Request.Headers.Authorization.ToString();
+        var token = header.StartsWith("Bearer ") ? header["Bearer ".Length..] : null;
+        if (!_jwt.ValidateJWT(token))
+            return null;
+        return new System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler().ReadJwtToken(token).Claims.FirstOrDefault(c => c.Type == "email")?.Value;
+    }
+}
