@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IdentityModel.Tokens.Jwt;
 using Blazored.LocalStorage;
 using FluentValidation;
@@ -8,6 +9,9 @@ using PeltaLin.Client;
 using PeltaLin.Client.Auth;
 using PeltaLin.Client.Helper;
 using PeltaLin.Server.Services;
+
+// The shop is Spanish: dates and week days are shown in Spanish.
+CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.GetCultureInfo("es-ES");
 
 var builder = WebApplication.CreateBuilder(args);
 

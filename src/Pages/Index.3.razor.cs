@@ -8,10 +8,7 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.JSInterop;
 using TaltaZa.Shared.Abstract;
 using PeltaLin.Client.Helper;
-using PeltaLin.Client.Pages.Dialogs;
 using PeltaLin.Shared;
-using PeltaLin.Shared.DataViews;
-using PeltaLin.Shared.External;
 using PeltaLin.Shared.Responses;
 using PeltaLin.Shared.ShopClient;
 using PeltaLin.Shared.View;
@@ -109,6 +106,12 @@ namespace PeltaLin.Client.Pages
                 _businessData = businessData;
             }
             IsLoading = false;
+            // Prerendering has no JavaScript, which following the links below calls, so the
+            // choices start once the circuit is interactive.
+            if (!RendererInfo.IsInteractive)
+            {
+                return;
+            }
             // A numeric saleLocationId in the link, with in-table ordering open today, selects the
             // table directly. A non-numeric or absent id falls through to the other link checks.
             if (int.TryParse(saleLocationId, out var saleLocationIdInt) && restaurantScheduleList.Any(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.InLocalAvaliable))

@@ -7,16 +7,13 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
 using Microsoft.Extensions.Configuration;
 using PeltaLin.Client.Helper;
-using PeltaLin.Client.Pages.Components.GoogleMapAutocomplete;
-using PeltaLin.Client.Services;
+using static PeltaLin.Client.Pages.Components.GoogleMapAutocomplete;
 using PeltaLin.Shared;
-using PeltaLin.Shared.External;
 using PeltaLin.Shared.Responses;
 using PeltaLin.Shared.View;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Security.Claims;
-using PeltaLin.Shared.Models;
 
 namespace PeltaLin.Client.Pages;
 
@@ -333,7 +330,7 @@ public partial class Index : ComponentBase
 
         // Values are filled in priority order; later blocks overwrite earlier ones: login mail,
         // then saved address, then business address, then a staff-selected client.
-        if (user != null)
+        if (!string.IsNullOrEmpty(_userEmail))
         {
             OrderState.Order.Mail = _userEmail;
         }
@@ -361,9 +358,7 @@ public partial class Index : ComponentBase
         if (OrderState.IsOrderRestaurant && this.OrderState.client != null)
         {
             OrderState.Order.Name = this.OrderState.client.Name;
-            // When staff order for a client, the logged-in user's mail takes precedence over the
-            // client's mail.
-            OrderState.Order.Mail = _userEmail ?? this.OrderState.client.Mail;
+            OrderState.Order.Mail = this.OrderState.client.Mail;
             OrderState.Order.Phone = this.OrderState.client.Phone;
             if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
             {
@@ -569,11 +564,14 @@ public partial class Index : ComponentBase
         var responseMessage = await client.PostAsJsonAsync("/orders/InitiateCashpayment", OrderState.Order);
 
         var initiatepaymentResponse = await responseMessage.Content.ReadFromJsonAsync<InitiateCashpaymentResponse>();
-        // On error the page stays as it is and IsProcessing remains true; navigation happens only
-        // on success.
+        // Navigation happens only on success; on error the shop comes back with the cart.
         if (!initiatepaymentResponse.HasErrors)
         {
             NavigationManager.NavigateTo("/orders/" + initiatepaymentResponse.orderGuid, false, false);
+        }
+        else
+        {
+            IsProcessing = false;
         }
     }
 
@@ -631,6 +629,7 @@ public partial class Index : ComponentBase
             OrderState.Order.DiscountPercent = 0;
             OrderState.Order.Discount = 0;
             couponMessage = "";
+            couponErrorMessage = "";
             IsProcessing = true;
             if (OrderState.CouponCode == "")
             {
@@ -640,10 +639,10 @@ public partial class Index : ComponentBase
             }
 
             //CouponPercent
-            var activeCouponDiscountPercent = await client.GetFromJsonAsync<List<CouponNumApplications>>($"/Coupon/GetCoupon/{OrderState.CouponCode}/{(int)OrderState.Order.DeliveryMethodSelected}/{(int)OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek}");
+            var activeCouponDiscountPercent = await client.GetFromJsonAsync<List<CouponNumApplications>>($"/Coupon/GetCoupon/{Uri.EscapeDataString(OrderState.CouponCode)}/{(int)OrderState.Order.DeliveryMethodSelected}/{(int)OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek}");
 
             //CouponFixedDiscount
-            var activeCouponDiscountFixed = await client.GetFromJsonAsync<List<CouponFixedDiscount>>($"/Coupon/GetCouponFixedDiscount/{OrderState.CouponCode}/{(int)OrderState.Order.DeliveryMethodSelected}/{(int)OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek}");
+            var activeCouponDiscountFixed = await client.GetFromJsonAsync<List<CouponFixedDiscount>>($"/Coupon/GetCouponFixedDiscount/{Uri.EscapeDataString(OrderState.CouponCode)}/{(int)OrderState.Order.DeliveryMethodSelected}/{(int)OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek}");
 
             // If both lists match, the percent coupon wins and the fixed one is ignored.
             if (activeCouponDiscountPercent.Count == 0 && activeCouponDiscountFixed.Count == 0)

@@ -1,4 +1,3 @@
-using ApiClients;
 using Blazored.LocalStorage;
 using FluentValidation;
 using Microsoft.AspNetCore.Components;
@@ -6,7 +5,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
 using PeltaLin.Client.Helper;
 using PeltaLin.Shared;
-using PeltaLin.Shared.Helpers;
 using PeltaLin.Shared.Responses;
 using PeltaLin.Shared.View;
 using System.Net.Http.Json;

@@ -6,35 +6,18 @@ using Microsoft.AspNetCore.Http.Extensions;
 using Microsoft.JSInterop;
 using NodaTime;
 using PeltaLin.Shared;
-using PeltaLin.Shared.ContentPages;
 using PeltaLin.Shared.ShopClient;
 using System.Net.Http.Json;
 using System.Xml.Serialization;
-using PeltaLin.Client.Services;
-using PeltaLin.Shared.ShopAdministrator;
+using PeltaLin.Client.Pages.Components;
 using static PeltaLin.Client.Pages.Components.GoogleMapAutocomplete;
-using static PeltaLin.Client.Pages.Components.ConfigureOrder;
 using System.Security.Claims;
 using Microsoft.AspNetCore.Components.Authorization;
 using System.Web;
-using PeltaLin.Client.Models.Redsys;
-using PeltaLin.Shared.Requests;
-using PeltaLin.Shared.ShopRestaurant;
 using Microsoft.Extensions.Configuration;
-using static PeltaLin.Shared.ShopClient.ClientCart;
 
 namespace PeltaLin.Client.Pages
 {
-    [Route("/")]
-    [Route("/cancelpay/{cancelpaycartId}")]
-    [Route("/dm/{deliverymethods}/{cancelpaycartId?}")]
-    [Route("/sl/{saleLocationId}")]
-    [Route("/i/{itemId}")]
-    [Route("/sli/{saleLocationId}/{itemId}")]
-    [Route("/OrderRestaurant/{RestaurantGuid}")]
-    [Route("/nsl/{DisableSaleLocation}")]
-    [Route("/bd/{BusinessDataGuid}")]
-
     public partial class Index : ComponentBase
     {
         private bool _showAddressAutocomplete = false;
@@ -85,10 +68,10 @@ namespace PeltaLin.Client.Pages
         private List<ClientAddress> _clientAddresses;
         private ClaimsPrincipal user;
         /// <summary>
-        /// Starts as an empty address rather than null, so reading its members before the customer
-        /// picks an address does not throw a NullReferenceException.
+        /// Null until the customer picks a saved address; a picked address fills and locks the
+        /// customer's name, phone and address.
         /// </summary>
-        private ClientAddress _selectedAddress = new ClientAddress();
+        private ClientAddress _selectedAddress;
         private string searchInput;
         private bool _isPolygonMode = false;
         /// <summary>
@@ -96,15 +79,11 @@ namespace PeltaLin.Client.Pages
         /// </summary>
         private List<PolygonZone> _polygonZones;
         /// <summary>
-        /// Created up front, like the address above, so its members can be read before any
-        /// autocomplete result arrives.
+        /// Null until an autocomplete result with a street number falls inside a zone, like the
+        /// zone below.
         /// </summary>
-        private GoogleMapAutocomplete.PlaceAddress _autoCompleteAddress = new GoogleMapAutocomplete.PlaceAddress();
-        /// <summary>
-        /// Holds an empty zone until one is chosen. Code that reads it cannot tell "no zone yet"
-        /// from a real zone by null.
-        /// </summary>
-        private PolygonZone _selectedPolygonZone = new PolygonZone();
+        private GoogleMapAutocomplete.PlaceAddress _autoCompleteAddress;
+        private PolygonZone _selectedPolygonZone;
         private string _placeErrorMsg;
         /// <summary>
         /// The three payment flags default to false, so each method stays off until something sets

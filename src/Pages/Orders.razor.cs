@@ -123,7 +123,7 @@ namespace PeltaLin.Client.Pages
             }
             else if (order.Confirmed == 0)
             {
-                if (!order.PaidOut)
+                if (!order.PaidOut && order.DeliveryMethodSelected == DeliveryMethods.InLocal)
                 {
                     builder.OpenElement(34, "p");
                     builder.AddAttribute(35, "class", "order-status-description");
@@ -136,7 +136,7 @@ namespace PeltaLin.Client.Pages
             }
             else if (order.Confirmed > 0 && !order.Delivered)
             {
-                if (!order.PaidOut)
+                if (!order.PaidOut && order.DeliveryMethodSelected == DeliveryMethods.InLocal)
                 {
                     builder.OpenElement(38, "p");
                     builder.AddAttribute(39, "class", "order-status-description");
@@ -334,7 +334,7 @@ namespace PeltaLin.Client.Pages
                 builder.OpenElement(135, "strong");
                 builder.AddMarkupContent(136, "\r\n                                    Gastos de envío:\r\n                                ");
                 builder.AddContent(137, order.ShippingCosts.ToStringWithCurrency());
-                builder.AddMarkupContent(138, ";\r\n                            ");
+                builder.AddMarkupContent(138, "\r\n                            ");
                 builder.CloseElement();
                 builder.CloseElement();
                 builder.AddMarkupContent(139, "\r\n                            ");

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using PeltaLin.Client.State;
 using PeltaLin.Shared;
 using PeltaLin.Shared.Responses;
 using System;

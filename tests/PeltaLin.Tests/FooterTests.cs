@@ -25,16 +25,16 @@ public class FooterTests : IClassFixture<ShopFactory>
         Assert.Equal("https://instagram.example/casapepa", footer.Find("a.instagram").GetAttribute("href"));
         Assert.Empty(footer.FindAll("a.twitter"));
 
-        footer.FindAll("span").First(s => s.TextContent == "Términos y condiciones").Click();
+        footer.Click("span", s => s.TextContent == "Términos y condiciones");
         footer.WaitForAssertion(() => Assert.Contains("Casa Pepa Restauración S.L.", footer.Markup));
-        footer.Find(".close-button").Click();
+        footer.Click(".close-button", _ => true);
         Assert.DoesNotContain("Casa Pepa Restauración S.L.", footer.Markup);
 
-        footer.FindAll("span").First(s => s.TextContent == "Política de privacidad").Click();
+        footer.Click("span", s => s.TextContent == "Política de privacidad");
         footer.WaitForAssertion(() => Assert.Contains("B12345678", footer.Markup));
-        footer.Find(".close-button").Click();
+        footer.Click(".close-button", _ => true);
 
-        footer.FindAll("span").First(s => s.TextContent == "Política de cookies").Click();
+        footer.Click("span", s => s.TextContent == "Política de cookies");
         Assert.Contains("¿QUÉ SON LAS COOKIES?", footer.Markup);
     }
 }

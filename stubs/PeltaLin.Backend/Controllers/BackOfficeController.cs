@@ -26,8 +26,8 @@ public class BackOfficeController : ControllerBase
             {
                 html.Append($"<tr><td>{order.FriendlyCode}</td><td>{WebUtility.HtmlEncode(order.Name)}</td><td>{order.GetTotalPriceWhitShippingCosts().ToStringWithCurrency()}</td>");
                 html.Append($"<td>{order.Confirmed}</td><td>{order.Delay}</td><td>{order.Delivered}</td><td>{order.PaidOut}</td><td>{order.IsCancel}</td><td>");
-                foreach (var action in new[] { "accept", "delay", "deliver", "cancel" })
-                    html.Append($"<form method=\"post\" action=\"/backoffice/orders/{order.OrderGuid}/{action}\" style=\"display:inline\"><button>{action}</button></form>");
+                foreach (var move in new[] { "accept", "delay", "deliver", "cancel" })
+                    html.Append($"<form method=\"post\" action=\"/backoffice/orders/{order.OrderGuid}/{move}\" style=\"display:inline\"><button>{move}</button></form>");
                 html.Append("</td></tr>");
             }
         return Content(html.Append("</table></body></html>").ToString(), "text/html");
@@ -37,15 +37,15 @@ public class BackOfficeController : ControllerBase
     /// accept confirms the order, delay adds 15 minutes, deliver marks it delivered, cancel
     /// cancels it.
     /// </summary>
-    [HttpPost("orders/{orderGuid}/{action}")]
-    public IActionResult Move(string orderGuid, string action)
+    [HttpPost("orders/{orderGuid}/{move}")]
+    public IActionResult Move(string orderGuid, string move)
     {
         lock (_store.Orders)
         {
             var order = _store.Orders.FirstOrDefault(o => o.Order.OrderGuid == orderGuid)?.Order;
             if (order == null)
                 return NotFound();
-            switch (action)
+            switch (move)
             {
                 case "accept": order.Confirmed = 1; break;
                 case "delay": order.Delay += 15; break;
