@@ -12,7 +12,8 @@ using PeltaLin.Server.Services;
 var builder = WebApplication.CreateBuilder(args);
 
 builder.Services.AddRazorPages();
-builder.Services.AddServerSideBlazor();
+// The prerendered pages' persisted state (the whole menu on /Menu) comes back when the circuit starts.
+builder.Services.AddServerSideBlazor().AddHubOptions(o => o.MaximumReceiveMessageSize = 1024 * 1024);
 builder.Services.AddHttpContextAccessor();
 builder.Services.AddHttpClient("TemplateClient");
 builder.Services.AddSingleton<IClock>(SystemClock.Instance);

@@ -16,12 +16,8 @@ using PeltaLin.Shared;
 using PeltaLin.Shared.Responses;
 using PeltaLin.Shared.View;
 using Microsoft.JSInterop;
-using PeltaLin.UserIdentity.Data;
 using TaltaZa.Shared.Abstract;
-using TaltaZa.Shared.View;
-using PeltaLin.Shared.Empresa;
 using System.Net.Http.Json;
-using TaltaZa.Shared.Concrete;
 using System.Net.Http;
 using PeltaLin.Client.Helper;
 using Microsoft.Extensions.Configuration;
@@ -64,6 +60,8 @@ namespace PeltaLin.Client.Pages
         NavigationManager NavigationManager { get; set; }
         [Inject]
         HttpClientHelper HttpClientHelper { get; set; }
+        [Inject]
+        RestaurantTimeService RestaurantTimeService { get; set; }
         public bool IsLoading { get; set; }
 
         public bool IsProcessing { get; set; }
@@ -152,7 +150,7 @@ namespace PeltaLin.Client.Pages
 
             try
             {
-                var todayDay = (int)DateTimeOffset.Now.DayOfWeek;
+                var todayDay = (int)RestaurantTimeService.Now.DayOfWeek;
                 var todayDeliveryMethod = -1;
                 var bannerConfigResp = await client.GetFromJsonAsync<List<BannerConfigView>>($"api/Banner/GetByDayDeliveryMethos/{todayDay}/{todayDeliveryMethod}");
                 bannerConfig = bannerConfigResp;
@@ -603,7 +601,7 @@ namespace PeltaLin.Client.Pages
                 builder.OpenElement(216, "div");
                 builder.AddAttribute(217, "class", "articles");
                 foreach (var item in family.Items
-                    .Where(w => !w.IsDisable && !w.HideInDigitalMenu)
+                    .Where(w => !w.IsDisable && !w.HideInDigitalMenu && !w.IsTPVExclusive)
                     .OrderBy(o => o.Order))
                 {
                     RenderArticle(builder, item);

@@ -23,6 +23,8 @@ public class BackendStore
         Seed = JsonSerializer.Deserialize<Seed>(stream, Json);
         if (configuration.GetValue<bool>("Backend:KitchenClosed"))
             Seed.WeeklySchedule.ForEach(day => day.IsOpen = false);
+        if (configuration.GetValue<bool>("Backend:MultiBrand"))
+            Seed.SellUnderBrands();
     }
 
     /// <summary>
