@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using PeltaLin.Client.Components.Default;
 using PeltaLin.Client.Helper;
 using PeltaLin.Client.Shared;
 using PeltaLin.Shared;

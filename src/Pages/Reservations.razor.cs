@@ -200,8 +200,8 @@ namespace PeltaLin.Client.Pages
                 builder.OpenElement(61, "input");
                 // The "+" option stands for one more than the largest listed size. With
                 // MaxGroupSize 10 the list is 1..9 and "+" sets DinerNum to 10.
-                builder.AddAttribute(62, "checked", reservation.DinerNum > groupNumberList.Last());
-                builder.AddAttribute(63, "disabled", !IsDinerNumAvailable(groupNumberList.Last() + 1));
+                builder.AddAttribute(62, "checked", reservation.DinerNum > groupNumberList.LastOrDefault());
+                builder.AddAttribute(63, "disabled", !IsDinerNumAvailable(groupNumberList.LastOrDefault() + 1));
                 builder.AddAttribute(64, "type", "radio");
                 builder.AddAttribute(65, "name", "reservation-group-size");
                 builder.CloseElement();
@@ -499,18 +499,21 @@ namespace PeltaLin.Client.Pages
                     builder.OpenElement(219, "a");
                     builder.AddAttribute(220, "href", "");
                     builder.AddAttribute(221, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OpenTermsConditions)));
+                    builder.AddEventPreventDefaultAttribute(222, "onclick", true);
                     builder.AddMarkupContent(223, "términos y condiciones");
                     builder.CloseElement();
                     builder.AddMarkupContent(224, ", así como la ");
                     builder.OpenElement(225, "a");
                     builder.AddAttribute(226, "href", "");
                     builder.AddAttribute(227, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OpenPrivacyPolitics)));
+                    builder.AddEventPreventDefaultAttribute(228, "onclick", true);
                     builder.AddMarkupContent(229, "política de privacidad");
                     builder.CloseElement();
                     builder.AddContent(230, " y la ");
                     builder.OpenElement(231, "a");
                     builder.AddAttribute(232, "href", "");
                     builder.AddAttribute(233, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OpenCookiesPolicy)));
+                    builder.AddEventPreventDefaultAttribute(234, "onclick", true);
                     builder.AddMarkupContent(235, "política de cookies");
                     builder.CloseElement();
                     builder.AddMarkupContent(236, ".");
@@ -626,8 +629,8 @@ namespace PeltaLin.Client.Pages
 
         /// <summary>
         /// The order matters. groupNumberList is filled before ShowCalendar sets IsShowCalendar,
-        /// and the calendar block calls groupNumberList.Last(), so the calendar must not render
-        /// before the loop has run. GetFromJsonAsync throws on a non-success status, so any failed
+        /// and the calendar block's "+" option is its last entry + 1 (1 when MaxGroupSize is 1 and
+        /// the list is empty), so the calendar must not render before the loop has run. GetFromJsonAsync throws on a non-success status, so any failed
         /// call here stops initialisation and the calendar stays hidden.
         /// </summary>
         protected override async Task OnInitializedAsync()
@@ -696,14 +699,11 @@ namespace PeltaLin.Client.Pages
 
         /// <summary>
         /// The deposit is the per-diner fee times the party size once the party reaches the slot's
-        /// threshold. Example: 15 per diner, threshold 6, party of 8 gives Fee 120.
+        /// threshold, and none below it. Example: 15 per diner, threshold 6, party of 8 gives Fee 120.
         /// </summary>
         public void ShowCustomerData()
         {
-            if (StartingDinersToFee <= this.reservation.DinerNum)
-            {
-                this.reservation.Fee = SelectedFee * this.reservation.DinerNum;
-            }
+            this.reservation.Fee = StartingDinersToFee <= this.reservation.DinerNum ? SelectedFee * this.reservation.DinerNum : 0;
             this.IsShowCalendar = false;
             this.IsShowCustomerData = true;
         }
@@ -885,10 +885,10 @@ namespace PeltaLin.Client.Pages
         /// </summary>
         public void ShowBiggerGroups()
         {
-            if (IsDinerNumAvailable(groupNumberList.Last() + 1))
+            if (IsDinerNumAvailable(groupNumberList.LastOrDefault() + 1))
             {
                 this.IsShowBiggerGroups = true;
-                reservation.DinerNum = groupNumberList.Last() + 1;
+                reservation.DinerNum = groupNumberList.LastOrDefault() + 1;
             }
 
         }

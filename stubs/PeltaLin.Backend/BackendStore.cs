@@ -15,6 +15,9 @@ public class BackendStore
     public Seed Seed { get; }
     public IClock Clock { get; }
     public List<StoredOrder> Orders { get; } = new();
+    public List<StoredReservation> Reservations { get; } = new();
+    /// <summary>The payment gateways' sessions.</summary>
+    public Payments Payments { get; } = new();
 
     public BackendStore(IClock clock, IConfiguration configuration)
     {
@@ -23,6 +26,8 @@ public class BackendStore
         Seed = JsonSerializer.Deserialize<Seed>(stream, Json);
         if (configuration.GetValue<bool>("Backend:KitchenClosed"))
             Seed.WeeklySchedule.ForEach(day => day.IsOpen = false);
+        if (string.Equals(configuration.GetValue<string>("Backend:Gateway"), "Redsys", StringComparison.OrdinalIgnoreCase))
+            Seed.RedsysEnabled = Seed.RedsysBizumEnabled = Seed.RedsysApplePayEnabled = true;
     }
 
     /// <summary>
@@ -100,4 +105,15 @@ public class StoredOrder
 {
     public OrderView Order { get; set; }
     public string Owner { get; set; }
+}
+
+/// <summary>
+/// A reservation as the backend keeps it, under its guid. One with a deposit waits for its
+/// payment before it is shown or holds seats.
+/// </summary>
+public class StoredReservation
+{
+    public string Guid { get; set; }
+    public ReservationView Reservation { get; set; }
+    public bool AwaitingPayment { get; set; }
 }

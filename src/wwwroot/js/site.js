@@ -60,3 +60,13 @@ function scrollDown() {
     var list = document.getElementById("postal-code-list");
     if (list) list.scrollBy({ top: 100, behavior: "smooth" });
 }
+
+// Posts the page's hidden #frmRedsys form to the bank's payment gateway.
+function GoRedsys() {
+    document.getElementById("frmRedsys").submit();
+}
+
+// Sends the guest to the card checkout of the session, through Stripe.js.
+function striperedirect(sessionId, key) {
+    Stripe(key).redirectToCheckout({ sessionId: sessionId });
+}
