@@ -162,6 +162,7 @@ public class ReservationController : ControllerBase
             if (time == null || reservation.DinerNum <= 0 || area?.ReservedDinersInSaleCenter + reservation.DinerNum > area?.MaxDinerNum)
                 return null;
             reservation.Status = ReservationStatus.Pending;
+            reservation.SaleCenterName = Seed.SaleCenters.FirstOrDefault(c => c.Id == reservation.SaleCenterId)?.Name;
             reservation.Mail ??= "";
             reservation.Comments ??= "";
             var stored = new StoredReservation { Guid = Guid.NewGuid().ToString(), Reservation = reservation, AwaitingPayment = awaitingPayment };
