@@ -630,7 +630,8 @@ namespace PeltaLin.Client.Pages
         /// <summary>
         /// The order matters. groupNumberList is filled before ShowCalendar sets IsShowCalendar,
         /// and the calendar block's "+" option is its last entry + 1 (1 when MaxGroupSize is 1 and
-        /// the list is empty), so the calendar must not render before the loop has run. GetFromJsonAsync throws on a non-success status, so any failed
+        /// the list is empty), so the calendar must not render before the loop has run.
+        /// GetFromJsonAsync throws on a non-success status, so any failed
         /// call here stops initialisation and the calendar stays hidden.
         /// </summary>
         protected override async Task OnInitializedAsync()
