@@ -15,6 +15,9 @@ public class BackendStore
     public Seed Seed { get; }
     public IClock Clock { get; }
     public List<StoredOrder> Orders { get; } = new();
+    public List<StoredReservation> Reservations { get; } = new();
+    /// <summary>The payment gateways' sessions.</summary>
+    public Payments Payments { get; } = new();
 
     public BackendStore(IClock clock, IConfiguration configuration)
     {
@@ -25,6 +28,8 @@ public class BackendStore
             Seed.WeeklySchedule.ForEach(day => day.IsOpen = false);
         if (configuration.GetValue<bool>("Backend:MultiBrand"))
             Seed.SellUnderBrands();
+        if (string.Equals(configuration.GetValue<string>("Backend:Gateway"), "Redsys", StringComparison.OrdinalIgnoreCase))
+            Seed.RedsysEnabled = Seed.RedsysBizumEnabled = Seed.RedsysApplePayEnabled = true;
     }
 
     /// <summary>
@@ -102,4 +107,15 @@ public class StoredOrder
 {
     public OrderView Order { get; set; }
     public string Owner { get; set; }
+}
+
+/// <summary>
+/// A reservation as the backend keeps it, under its guid. One with a deposit waits for its
+/// payment before it is shown or holds seats.
+/// </summary>
+public class StoredReservation
+{
+    public string Guid { get; set; }
+    public ReservationView Reservation { get; set; }
+    public bool AwaitingPayment { get; set; }
 }

@@ -34,11 +34,11 @@ public class MenuTests : IClassFixture<ShopFactory>
         Assert.Equal(5, menu.FindAll(".translate-selector img").Count);
         Assert.Contains("Envío gratis a partir de 30 €", menu.Find("section.banner").TextContent);
 
-        burger.Click();
+        menu.Click("article", a => a.TextContent.Contains("Hamburguesa clásica"));
         var detail = menu.Find("#article-detail").TextContent;
         foreach (var text in new[] { "Gluten", "Huevos", "Punto de la carne", "Obligatorio", "Al punto", "Bacon" })
             Assert.Contains(text, detail);
-        menu.Find("#article-detail button.cancel-add-to-cart").Click();
+        menu.Click("#article-detail button.cancel-add-to-cart", _ => true);
         Assert.Empty(menu.FindAll("#article-detail"));
     }
 
@@ -84,12 +84,12 @@ public class MenuBrandTests : IClassFixture<MultiBrandShopFactory>
         Assert.Equal("Elige una de nuestras marcas", menu.Find("#brandMessage").TextContent);
         Assert.Empty(menu.FindAll(".family-name h2"));
 
-        menu.FindAll("article.brand-image")[1].Click();
-        Assert.Equal(["Hamburguesas", "Bebidas"], menu.FindAll(".family-name h2").Select(h => h.TextContent));
+        menu.Retry(() => menu.FindAll("article.brand-image")[1].Click());
+        menu.WaitForAssertion(() => Assert.Equal(["Hamburguesas", "Bebidas"], menu.FindAll(".family-name h2").Select(h => h.TextContent)), ShopPage.Wait);
 
-        menu.Find("button.change-brand").Click();
+        menu.Retry(() => menu.Find("button.change-brand").Click());
         Assert.Equal(3, menu.FindAll("article.brand-image").Count);
-        menu.FindAll("article.brand-image")[2].Click();
-        Assert.Equal(["Pizzas", "Bebidas"], menu.FindAll(".family-name h2").Select(h => h.TextContent));
+        menu.Retry(() => menu.FindAll("article.brand-image")[2].Click());
+        menu.WaitForAssertion(() => Assert.Equal(["Pizzas", "Bebidas"], menu.FindAll(".family-name h2").Select(h => h.TextContent)), ShopPage.Wait);
     }
 }

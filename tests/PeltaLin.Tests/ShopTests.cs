@@ -74,11 +74,11 @@ public class ShopTests : IClassFixture<ShopFactory>
         Assert.Contains("Código postal: 28002 Pedido mínimo 15,00 € - Envío 4", shop.Find(".title-cards").Text());
 
         shop.Click("article", a => a.TextContent.Contains("Hamburguesa clásica"));
-        shop.Find(".add-to-cart").Click();
+        shop.Click(".add-to-cart", _ => true);
         Assert.Contains("Elige una opción para todos los obligatorios.", shop.Markup);
-        shop.FindAll("input[type=radio]")[1].Change(true);
-        shop.FindAll(".topping-plus")[0].Click();
-        shop.Find(".amount-selector .plus").Click();
+        shop.Retry(() => shop.FindAll("input[type=radio]")[1].Change(true));
+        shop.Retry(() => shop.FindAll(".topping-plus")[0].Click());
+        shop.Click(".amount-selector .plus", _ => true);
         Assert.Contains("Añadir 23,00 €", shop.Find(".add-to-cart").TextContent);
         Added(shop);
 

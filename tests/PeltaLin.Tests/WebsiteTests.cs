@@ -35,7 +35,7 @@ public class WebsiteTests : IClassFixture<ShopFactory>
         var navigation = page.Services.GetRequiredService<NavigationManager>();
         foreach (var (button, address) in new[] { ("Hacer un pedido", "/"), ("Reservar mesa", "/reservation"), ("Ver menú", "/menu") })
         {
-            web.FindAll(".title-card").Single(c => c.TextContent.Trim() == button).Click();
+            web.Click(".title-card", c => c.TextContent.Trim() == button);
             Assert.Equal("http://localhost" + address, navigation.Uri);
         }
     }
