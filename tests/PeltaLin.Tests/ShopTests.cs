@@ -226,3 +226,51 @@ public class ShopTests : IClassFixture<ShopFactory>
             Assert.DoesNotContain(page.Get<BackendStore>().Orders, o => o.Order.Mail == "no-es-correo");
     }
 }
+
+/// <summary>
+/// The program with the restaurant's clock stopped at noon on a Monday, so "as soon as possible"
+/// is offered whatever the time the tests run.
+/// </summary>
+public class ShopAtNoonFactory : ShopFactory
+{
+    protected override void ConfigureWebHost(Microsoft.AspNetCore.Hosting.IWebHostBuilder builder)
+    {
+        base.ConfigureWebHost(builder);
+        builder.ConfigureServices(services => services.AddSingleton<NodaTime.IClock>(
+            new NodaTime.Testing.FakeClock(NodaTime.Instant.FromUtc(2030, 1, 7, 11, 0))));
+    }
+}
+
+public class ShopAtNoonTests : IClassFixture<ShopAtNoonFactory>
+{
+    private readonly ShopAtNoonFactory _factory;
+
+    public ShopAtNoonTests(ShopAtNoonFactory factory)
+    {
+        _factory = factory;
+    }
+
+    [Fact]
+    public void AsSoonAsPossibleTakesTheFirstFreeSlotAfterTheCookingTime()
+    {
+        using var page = new ShopPage(_factory);
+        var shop = page.Render<Index>();
+        shop.Click("Hoy lun 07/01");
+        shop.Click("Recoger");
+        shop.Click("1 comensal");
+        ShopTests.Add(shop, "Pizza margarita");
+        shop.OpenCart();
+        shop.Click("Siguiente");
+        Assert.DoesNotContain(shop.FindAll("#choose-service li"), li => li.TextContent.Trim() == "12:00");
+        shop.Click("lo antes posible");
+        shop.Fill("Name", "Eva");
+        shop.Fill("Mail", "eva@example.com");
+        shop.Fill("Phone", "622333444");
+        ShopTests.Pay(shop, "Pagar en la entrega");
+        shop.Click("Pagar en efectivo");
+
+        var order = ShopTests.WaitForStoredOrder(page, shop);
+        Assert.True(order.IsASAP);
+        Assert.Equal(new DateTime(2030, 1, 7, 12, 30, 0), order.HourDateTime);
+    }
+}
