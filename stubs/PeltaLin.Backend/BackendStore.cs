@@ -30,6 +30,8 @@ public class BackendStore
             Seed.SellUnderBrands();
         if (string.Equals(configuration.GetValue<string>("Backend:Gateway"), "Redsys", StringComparison.OrdinalIgnoreCase))
             Seed.RedsysEnabled = Seed.RedsysBizumEnabled = Seed.RedsysApplePayEnabled = true;
+        if (configuration.GetValue<bool>("Backend:PolygonZones"))
+            Seed.Config.IsPolygonZoneEnabled = true;
     }
 
     /// <summary>

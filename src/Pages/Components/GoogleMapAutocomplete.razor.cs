@@ -14,6 +14,7 @@ public class GoogleMapAutocomplete : ComponentBase
 {
 	private ElementReference _input;
 	private IJSObjectReference? module;
+	private readonly TaskCompletionSource _mapLoaded = new();
 
 	[Parameter] public EventCallback<PlaceAddress> OnPlaceChanged { get; set; }
 
@@ -99,16 +100,17 @@ public class GoogleMapAutocomplete : ComponentBase
 					lng = b.Item1.Lng
 				}, new { lat = b.Item2.Lat, lng = b.Item2.Lng });
 			}
+			_mapLoaded.SetResult();
 		}
 	}
 
 	/// <summary>
-	/// Needs module from the first render. The path goes to the script as a JSON string, and the
-	/// returned polygon is passed to the global containsLocation.
+	/// Waits for the scripts of the first render. The path goes to the script as a JSON string,
+	/// and the returned polygon is passed to the global containsLocation.
 	/// </summary>
 	public async Task<bool> InPolygon(LatLng point, List<List<LatLng>> path)
 	{
-		
+		await _mapLoaded.Task;
 		var polygon = await module.InvokeAsync<IJSObjectReference>("createNewPolygon", Newtonsoft.Json.JsonConvert.SerializeObject(path));
 		
 		return await JS.InvokeAsync<bool>("google.maps.geometry.poly.containsLocation",

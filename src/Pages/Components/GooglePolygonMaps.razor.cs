@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using PeltaLin.Client.Helper;
 using PeltaLin.Shared;
-using PeltaLin.Shared.External;
 using System.Net.Http.Json;
 
 namespace PeltaLin.Client.Pages.Components
