@@ -114,25 +114,24 @@ namespace PeltaLin.Client.Pages
             }
             // A numeric saleLocationId in the link, with in-table ordering open today, selects the
             // table directly. A non-numeric or absent id falls through to the other link checks.
-            if (int.TryParse(saleLocationId, out var saleLocationIdInt) && restaurantScheduleList.Any(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.InLocalAvaliable))
+            if (int.TryParse(saleLocationId, out var saleLocationIdInt) && restaurantScheduleList.Any(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.InLocalAvaliable))
             {
                 var saleLocation = restaurantConfigResponse.SaleLocationResponse.FirstOrDefault(w => w.Id == saleLocationIdInt);
                 if(saleLocation != null)
                 {
-                    // Only reached when line 104 found a today entry that allows in-table orders,
-                    // so First cannot throw here. The match is on day of month only, so an entry
-                    // for the same day number in another month would also match.
-                    SetDay(restaurantScheduleList.First(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.InLocalAvaliable));
+                    // Only reached when the check above found a today entry that allows in-table
+                    // orders, so First cannot throw here.
+                    SetDay(restaurantScheduleList.First(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.InLocalAvaliable));
                     this.ShowSetSalesLocation = true;
                     // The delivery method must be set before the sale location. SetDeliveryMethod
-                    // clears the ticket and raises the sale-location dialog, which line 113 then
-                    // closes again.
+                    // clears the ticket and raises the sale-location dialog, which is then closed
+                    // again.
                     await SetDeliveryMethod(DeliveryMethods.InLocal);
                     await SetSaleLocation(saleLocation);
                     this.ShowSaleLocationDialog = false;
                     // The sale-location banner stays visible for three seconds while
-                    // initialisation waits. Line 159 and the final StateHasChanged therefore run
-                    // only after this pause.
+                    // initialisation waits. The final StateHasChanged therefore runs only after
+                    // this pause.
                     await Task.Delay(3000);
                     this.ShowSetSalesLocation = false;
                     IsQRScan = true;
@@ -142,9 +141,9 @@ namespace PeltaLin.Client.Pages
                     OpenShowDaySelectDialog();
                 }
             }
-            else if (deliverymethods == "2" && restaurantScheduleList.Any(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.InLocalAvaliable))
+            else if (deliverymethods == "2" && restaurantScheduleList.Any(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.InLocalAvaliable))
             {
-                SetDay(restaurantScheduleList.First(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.InLocalAvaliable));
+                SetDay(restaurantScheduleList.First(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.InLocalAvaliable));
                 await SetDeliveryMethod(DeliveryMethods.InLocal);
             }
             else if (!string.IsNullOrEmpty(RestaurantGuid))
@@ -152,7 +151,7 @@ namespace PeltaLin.Client.Pages
                 this.OrderState.IsOrderRestaurant = true;
                 this.ShowOrderRestaurant = true;
             }
-            else if (_businessData != null && restaurantScheduleList.Any(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.DeliveryAvaliable))
+            else if (_businessData != null && restaurantScheduleList.Any(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.DeliveryAvaliable))
             {
                 if (_isPolygonMode)
                 {
@@ -162,9 +161,8 @@ namespace PeltaLin.Client.Pages
                     if (polygonZone is null)
                     {
                         _placeErrorMsg = "Dirección fuera de la zona!";
-                        // Returning here leaves IsLoading as set at line 103 and skips
-                        // StateHasChanged. The page stays on the error message without any day or
-                        // method being chosen.
+                        // Returning here skips StateHasChanged. The page stays on the error message
+                        // without any day or method being chosen.
                         return;
                     }
 
@@ -178,7 +176,7 @@ namespace PeltaLin.Client.Pages
                     this.OrderState.SetPostalCode(postalCode);
                 }
                 
-                SetDay(restaurantScheduleList.First(w => w.DateOfDay.Day == this._restaurantTimeService.Now.Day && w.DeliveryAvaliable));
+                SetDay(restaurantScheduleList.First(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.DeliveryAvaliable));
                 await SetDeliveryMethod(DeliveryMethods.Delivery);
             }
             else
@@ -230,10 +228,10 @@ namespace PeltaLin.Client.Pages
             this.OrderState.Order.DeliveryMethodSelected = deliveryMethods;
             if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
             {
-                // With no postal code chosen yet, the customer is asked for an address:
-                // autocomplete in polygon mode, otherwise the postal code dialog. The
-                // business-data address is used only when a postal code is already set.
-                if (this.OrderState.postalCodeConfigurationSelected == null)
+                // The customer is asked for an address each time delivery is chosen:
+                // autocomplete in polygon mode, otherwise the postal code dialog. Only a company
+                // link, whose zone or postal code is already set, uses the company's address.
+                if (_businessData == null || (this.OrderState.postalCodeConfigurationSelected == null && this.OrderState.polygonZoneSelected == null))
                 {
                     if (_isPolygonMode)
                     {
@@ -246,8 +244,13 @@ namespace PeltaLin.Client.Pages
                         this.ShowPostalCodeDialog = true;
                     }
                 }
-                else if (_businessData != null)
+                else
                 {
+                    // The new ticket lost the amounts of the company's zone or postal code.
+                    if (this.OrderState.polygonZoneSelected != null)
+                        this.OrderState.SetPolygonZone(this.OrderState.polygonZoneSelected);
+                    else
+                        this.OrderState.SetPostalCode(this.OrderState.postalCodeConfigurationSelected);
                     this.OrderState.Order.OrderBusinessDataView = new OrderBusinessDataView()
                     {
                         Address = _businessData.Line1 + ", " + _businessData.Line2 + ", " + _businessData.Town + ", " + _businessData.PostalCode,

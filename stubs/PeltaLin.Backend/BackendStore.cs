@@ -25,7 +25,7 @@ public class BackendStore
         using var stream = typeof(BackendStore).Assembly.GetManifestResourceStream("seed.json");
         Seed = JsonSerializer.Deserialize<Seed>(stream, Json);
         if (configuration.GetValue<bool>("Backend:KitchenClosed"))
-            Seed.WeeklySchedule.ForEach(day => day.IsOpen = false);
+            Seed.Closures.Add(new SeedClosure { Days = Seed.DaysAhead });
         if (configuration.GetValue<bool>("Backend:MultiBrand"))
             Seed.SellUnderBrands();
         if (string.Equals(configuration.GetValue<string>("Backend:Gateway"), "Redsys", StringComparison.OrdinalIgnoreCase))

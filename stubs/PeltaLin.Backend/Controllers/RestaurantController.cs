@@ -70,7 +70,7 @@ public class RestaurantController : ControllerBase
         return Ok(Seed.Closures.Where(c => c.DaysFromToday < 7 && c.DaysFromToday + c.Days > 0).Select(c => new ScheduleException
         {
             StratException = today.AddDays(c.DaysFromToday),
-            EndException = today.AddDays(c.DaysFromToday + c.Days - 1),
+            EndException = today.AddDays(c.DaysFromToday + c.Days).AddMinutes(-1),
             ClickAndCollectAvaliable = c.ClickAndCollectAvaliable,
             DeliveryAvaliable = c.DeliveryAvaliable,
             InLocalAvaliable = c.InLocalAvaliable
