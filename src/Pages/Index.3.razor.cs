@@ -155,18 +155,23 @@ namespace PeltaLin.Client.Pages
             {
                 if (_isPolygonMode)
                 {
+                    // The zone is looked up through the map script of the address dialog's
+                    // autocomplete, so that dialog is shown while it is looked up.
+                    _showAddressAutocomplete = true;
+                    StateHasChanged();
                     // Latitude and Longitude are read with .Value, so business data without
                     // coordinates throws here in polygon mode.
                     var polygonZone = await FindZone(new LatLng() { Lat = (decimal)_businessData.Latitude.Value, Lng = (decimal)_businessData.Longitude.Value });
+                    _showAddressAutocomplete = false;
                     if (polygonZone is null)
                     {
+                        // Delivery is still chosen below, and its address dialog shows this.
                         _placeErrorMsg = "Dirección fuera de la zona!";
-                        // Returning here skips StateHasChanged. The page stays on the error message
-                        // without any day or method being chosen.
-                        return;
                     }
-
-                    this.OrderState.SetPolygonZone(polygonZone);
+                    else
+                    {
+                        this.OrderState.SetPolygonZone(polygonZone);
+                    }
                 }
                 else
                 {

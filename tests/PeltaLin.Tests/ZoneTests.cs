@@ -120,6 +120,29 @@ public class ZoneTests : IClassFixture<ZoneShopFactory>
     }
 
     [Fact]
+    public void CompanyLinkDeliversToTheCompanyWithItsZonesAmounts()
+    {
+        using var page = Page();
+        var shop = page.Render<Index>(p => p.Add(i => i.BusinessDataGuid, "c1a7e2b4-3d5f-4a6b-8c9d-0e1f2a3b4c5d"));
+        shop.WaitForAssertion(() => Assert.Contains("Calle Luna 20, 28002 Pedido mínimo 12,00 € - Envío 3", shop.Find(".title-cards").Text()), ShopPage.Wait);
+        Assert.Empty(shop.FindAll("#address-autocomplete"));
+        ShopTests.Add(shop, "Hamburguesa vegana");
+        ShopTests.Add(shop, "Ensalada mixta");
+        shop.OpenCart();
+        shop.Click("Siguiente");
+        shop.Click(shop.FindAll("#choose-service li").Last().TextContent.Trim());
+        shop.Fill("Name", "Jaime");
+        shop.Fill("Mail", "jaime@example.com");
+        shop.Fill("Phone", "655000111");
+        ShopTests.Pay(shop, "Pagar en la entrega");
+        shop.Click("Pagar en efectivo");
+
+        var order = ShopTests.WaitForStoredOrder(page, shop);
+        Assert.Equal((1, 3m, "Calle Luna 20"), (order.PolygonZoneId, order.ShippingCosts, order.DeliveryAddress.Line1));
+        Assert.Equal(1, order.OrderBusinessDataView.BusinessDataId);
+    }
+
+    [Fact]
     public void PolygonInfoDrawsTheSeededZonesWithTheirTerms()
     {
         using var page = Page();
