@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Http;
 using PeltaLin.Client.Helper;
 using PeltaLin.Client.Shared;
-using PeltaLin.Shared.View;
 
 namespace PeltaLin.Client.Pages;
 

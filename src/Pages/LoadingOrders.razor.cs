@@ -31,6 +31,10 @@ public class LoadingOrders : ComponentBase
 
     protected override async Task OnInitializedAsync()
     {
+        // Confirmed once the circuit is interactive; a failure while prerendering would answer the
+        // page with an error instead of the loading screen.
+        if (!RendererInfo.IsInteractive)
+            return;
         client = HttpClientHelper.GetClient();
         // The response body is used as-is as the order id in the next path, so it must be a bare
         // id string.

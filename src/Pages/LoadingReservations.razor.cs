@@ -31,6 +31,10 @@ public class LoadingReservations : ComponentBase
 
     protected override async Task OnInitializedAsync()
     {
+        // Confirmed once the circuit is interactive; a failure while prerendering would answer the
+        // page with an error instead of the loading screen.
+        if (!RendererInfo.IsInteractive)
+            return;
         client = HttpClientHelper.GetClient();
         // The returned text goes unchanged into the management path, so the server must send a
         // bare reservation id.

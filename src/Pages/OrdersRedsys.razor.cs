@@ -72,10 +72,8 @@ namespace PeltaLin.Client.Pages
             {
                 request.Ds_Signature = _Ds_Signature;
             }
-            // This post is not awaited, so the navigation below goes ahead without waiting for the
-            // confirmation. The order page may then show the state from before confirmation until
-            // its next poll.
-            client.PostAsJsonAsync("orders/ConfirmPayRedsysInternalCall", request);
+            // The confirmation is awaited, so the order page opens with the payment recorded.
+            await client.PostAsJsonAsync("orders/ConfirmPayRedsysInternalCall", request);
             IsLoading = true;
             NavigationManager.NavigateTo("/Orders/"+OrderGuid, false, false);
     	}

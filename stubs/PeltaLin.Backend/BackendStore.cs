@@ -30,6 +30,8 @@ public class BackendStore
             Seed.SellUnderBrands();
         if (string.Equals(configuration.GetValue<string>("Backend:Gateway"), "Redsys", StringComparison.OrdinalIgnoreCase))
             Seed.RedsysEnabled = Seed.RedsysBizumEnabled = Seed.RedsysApplePayEnabled = true;
+        if (string.Equals(configuration.GetValue<string>("Backend:Gateway"), "None", StringComparison.OrdinalIgnoreCase))
+            Seed.Config.StripeApiKey = null;
     }
 
     /// <summary>
@@ -92,7 +94,7 @@ public class BackendStore
                     continue;
                 int taken;
                 lock (Orders)
-                    taken = Orders.Count(o => !o.Order.IsCancel && o.Order.DeliveryMethodSelected == method && o.Order.HourDateTime == slot);
+                    taken = Orders.Count(o => !o.Order.IsCancel && !o.AwaitingPayment && o.Order.DeliveryMethodSelected == method && o.Order.HourDateTime == slot);
                 slots.Add(new AvaliableTime { Hour = slot.ToString("HH:mm"), HourDateTime = slot, IsOccupied = Seed.SlotCapacity > 0 && taken >= Seed.SlotCapacity });
             }
         }
@@ -107,6 +109,8 @@ public class StoredOrder
 {
     public OrderView Order { get; set; }
     public string Owner { get; set; }
+    /// <summary>An order paid online whose payment has not come back yet.</summary>
+    public bool AwaitingPayment { get; set; }
 }
 
 /// <summary>

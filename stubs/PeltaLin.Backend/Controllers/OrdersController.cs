@@ -27,7 +27,65 @@ public class OrdersController : ControllerBase
     {
         if (!CanTake(order))
             return new InitiateCashpaymentResponse { HasErrors = true };
-        return new InitiateCashpaymentResponse { orderGuid = Store(order).OrderGuid };
+        return new InitiateCashpaymentResponse { orderGuid = Store(order, awaitingPayment: false).OrderGuid };
+    }
+
+    /// <summary>
+    /// Stores an order paid online, which waits for its payment at the gateway in use. Cancelling
+    /// the payment sends the guest to the page that offers to try again. A restaurant with no
+    /// gateway refuses it.
+    /// </summary>
+    [HttpPost("initiatepayment")]
+    public InitiatepaymentResponse Initiatepayment(OrderView order)
+    {
+        var seed = _store.Seed;
+        if (!CanTake(order) || string.IsNullOrEmpty(seed.Config.StripeApiKey) && !seed.RedsysEnabled)
+            return new InitiatepaymentResponse { HasErrors = true };
+        var stored = Store(order, awaitingPayment: true);
+        var host = $"{Request.Scheme}://{Request.Host}";
+        return _store.Payments.Start(new PaymentSession
+        {
+            Reference = stored.OrderGuid,
+            Amount = stored.GetTotalPriceWhitShippingCosts(),
+            Description = $"Pedido {stored.FriendlyCode} en {seed.RestaurantName}",
+            SuccessUrl = host + "/LoadingOrders/{CHECKOUT_SESSION_ID}",
+            ReturnUrl = $"{host}/OrdersRedsys/{stored.OrderGuid}",
+            CancelUrl = $"{host}/cancelpaycustomer/{stored.OrderGuid}"
+        }, seed.RedsysEnabled, host);
+    }
+
+    /// <summary>
+    /// Marks the order of a paid card checkout session paid and gives its guid; again for a second
+    /// call.
+    /// </summary>
+    [HttpGet("ConfirmPay/{sessionId}")]
+    public IActionResult ConfirmPay(string sessionId)
+    {
+        var session = _store.Payments.Find(sessionId);
+        return session?.Paid == true && Paid(session) ? Content(session.Reference, "text/plain") : NotFound();
+    }
+
+    /// <summary>
+    /// Marks paid the order that the bank gateway's signed answer says is paid.
+    /// </summary>
+    [HttpPost("ConfirmPayRedsysInternalCall")]
+    public IActionResult ConfirmPayRedsysInternalCall(RedsysRequest answer)
+    {
+        var session = _store.Payments.PaidSession(answer);
+        return session != null && Paid(session) ? Ok() : BadRequest();
+    }
+
+    private bool Paid(PaymentSession session)
+    {
+        lock (_store.Orders)
+        {
+            var stored = _store.Orders.FirstOrDefault(o => o.Order.OrderGuid == session.Reference);
+            if (stored == null)
+                return false;
+            stored.AwaitingPayment = false;
+            stored.Order.PaidOut = true;
+            return true;
+        }
     }
 
     [HttpGet("GetOrderResume/{orderGuid}")]
@@ -75,7 +133,7 @@ public class OrdersController : ControllerBase
             _ => true
         };
 
-    private OrderView Store(OrderView order)
+    private OrderView Store(OrderView order, bool awaitingPayment)
     {
         lock (_store.Orders)
         {
@@ -88,7 +146,7 @@ public class OrdersController : ControllerBase
             var coupon = _store.Seed.Coupons.FirstOrDefault(c => string.Equals(c.Code, order.CouponCode, StringComparison.OrdinalIgnoreCase));
             if (coupon?.UsesLeft > 0)
                 coupon.UsesLeft--;
-            _store.Orders.Add(new StoredOrder { Order = order, Owner = SignedInEmail() });
+            _store.Orders.Add(new StoredOrder { Order = order, Owner = SignedInEmail(), AwaitingPayment = awaitingPayment });
         }
         return order;
     }
