@@ -97,6 +97,7 @@ public class PaymentTests : IClassFixture<ShopFactory>
         shop.Click("Recoger");
         shop.WaitForAssertion(() => Assert.Contains("Tienes un pedido sin terminar", shop.Markup), ShopPage.Wait);
         shop.Click("Recuperar pedido");
+        shop.WaitForAssertion(() => Assert.DoesNotContain("Tienes un pedido sin terminar", shop.Markup), ShopPage.Wait);
         shop.Click("1 comensal");
         shop.OpenCart();
         Assert.Contains("Pizza barbacoa", shop.Find("#cart").TextContent);
