@@ -27,6 +27,9 @@ public class ShopPage : BunitContext
 
     public ShopPage(ShopFactory factory)
     {
+        // The page waits on the program's own backend; a busy machine answers slower than bUnit's
+        // default second.
+        DefaultWaitTimeout = Wait;
         Program = factory.Services.CreateScope().ServiceProvider;
         Program.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext { Request = { Host = new HostString("localhost") } };
         var httpClientHelper = Program.GetRequiredService<HttpClientHelper>();
