@@ -8,6 +8,7 @@ using PeltaLin.Client;
 using PeltaLin.Client.Auth;
 using PeltaLin.Client.Helper;
 using PeltaLin.Server.Services;
+using TaltaZa.Client.Areas.Accounts;
 
 var builder = WebApplication.CreateBuilder(args);
 
@@ -22,6 +23,7 @@ builder.Services.AddScoped<RestaurantTimeService>();
 builder.Services.AddBlazoredLocalStorage();
 builder.Services.AddAuthorizationCore();
 builder.Services.AddScoped<AuthenticationStateProvider, TokenAuthenticationStateProvider>();
+builder.Services.AddScoped<IAuthService, AuthService>();
 builder.Services.AddSingleton<JwtSecurityTokenHandler>();
 builder.Services.AddSingleton<JwtBearerValidationService>();
 builder.Services.AddValidatorsFromAssemblyContaining<Program>();

@@ -240,6 +240,8 @@ namespace PeltaLin.Client.Pages
                         // re-render.
                         formBuilder.AddAttribute(108, "onchange", EventCallback.Factory.CreateBinder(this, new Action<string>(value => _newClientAddress.PostalCode = value), _newClientAddress.PostalCode));
                         formBuilder.SetUpdatesAttributeName("value");
+                        // An empty first choice, so the select shows no code until one is chosen.
+                        formBuilder.AddMarkupContent(109, "<option value=\"\"></option>");
 
                         foreach (var postalCodeConfiguration in _restaurantConfigResponse.PostalCodeConfigurationResponse)
                         {

@@ -69,7 +69,7 @@ public class MyOrders : ComponentBase
         builder.OpenElement(8, "main");
         builder.OpenElement(9, "div");
         builder.AddAttribute(10, "class", "d--f jc--c fw--w margin--lr");
-        builder.AddMarkupContent(11, "<div class=\"d--f fd--c jc--fs fb--0\">\r\n        Left NavBar\r\n    </div>");
+        builder.AddMarkupContent(11, "<div class=\"d--f fd--c jc--fs fb--0\"></div>");
 
         // Null before loading finishes or if the body was JSON null. An empty list still renders
         // the heading with no rows.
@@ -289,13 +289,13 @@ public class MyOrders : ComponentBase
 }
 
 .collapse-disable:after {
-    content: "\2212";
+    content: "\002B";
     text-align: right;
     margin-left: auto; /* Push to flex end*/
 }
 
 .collapse-enable:after {
-    content: "\002B";
+    content: "\2212";
     text-align: right;
     margin-left: auto; /* Push to flex end*/
 }

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using PeltaLin.Shared;
-using PeltaLin.Shared.External;
 
 namespace PeltaLin.Client.Pages.Components;
 

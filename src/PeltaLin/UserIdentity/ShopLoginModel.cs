@@ -7,8 +7,8 @@ namespace PeltaLin.UserIdentity;
 /// </summary>
 public class ShopLoginModel
 {
-    [Required]
+    [Required(ErrorMessage = "Introduce tu correo electrónico")]
     public string Email { get; set; }
-    [Required]
+    [Required(ErrorMessage = "Introduce tu contraseña")]
     public string Password { get; set; }
 }

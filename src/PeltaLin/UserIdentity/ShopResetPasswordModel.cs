@@ -11,8 +11,8 @@ public class ShopResetPasswordModel
     public string Email { get; set; }
     [Required]
     public string Token { get; set; }
-    [Required]
+    [Required(ErrorMessage = "Introduce la nueva contraseña")]
     public string Password { get; set; }
-    [Required, Compare(nameof(Password))]
+    [Required(ErrorMessage = "Confirma la nueva contraseña"), Compare(nameof(Password), ErrorMessage = "Las contraseñas no coinciden")]
     public string ConfirmPassword { get; set; }
 }

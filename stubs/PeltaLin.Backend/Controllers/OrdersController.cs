@@ -57,6 +57,20 @@ public class OrdersController : ControllerBase
         return order == null ? NotFound() : order;
     }
 
+    /// <summary>
+    /// The orders of the signed-in customer, newest first.
+    /// </summary>
+    [HttpGet("MyOrders")]
+    public ActionResult<List<OrderView>> MyOrders()
+    {
+        var email = SignedInEmail();
+        if (email == null)
+            return Unauthorized();
+        lock (_store.Orders)
+            return _store.Orders.Where(o => string.Equals(o.Owner, email, StringComparison.OrdinalIgnoreCase))
+                .Select(o => o.Order).Reverse().OrderByDescending(o => o.CreatedTime).ToList();
+    }
+
     private OrderView Find(string orderGuid)
     {
         lock (_store.Orders)

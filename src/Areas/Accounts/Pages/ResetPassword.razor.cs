@@ -65,7 +65,7 @@ namespace PeltaLin.Client.Areas.Accounts.Pages
                 builder.OpenComponent<EditForm>(6);
                 builder.AddAttribute(7, "class", "column-gap");
                 builder.AddAttribute(8, "Model", resetPasswordModel);
-                builder.AddAttribute(9, "OnSubmit", EventCallback.Factory.Create<EditContext>(this, HandleResetPassword));
+                builder.AddAttribute(9, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleResetPassword));
                 // The form context is ignored; fields bind straight to resetPasswordModel, which
                 // is the same object passed as Model.
                 builder.AddAttribute(10, "ChildContent", (RenderFragment<EditContext>)(context => BuildResetForm));
@@ -136,10 +136,14 @@ namespace PeltaLin.Client.Areas.Accounts.Pages
 
         private async Task HandleResetPassword()
         {
-            // Every submit waits three seconds before the request; loading is never set, so
-            // nothing blocks a second submit meanwhile.
+            // Every submit waits three seconds before the request; loading blocks a second submit
+            // meanwhile.
+            if (loading)
+                return;
+            loading = true;
             await Task.Delay(3000);
             ShopRegisterResult result = await AuthService.ResetPassword(resetPasswordModel);
+            loading = false;
 
             if (result.Successful)
             {
