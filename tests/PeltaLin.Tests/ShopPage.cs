@@ -1,12 +1,15 @@
 using System.IdentityModel.Tokens.Jwt;
 using Blazored.LocalStorage;
 using Bunit;
+using FluentValidation;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using PeltaLin.Client.Auth;
 using PeltaLin.Client.Helper;
 using PeltaLin.Server.Services;
+using TaltaZa.Client.Areas.Accounts;
 
 namespace PeltaLin.Tests;
 
@@ -26,10 +29,17 @@ public class ShopPage : BunitContext
         var httpClientHelper = Program.GetRequiredService<HttpClientHelper>();
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddBlazoredLocalStorage();
-        Services.AddAuthorizationCore();
+        // bUnit's own placeholders would otherwise stand in for the program's authorization.
+        Services.AddSingleton(Program.GetRequiredService<IAuthorizationService>());
+        Services.AddSingleton(Program.GetRequiredService<IAuthorizationPolicyProvider>());
         Services.AddScoped<AuthenticationStateProvider>(sp => new TokenAuthenticationStateProvider(sp.GetRequiredService<ILocalStorageService>(),
             Program.GetRequiredService<JwtBearerValidationService>(), Program.GetRequiredService<JwtSecurityTokenHandler>(), httpClientHelper));
         Services.AddCascadingAuthenticationState();
+        Services.AddScoped<IAuthService>(sp => new AuthService(httpClientHelper, sp.GetRequiredService<ILocalStorageService>(),
+            sp.GetRequiredService<AuthenticationStateProvider>()));
+        // Components that look services up through IServiceProvider (the form validator) see only
+        // bUnit's container, so the program's validators are registered there as Program.cs does.
+        Services.AddValidatorsFromAssemblyContaining<global::Program>();
         Services.AddFallbackServiceProvider(Program);
     }
 
