@@ -1,4 +1,4 @@
-// Stand-in for the restaurant platform's backend: orders placed by guests, kept in memory.
+// Stand-in for the restaurant platform's backend: orders placed by guests and signed-in customers, kept in memory.
 using Microsoft.AspNetCore.Mvc;
 using PeltaLin.Server.Services;
 using PeltaLin.Shared;
