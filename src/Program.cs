@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IdentityModel.Tokens.Jwt;
 using Blazored.LocalStorage;
 using FluentValidation;
@@ -10,10 +11,14 @@ using PeltaLin.Client.Helper;
 using PeltaLin.Server.Services;
 using TaltaZa.Client.Areas.Accounts;
 
+// The shop is Spanish: dates and week days are shown in Spanish.
+CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.GetCultureInfo("es-ES");
+
 var builder = WebApplication.CreateBuilder(args);
 
 builder.Services.AddRazorPages();
-builder.Services.AddServerSideBlazor();
+// The prerendered pages' persisted state (the whole menu on /Menu) comes back when the circuit starts.
+builder.Services.AddServerSideBlazor().AddHubOptions(o => o.MaximumReceiveMessageSize = 1024 * 1024);
 builder.Services.AddHttpContextAccessor();
 builder.Services.AddHttpClient("TemplateClient");
 builder.Services.AddSingleton<IClock>(SystemClock.Instance);

@@ -20,7 +20,6 @@ namespace PeltaLin.Tests;
 
 public class AccountsTests : IClassFixture<ShopFactory>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
     private readonly ShopFactory _factory;
 
     public AccountsTests(ShopFactory factory)
@@ -61,19 +60,19 @@ public class AccountsTests : IClassFixture<ShopFactory>
         login.Find("input[type=email]").Change(email);
         login.Find("input[type=password]").Change("mala");
         login.Find("form").Submit();
-        login.WaitForAssertion(() => Assert.Contains("El correo electrónico o la contraseña no son correctos", login.Markup), Wait);
+        login.WaitForAssertion(() => Assert.Contains("El correo electrónico o la contraseña no son correctos", login.Markup), ShopPage.Wait);
         Assert.Empty(page.JSInterop.Invocations["localStorage.setItem"]);
 
         login.Find("input[type=password]").Change("secreta1");
         login.Find("form").Submit();
-        login.WaitForAssertion(() => Assert.Equal("http://localhost/", navigation.Uri), Wait);
+        login.WaitForAssertion(() => Assert.Equal("http://localhost/", navigation.Uri), ShopPage.Wait);
         var stored = page.JSInterop.Invocations["localStorage.setItem"].Single().Arguments;
         Assert.Equal("authToken", stored[0]);
 
         using var signedIn = new ShopPage(_factory);
         SignIn(signedIn, (string)stored[1]);
         var greeting = signedIn.Render<TestAuthorization>();
-        greeting.WaitForAssertion(() => Assert.Contains("Hello, Marta Ruiz!", greeting.Markup), Wait);
+        greeting.WaitForAssertion(() => Assert.Contains("Hello, Marta Ruiz!", greeting.Markup), ShopPage.Wait);
     }
 
     [Fact]
@@ -93,7 +92,7 @@ public class AccountsTests : IClassFixture<ShopFactory>
         SignIn(page, token);
 
         var route = RenderRoute<MyOrders>(page);
-        route.WaitForAssertion(() => Assert.Equal(2, route.FindAll("button.collapse-parent").Count), Wait);
+        route.WaitForAssertion(() => Assert.Equal(2, route.FindAll("button.collapse-parent").Count), ShopPage.Wait);
         Assert.Contains("13,00 €", route.Find("button.collapse-parent").TextContent);
         var bodies = route.FindAll(".collapse-body");
         Assert.Contains("Tortilla", bodies[0].TextContent);
@@ -115,14 +114,14 @@ public class AccountsTests : IClassFixture<ShopFactory>
         var user = page.Get<BackendStore>().Seed.Users.Single(u => u.Email == email);
 
         var route = RenderRoute<MyAddress>(page);
-        route.WaitForAssertion(() => Assert.Contains("Gran Vía, 1", route.Markup), Wait);
+        route.WaitForAssertion(() => Assert.Contains("Gran Vía, 1", route.Markup), ShopPage.Wait);
         Assert.DoesNotContain("Calle de Alcalá", route.Markup);
-        route.FindAll("main button").Last().Click();
+        route.Retry(() => route.FindAll("main button").Last().Click());
         route.Find("form").Submit();
         Assert.Contains("Introduce un nombre para la dirección", route.Markup);
         Assert.Contains("Introduce el código postal", route.Markup);
 
-        void Field(int index, string value) => route.FindAll("#new-address input")[index].Change(value);
+        void Field(int index, string value) => route.Retry(() => route.FindAll("#new-address input")[index].Change(value));
         Field(0, "Casa");
         Field(1, "Calle Mayor, 3");
         Field(3, "Madrid");
@@ -133,18 +132,18 @@ public class AccountsTests : IClassFixture<ShopFactory>
         Assert.Contains("El número de teléfono no es válido", route.Markup);
         Field(5, "600 123 456");
         route.Find("form").Submit();
-        route.WaitForAssertion(() => Assert.Contains("Calle Mayor, 3", route.Markup), Wait);
+        route.WaitForAssertion(() => Assert.Equal(2, route.FindAll("h4").Count), ShopPage.Wait);
         var saved = user.Addresses[1];
         Assert.Equal(("Calle Mayor, 3", "28002"), (saved.Line1, saved.PostalCode));
 
-        route.FindAll("button.transparent")[2].Click();
+        route.Retry(() => route.FindAll("button.transparent")[2].Click());
         Field(2, "2º A");
         route.Find("form").Submit();
-        route.WaitForAssertion(() => Assert.Equal("2º A", user.Addresses[1].Line2), Wait);
-        Assert.Equal(saved.Id, user.Addresses[1].Id);
+        route.WaitForAssertion(() => Assert.Contains("2º A", route.Find("main").TextContent), ShopPage.Wait);
+        Assert.Equal(("2º A", saved.Id), (user.Addresses[1].Line2, user.Addresses[1].Id));
 
-        route.FindAll("button.transparent")[3].Click();
-        route.WaitForAssertion(() => Assert.DoesNotContain("Calle Mayor, 3", route.Markup), Wait);
+        route.Retry(() => route.FindAll("button.transparent")[3].Click());
+        route.WaitForAssertion(() => Assert.Single(route.FindAll("h4")), ShopPage.Wait);
         Assert.Equal("Gran Vía, 1", Assert.Single(user.Addresses).Line1);
     }
 
@@ -156,7 +155,7 @@ public class AccountsTests : IClassFixture<ShopFactory>
         var login = page.Render<Login>();
         login.Find("input[type=email]").Change(email);
         login.Find("button.link-button").Click();
-        login.WaitForAssertion(() => Assert.Contains("Te hemos enviado un enlace para cambiar la contraseña", login.Markup), Wait);
+        login.WaitForAssertion(() => Assert.Contains("Te hemos enviado un enlace para cambiar la contraseña", login.Markup), ShopPage.Wait);
         var token = page.Get<BackendStore>().Seed.Users.Single(u => u.Email == email).ResetToken;
 
         async Task<IRenderedComponent<ResetPassword>> Reset(string query, string password, string confirmation)
@@ -202,7 +201,7 @@ public class AccountsTests : IClassFixture<ShopFactory>
         using var page = new ShopPage(_factory);
         SignIn(page, forged);
         var greeting = page.Render<TestAuthorization>();
-        greeting.WaitForAssertion(() => Assert.Contains("You're not signed in.", greeting.Markup.Replace("&#x27;", "'")), Wait);
+        greeting.WaitForAssertion(() => Assert.Contains("You're not signed in.", greeting.Markup.Replace("&#x27;", "'")), ShopPage.Wait);
 
         var client = _factory.CreateClient();
         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", forged);
