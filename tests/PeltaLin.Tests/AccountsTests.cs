@@ -103,6 +103,38 @@ public class AccountsTests : IClassFixture<ShopFactory>
     }
 
     [Fact]
+    public async Task CheckoutOffersTheSavedAddressesAndFillsAndLocksTheCustomersData()
+    {
+        var (email, token) = await NewCustomer("Rosa Pardo");
+        var client = _factory.CreateClient();
+        client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+        await client.PostAsJsonAsync("api/ClientAddress", new ClientAddress { AddressAlia = "Mi casa", Line1 = "Calle Sol, 8", Line2 = "1º", Town = "Madrid", PostalCode = "28001", ContactName = "Rosa Pardo", Phone = "600999888" });
+        using var page = new ShopPage(_factory);
+        SignIn(page, token);
+
+        var shop = ShopTests.Open(page, "Domicilio");
+        shop.Click("Mi casa");
+        shop.Click("2 comensal");
+        ShopTests.Add(shop, "Pizza margarita");
+        ShopTests.Add(shop, "Patatas bravas");
+        shop.OpenCart();
+        shop.Click("Siguiente");
+        shop.Click("20:00");
+        foreach (var (id, value) in new[] { ("Name", "Rosa Pardo"), ("Line1", "Calle Sol, 8"), ("Mail", email), ("Phone", "600999888") })
+        {
+            Assert.Equal(value, shop.Find("#" + id).GetAttribute("value"));
+            Assert.True(shop.Find("#" + id).HasAttribute("disabled"));
+        }
+        ShopTests.Pay(shop, "Pagar en la entrega");
+        shop.Click("Pagar en efectivo");
+
+        var order = ShopTests.WaitForStoredOrder(page, shop);
+        Assert.Equal(("Calle Sol, 8", "1º", "28001", email), (order.DeliveryAddress.Line1, order.DeliveryAddress.Line2, order.DeliveryAddress.PostalCode, order.Mail));
+        lock (page.Get<BackendStore>().Orders)
+            Assert.Equal(email, page.Get<BackendStore>().Orders.Single(o => o.Order == order).Owner);
+    }
+
+    [Fact]
     public async Task MyAddressAddsWithItsValidationEditsAndDeletesTheCustomersAddresses()
     {
         var (email, token) = await NewCustomer("Irene Pons");
