@@ -125,7 +125,7 @@ public class OrdersController : ControllerBase
         if (email == null)
             return Unauthorized();
         lock (_store.Orders)
-            return _store.Orders.Where(o => string.Equals(o.Owner, email, StringComparison.OrdinalIgnoreCase))
+            return _store.Orders.Where(o => !o.AwaitingPayment && string.Equals(o.Owner, email, StringComparison.OrdinalIgnoreCase))
                 .Select(o => o.Order).Reverse().OrderByDescending(o => o.CreatedTime).ToList();
     }
 
