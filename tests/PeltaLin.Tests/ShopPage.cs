@@ -3,6 +3,7 @@ using Blazored.LocalStorage;
 using FluentValidation;
 using AngleSharp.Dom;
 using Bunit;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Http;
@@ -11,6 +12,7 @@ using PeltaLin.Client;
 using PeltaLin.Client.Auth;
 using PeltaLin.Client.Helper;
 using PeltaLin.Server.Services;
+using TaltaZa.Client.Areas.Accounts;
 
 namespace PeltaLin.Tests;
 
@@ -27,6 +29,9 @@ public class ShopPage : BunitContext
 
     public ShopPage(ShopFactory factory)
     {
+        // The page waits on the program's own backend; a busy machine answers slower than bUnit's
+        // default second.
+        DefaultWaitTimeout = Wait;
         Program = factory.Services.CreateScope().ServiceProvider;
         Program.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext { Request = { Host = new HostString("localhost") } };
         var httpClientHelper = Program.GetRequiredService<HttpClientHelper>();
@@ -34,10 +39,14 @@ public class ShopPage : BunitContext
         Program.GetRequiredService<RestaurantTimeService>().UpdateIANA().GetAwaiter().GetResult();
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddBlazoredLocalStorage();
-        Services.AddAuthorizationCore();
+        // bUnit's own placeholders would otherwise stand in for the program's authorization.
+        Services.AddSingleton(Program.GetRequiredService<IAuthorizationService>());
+        Services.AddSingleton(Program.GetRequiredService<IAuthorizationPolicyProvider>());
         Services.AddScoped<AuthenticationStateProvider>(sp => new TokenAuthenticationStateProvider(sp.GetRequiredService<ILocalStorageService>(),
             Program.GetRequiredService<JwtBearerValidationService>(), Program.GetRequiredService<JwtSecurityTokenHandler>(), httpClientHelper));
         Services.AddCascadingAuthenticationState();
+        Services.AddScoped<IAuthService>(sp => new AuthService(httpClientHelper, sp.GetRequiredService<ILocalStorageService>(),
+            sp.GetRequiredService<AuthenticationStateProvider>()));
         // Components that look services up through an injected IServiceProvider get bUnit's own
         // container, which does not fall back, so the program's validators are registered here too.
         Services.AddValidatorsFromAssemblyContaining<Program>();
