@@ -1,10 +1,15 @@
+using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Hosting;
 using PeltaLin.Backend;
+using PeltaLin.Client.Pages;
 using PeltaLin.Client.Pages.Components;
 using PeltaLin.Shared;
+using PeltaLin.UserIdentity;
 using Index = PeltaLin.Client.Pages.Index;
 
 namespace PeltaLin.Tests;
@@ -56,7 +61,7 @@ public class ZoneTests : IClassFixture<ZoneShopFactory>
     }
 
     /// <summary>Picks a seeded address from the suggestions, as the map module hands it on.</summary>
-    private static void Pick(ShopPage page, IRenderedComponent<Index> shop, string address)
+    private static void Pick(ShopPage page, IRenderedComponent<IComponent> shop, string address)
     {
         var a = page.Get<BackendStore>().Seed.MapAddresses.Single(a => $"{a.Route} {a.StreetNumber}".Trim() == address);
         var components = new[] { (a.Route, "route"), (a.StreetNumber, "street_number"), (a.Locality, "locality"), (a.PostalCode, "postal_code") }
@@ -140,6 +145,34 @@ public class ZoneTests : IClassFixture<ZoneShopFactory>
         var order = ShopTests.WaitForStoredOrder(page, shop);
         Assert.Equal((1, 3m, "Calle Luna 20"), (order.PolygonZoneId, order.ShippingCosts, order.DeliveryAddress.Line1));
         Assert.Equal(1, order.OrderBusinessDataView.BusinessDataId);
+    }
+
+    [Fact]
+    public async Task AnAddressSavedThroughTheMapIsOfferedAtCheckoutWithItsZone()
+    {
+        var client = _factory.CreateClient();
+        var email = $"{Guid.NewGuid():N}@example.com";
+        await client.PostAsJsonAsync("api/Accounts/Register", new ShopRegisterModel { Name = "Luis", Email = email, Password = "secreta1", ConfirmPassword = "secreta1" });
+        var login = await client.PostAsJsonAsync("api/Accounts/Login", new ShopLoginModel { Email = email, Password = "secreta1" });
+        using var page = Page();
+        page.JSInterop.Setup<string>("localStorage.getItem", "authToken").SetResult((await login.Content.ReadFromJsonAsync<ShopLoginResult>()).Token);
+
+        var addresses = page.Render<AuthorizeRouteView>(p => p.Add(r => r.RouteData, new RouteData(typeof(MyAddress), new Dictionary<string, object>())));
+        addresses.Click("AÑADIR DIRECCIÓN");
+        Pick(page, addresses, "Calle de Bravo Murillo 200");
+        addresses.WaitForAssertion(() => Assert.Contains("Dirección fuera de la zona", addresses.Markup), ShopPage.Wait);
+        Pick(page, addresses, "Calle de Alcalá 60");
+        addresses.Click("Siguiente");
+        foreach (var (index, value) in new[] { (0, "Trabajo"), (5, "Luis"), (6, "611222333") })
+            addresses.Retry(() => addresses.FindAll("#new-address input")[index].Change(value));
+        addresses.Find("form").Submit();
+        var user = page.Get<BackendStore>().Seed.Users.Single(u => u.Email == email);
+        addresses.WaitForAssertion(() => Assert.Equal(("Calle de Alcalá, 60", 40.419m), (user.Addresses.Single().Line1, user.Addresses.Single().Coordinates.Lat)), ShopPage.Wait);
+
+        var shop = ShopTests.Open(page, "Domicilio");
+        shop.Click("Trabajo");
+        shop.Click("1 comensal");
+        Assert.Contains("Calle de Alcalá, 60, 28014 Pedido mínimo 8,00 € - Envío 1,5", shop.Find(".title-cards").Text());
     }
 
     [Fact]
