@@ -9,6 +9,7 @@ using PeltaLin.Backend;
 using PeltaLin.Client.Pages;
 using PeltaLin.Client.Pages.Components;
 using PeltaLin.Shared;
+using PeltaLin.Shared.ShopClient;
 using PeltaLin.UserIdentity;
 using Index = PeltaLin.Client.Pages.Index;
 
@@ -154,10 +155,14 @@ public class ZoneTests : IClassFixture<ZoneShopFactory>
         var email = $"{Guid.NewGuid():N}@example.com";
         await client.PostAsJsonAsync("api/Accounts/Register", new ShopRegisterModel { Name = "Luis", Email = email, Password = "secreta1", ConfirmPassword = "secreta1" });
         var login = await client.PostAsJsonAsync("api/Accounts/Login", new ShopLoginModel { Email = email, Password = "secreta1" });
+        var token = (await login.Content.ReadFromJsonAsync<ShopLoginResult>()).Token;
+        client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+        await client.PostAsJsonAsync("api/ClientAddress", new ClientAddress { AddressAlia = "Casa", Line1 = "Calle Sol, 8", Town = "Madrid", PostalCode = "28001", ContactName = "Luis", Phone = "600999888" });
         using var page = Page();
-        page.JSInterop.Setup<string>("localStorage.getItem", "authToken").SetResult((await login.Content.ReadFromJsonAsync<ShopLoginResult>()).Token);
+        page.JSInterop.Setup<string>("localStorage.getItem", "authToken").SetResult(token);
 
         var addresses = page.Render<AuthorizeRouteView>(p => p.Add(r => r.RouteData, new RouteData(typeof(MyAddress), new Dictionary<string, object>())));
+        addresses.WaitForAssertion(() => Assert.Contains("Calle Sol, 8", addresses.Markup), ShopPage.Wait);
         addresses.Click("AÑADIR DIRECCIÓN");
         Pick(page, addresses, "Calle de Bravo Murillo 200");
         addresses.WaitForAssertion(() => Assert.Contains("Dirección fuera de la zona", addresses.Markup), ShopPage.Wait);
@@ -167,9 +172,13 @@ public class ZoneTests : IClassFixture<ZoneShopFactory>
             addresses.Retry(() => addresses.FindAll("#new-address input")[index].Change(value));
         addresses.Find("form").Submit();
         var user = page.Get<BackendStore>().Seed.Users.Single(u => u.Email == email);
-        addresses.WaitForAssertion(() => Assert.Equal(("Calle de Alcalá, 60", 40.419m), (user.Addresses.Single().Line1, user.Addresses.Single().Coordinates.Lat)), ShopPage.Wait);
+        addresses.WaitForAssertion(() => Assert.Equal(2, user.Addresses.Count), ShopPage.Wait);
+        Assert.Equal(("Calle de Alcalá, 60", 40.419m), (user.Addresses[1].Line1, user.Addresses[1].Coordinates.Lat));
 
+        // Only addresses with a point are offered in zone mode.
         var shop = ShopTests.Open(page, "Domicilio");
+        shop.WaitForAssertion(() => Assert.Contains("Trabajo", shop.Find("#address-autocomplete").TextContent), ShopPage.Wait);
+        Assert.DoesNotContain("Casa", shop.Find("#address-autocomplete").TextContent);
         shop.Click("Trabajo");
         shop.Click("1 comensal");
         Assert.Contains("Calle de Alcalá, 60, 28014 Pedido mínimo 8,00 € - Envío 1,5", shop.Find(".title-cards").Text());
