@@ -7,15 +7,11 @@ using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Configuration;
 using Microsoft.IdentityModel.Tokens;
 using Microsoft.JSInterop;
-using PeltaLin.Client.Auths;
 using PeltaLin.Client.Helper;
-using PeltaLin.Client.Models;
 using PeltaLin.Client.Pages.Components;
-using PeltaLin.Client.Services;
 using PeltaLin.Client.Shared;
 using PeltaLin.Client.Validators;
 using PeltaLin.Shared;
-using PeltaLin.Shared.Requests;
 using PeltaLin.Shared.Responses;
 using PeltaLin.Shared.ShopClient;
 using PeltaLin.Shared.View;
@@ -1076,11 +1072,11 @@ namespace PeltaLin.Client.Pages
                 __builder.AddMarkupContent(493, "\r\n                ");
                 __builder.AddMarkupContent(494, "<h3 class=\"mb\">¿Cuantos comensales?</h3>\r\n                ");
                 __builder.OpenElement(495, "ul");
-                // The loop offers 0 to 19 diners. The index is copied into a local so that each
+                // The loop offers 1 to 20 diners. The number is copied into a local so that each
                 // click handler keeps its own value.
                 for (int index = 0; index < 20; index++)
                 {
-                    var numComensal = index;
+                    var numComensal = index + 1;
                     __builder.OpenElement(496, "li");
                     __builder.AddAttribute(497, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => SetNumberDiners(numComensal)));
                     __builder.OpenElement(498, "h2");
@@ -1427,7 +1423,7 @@ namespace PeltaLin.Client.Pages
                             __builder2.AddAttribute(713, "class", "pay-button");
                             __builder2.AddAttribute(714, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
                             {
-                                OrderState.Order.PayMethodSelected = PayMethodsEnum.PayNowWithCard;
+                                OrderState.Order.PayMethodSelected = PayMethodsEnum.CashPayment;
                             }));
                             __builder2.AddContent(715, "Pagar en la entrega");
                             __builder2.CloseElement();
@@ -1740,6 +1736,32 @@ namespace PeltaLin.Client.Pages
                 __builder.AddAttribute(905, "Close", Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, CloseCookiesPolicy));
                 __builder.CloseComponent();
             }
+            // The bank gateway's form, which GoRedsys submits once PayStripe has filled it.
+            __builder.OpenElement(906, "div");
+            __builder.AddAttribute(907, "style", "display: none;");
+            __builder.OpenElement(908, "form");
+            __builder.AddAttribute(909, "name", "frm");
+            __builder.AddAttribute(910, "id", "frmRedsys");
+            __builder.AddAttribute(911, "action", request?.ConnectionUrl);
+            __builder.AddAttribute(912, "method", "POST");
+            __builder.OpenElement(913, "input");
+            __builder.AddAttribute(914, "type", "hidden");
+            __builder.AddAttribute(915, "name", "Ds_SignatureVersion");
+            __builder.AddAttribute(916, "value", request?.Ds_SignatureVersion);
+            __builder.CloseElement();
+            __builder.OpenElement(917, "input");
+            __builder.AddAttribute(918, "type", "hidden");
+            __builder.AddAttribute(919, "name", "Ds_MerchantParameters");
+            __builder.AddAttribute(920, "value", request?.Ds_MerchantParameters);
+            __builder.CloseElement();
+            __builder.OpenElement(921, "input");
+            __builder.AddAttribute(922, "type", "hidden");
+            __builder.AddAttribute(923, "name", "Ds_Signature");
+            __builder.AddAttribute(924, "value", request?.Ds_Signature);
+            __builder.CloseElement();
+            __builder.AddMarkupContent(925, "<input type=\"submit\" value=\"Enviar\" style=\"display: none;\">");
+            __builder.CloseElement();
+            __builder.CloseElement();
         }
     }
 }

@@ -2,29 +2,20 @@ using Blazored.LocalStorage;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.JSInterop;
-using PeltaLin.Client.Components;
 using PeltaLin.Client.Helper;
-using PeltaLin.Client.Model;
 using PeltaLin.Shared;
-using PeltaLin.Shared.DataViews;
-using PeltaLin.Shared.Helpers;
-using PeltaLin.Shared.OnlinePayment;
-using PeltaLin.Shared.Operation;
 using PeltaLin.Shared.Responses;
 using PeltaLin.Shared.ShopClient;
-using PeltaLin.Shared.Utils;
 using PeltaLin.Shared.View;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Text.Json;
-using PeltaLin.Shared.Constants;
 using System.Net.WebSockets;
 using System.Web;
 using NodaTime;
 using System;
 using FluentValidation;
 using System.Linq;
-using PeltaLin.Client.Helper.Management;
 
 namespace PeltaLin.Client.Pages
 {
@@ -114,6 +105,8 @@ namespace PeltaLin.Client.Pages
         async void SetEvent(RestaurantScheduleEventResponse eventRes)
         {
             restaurantScheduleEventResponseSelected = eventRes;
+            // The event's day is the day ordered for: promotions, coupons and banners go by its weekday.
+            this.OrderState.restaurantScheduleDayConfigSelected = new RestaurantScheduleDayConfigResponse { DateOfDay = eventRes.EventDay };
             ShowEventSelectDialog = false;
             ShowConfigureOrderDialog = true;
         }
@@ -374,7 +367,7 @@ namespace PeltaLin.Client.Pages
                 OpenNumberDiners();
             }
         }
-        async void SetPostalCode(PostalCodeConfigurationResponse postalCodeConfigurationResponse)
+        async Task SetPostalCode(PostalCodeConfigurationResponse postalCodeConfigurationResponse)
         {
             this.OrderState.SetPostalCode(postalCodeConfigurationResponse);
             ShowPostalCodeDialog = false;

@@ -18,18 +18,12 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.JSInterop;
 using Newtonsoft.Json;
-using PeltaLin.Client.Components.Helpers;
 using PeltaLin.Client.Helper;
-using PeltaLin.Client.HttpClients;
 using PeltaLin.Client.Pages.Components;
-using PeltaLin.Client.ShopManager.HttpClients;
 using PeltaLin.Shared;
-using PeltaLin.Shared.External;
-using PeltaLin.Shared.RedsysHelpers;
 using PeltaLin.Shared.Responses;
 using PeltaLin.Shared.ShopClient;
 using PeltaLin.Shared.View;
-using PeltaLin.UserIdentity.Models;
 
 namespace PeltaLin.Client.Pages;
 
@@ -326,7 +320,7 @@ public partial class Events
     {
         ShowCustomerData = true;
 
-        if (user != null)
+        if (!string.IsNullOrEmpty(_userEmail))
         {
             OrderState.Order.Mail = _userEmail;
         }
@@ -501,9 +495,9 @@ public partial class Events
     // PAY METHOD SELECTION
     protected async void NextShowCartDialog()
     {
-        // Take-away goes straight to payment method selection; other methods pass through the time
-        // dialog first.
-        if (OrderState.Order.DeliveryMethodSelected == DeliveryMethods.TakeAway)
+        // An order at a table goes straight to payment method selection; delivery and take-away
+        // pass through the time dialog and the customer data first.
+        if (OrderState.Order.DeliveryMethodSelected == DeliveryMethods.InLocal)
         {
             await CloseCartDialog();
             ShowPaySelected = true;
@@ -547,6 +541,9 @@ public partial class Events
         IsProcessing = true;
         ShowPaySelected = false;
         Console.WriteLine("Init Pay Cash!");
+        OrderState.Order.IsEvent = true;
+        OrderState.Order.ScheduleEventId =
+            restaurantScheduleEventResponseSelected.EventId;
         var respuesta = await client.PostAsJsonAsync<OrderView>(
             "/orders/InitiateCashpayment",
             OrderState.Order
@@ -554,14 +551,18 @@ public partial class Events
         var result =
             await respuesta.Content.ReadFromJsonAsync<InitiateCashpaymentResponse>();
 
-        // Only a successful response navigates to the order page; on errors IsProcessing stays
-        // true and no message is shown here.
+        // Only a successful response navigates to the order page; on errors the page comes back
+        // with the cart.
         if (!result.HasErrors)
         {
             NavigationManager.NavigateTo(
                 "/orders/" + result.orderGuid,
                 forceLoad: false
             );
+        }
+        else
+        {
+            IsProcessing = false;
         }
     }
 
@@ -648,11 +649,11 @@ public partial class Events
             // schedule day as integers, e.g. a Monday gives 1 under DayOfWeek.
             var activeCouponDiscountPercent =
                 await client.GetFromJsonAsync<List<CouponNumApplications>>(
-                    $"/Coupon/GetCoupon/{OrderState.CouponCode}/{(int)OrderState.Order.DeliveryMethodSelected}/{(int)OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek}"
+                    $"/Coupon/GetCoupon/{Uri.EscapeDataString(OrderState.CouponCode)}/{(int)OrderState.Order.DeliveryMethodSelected}/{(int)OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek}"
                 );
             var activeCouponDiscountFixed =
                 await client.GetFromJsonAsync<List<CouponFixedDiscount>>(
-                    $"/Coupon/GetCouponFixedDiscount/{OrderState.CouponCode}/{(int)OrderState.Order.DeliveryMethodSelected}/{(int)OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek}"
+                    $"/Coupon/GetCouponFixedDiscount/{Uri.EscapeDataString(OrderState.CouponCode)}/{(int)OrderState.Order.DeliveryMethodSelected}/{(int)OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek}"
                 );
             if (activeCouponDiscountPercent.Count == 0 && activeCouponDiscountFixed.Count == 0)
             {

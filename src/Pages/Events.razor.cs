@@ -10,21 +10,12 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.WebUtilities;
 using Newtonsoft.Json.Linq;
 using NodaTime;
-using PeltaLin.Client.Configuration;
-using PeltaLin.Client.Interop;
-using PeltaLin.Client.Pages.Base;
 using PeltaLin.Client.Pages.Components;
-using PeltaLin.Client.Pages.Info;
-using PeltaLin.Client.State;
 using PeltaLin.Client.Validators;
 using PeltaLin.Shared;
-using PeltaLin.Shared.Constants;
-using PeltaLin.Shared.Extensions;
-using PeltaLin.Shared.ShopTicket;
 using PeltaLin.Shared.ShopClient;
 using System.Net.Http.Headers;
 using Microsoft.AspNetCore.Components.Authorization;
-using PeltaLin.Client.Services;
 using PeltaLin.Client.Shared;
 
 
@@ -53,10 +44,9 @@ namespace PeltaLin.Client.Pages
         public bool ShowCookiesPolicy;
 
         /// <summary>
-        /// This client is created by the page itself, so it has no BaseAddress or handlers from any
-        /// registered HttpClient. Requests through it need absolute URIs.
+        /// The backend's client, taken from HttpClientHelper when the page starts.
         /// </summary>
-        private readonly HttpClient client = new HttpClient();
+        private HttpClient client;
         private bool _showAddressAutocomplete;
         /// <summary>
         /// Holds a component reference, which stays null until the component has rendered.
