@@ -451,10 +451,10 @@ namespace PeltaLin.Client.Pages
                 __builder.AddMarkupContent(173, "\r\n            ");
                 __builder.OpenElement(174, "div");
                 __builder.AddAttribute(175, "class", "modal-footer");
-                // "Pagar después" is offered when cash on delivery is enabled, or when the order
-                // is for a sale location and cash is not disabled. Otherwise the dialog only
-                // returns the customer to the cart.
-                if (restaurantConfigResponse.EnablePayCashInDelivery || (OrderState.Order.DeliveryMethodSelected == DeliveryMethods.InLocal && restaurantConfigResponse.DisablePayCash is false))
+                // "Pagar después" is offered when paying later is enabled for the order's service
+                // (cash on delivery, at pickup, or not disabled at a sale location). Otherwise the
+                // dialog only returns the customer to the cart.
+                if ((OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery && restaurantConfigResponse.EnablePayCashInDelivery) || (OrderState.Order.DeliveryMethodSelected == DeliveryMethods.TakeAway && restaurantConfigResponse.EnablePayCashInTakeAway) || (OrderState.Order.DeliveryMethodSelected == DeliveryMethods.InLocal && restaurantConfigResponse.DisablePayCash is false))
                 {
                     __builder.OpenElement(176, "button");
                     __builder.AddAttribute(177, "class", "add-to-cart");

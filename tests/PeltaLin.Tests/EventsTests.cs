@@ -2,6 +2,7 @@ using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using PeltaLin.Backend;
+using PeltaLin.Client.Helper;
 using PeltaLin.Client.Pages;
 using PeltaLin.Shared;
 
@@ -30,7 +31,7 @@ public class EventsTests : IClassFixture<ShopFactory>
     }
 
     /// <summary>Opens the product, makes the choices and adds it, waiting until the cart has taken it.</summary>
-    private static void Add(IRenderedComponent<Events> events, string item, Action choose = null)
+    internal static void Add(IRenderedComponent<Events> events, string item, Action choose = null)
     {
         events.Click("article", a => a.QuerySelector(".article-title").TextContent.Trim().EndsWith(item));
         choose?.Invoke();
@@ -38,14 +39,15 @@ public class EventsTests : IClassFixture<ShopFactory>
         events.WaitForAssertion(() => Assert.True(events.FindAll(".add-to-cart").Count == 0 && events.FindAll(".sticky-footer .badge").Count == 1), ShopPage.Wait);
     }
 
-    /// <summary>Picks the event's time that ends with the hour, fills the customer form and pays on delivery.</summary>
-    private static void Checkout(IRenderedComponent<Events> events, string hour, params (string Id, string Value)[] fields)
+    /// <summary>Picks the event's time that ends with the hour and fills the customer form.</summary>
+    internal static void CustomerData(IRenderedComponent<Events> events, string hour, params (string Id, string Value)[] fields)
     {
         events.Click("#choose-service li", li => li.TextContent.Trim().EndsWith(hour));
         foreach (var (id, value) in fields)
             events.Fill(id, value);
-        events.Click("button", b => b.TextContent.Trim() == "Pagar en la entrega");
     }
+
+    internal static void Pay(IRenderedComponent<Events> events, string button) => events.Click("button", b => b.TextContent.Trim() == button);
 
     private static OrderView StoredOrder(ShopPage page, IRenderedComponent<Events> events)
     {
@@ -55,7 +57,7 @@ public class EventsTests : IClassFixture<ShopFactory>
             return page.Get<BackendStore>().Orders.Single(o => o.Order.OrderGuid == navigation.Uri.Split('/').Last()).Order;
     }
 
-    private static DateTime EventDay(ShopPage page) => page.Get<BackendStore>().Now.Date.AddDays(5);
+    internal static DateTime EventDay(ShopPage page) => page.Get<BackendStore>().Now.Date.AddDays(5);
 
     [Fact]
     public void DeliveryEventOrderPaidOnDeliveryEndsOnTheOrderPageWithTheEventsTime()
@@ -73,7 +75,8 @@ public class EventsTests : IClassFixture<ShopFactory>
         events.OpenCart();
         events.Click("Siguiente");
         Assert.Equal(new[] { "20:30", "21:00" }, events.FindAll("#choose-service li").Select(li => li.TextContent.Trim()[^5..]));
-        Checkout(events, "21:00", ("Name", "Lucía Sanz"), ("Line1", "Calle Sol 3"), ("Town", "Madrid"), ("Mail", "lucia@example.com"), ("Phone", "600123123"));
+        CustomerData(events, "21:00", ("Name", "Lucía Sanz"), ("Line1", "Calle Sol 3"), ("Town", "Madrid"), ("Mail", "lucia@example.com"), ("Phone", "600123123"));
+        Pay(events, "Pagar en la entrega");
         events.Click("Pagar en efectivo");
 
         var order = StoredOrder(page, events);
@@ -117,7 +120,8 @@ public class EventsTests : IClassFixture<ShopFactory>
         // The event's 20 € minimum is for delivery only.
         events.Click("Siguiente");
         Assert.Equal(3, events.FindAll("#choose-service li").Count);
-        Checkout(events, "21:30", ("Name", "Íñigo Pérez"), ("Mail", "inigo@example.com"), ("Phone", "611000111"));
+        CustomerData(events, "21:30", ("Name", "Íñigo Pérez"), ("Mail", "inigo@example.com"), ("Phone", "611000111"));
+        Pay(events, "Pagar en la entrega");
 
         var order = StoredOrder(page, events);
         Assert.Equal((true, 1, EventDay(page).AddHours(21.5)), (order.IsEvent, order.ScheduleEventId, order.HourDateTime));
@@ -146,5 +150,39 @@ public class NoEventTests : IClassFixture<ShopFactory>
         var events = page.Render<Events>();
         events.WaitForAssertion(() => Assert.Contains("Actualmente no tenemos ningún evento especial en marcha", events.Markup), ShopPage.Wait);
         Assert.Empty(events.FindAll("#choose-service li"));
+    }
+}
+
+/// <summary>
+/// /events with the bank gateway (Redsys-like) for online payments.
+/// </summary>
+public class RedsysEventsTests : IClassFixture<RedsysShopFactory>
+{
+    private readonly RedsysShopFactory _factory;
+
+    public RedsysEventsTests(RedsysShopFactory factory)
+    {
+        _factory = factory;
+    }
+
+    [Fact]
+    public async Task OnlineEventOrderGoesThroughThePagesBankFormWithItsEvent()
+    {
+        using var page = new ShopPage(_factory);
+        var events = EventsTests.Open(page, "Recoger");
+        events.Click("1 comensal");
+        EventsTests.Add(events, "Pizza barbacoa");
+        events.OpenCart();
+        events.Click("Siguiente");
+        EventsTests.CustomerData(events, "20:30", ("Name", "Carmen Vidal"), ("Mail", "carmen@example.com"), ("Phone", "622333444"));
+        events.Retry(() => events.FindAll("#customer-data input[type=checkbox]").Last().Change(true));
+        EventsTests.Pay(events, "Pagar ahora");
+
+        events.WaitForAssertion(() => page.JSInterop.VerifyInvoke("GoRedsys"), ShopPage.Wait);
+        var fields = events.Find("#frmRedsys").QuerySelectorAll("input[type=hidden]").ToDictionary(i => i.GetAttribute("name"), i => i.GetAttribute("value"));
+        var paid = await page.Get<HttpClientHelper>().GetClient().PostAsync("payment-gateway/redsys/pay", new FormUrlEncodedContent(fields));
+        var order = PaymentTests.Stored(page, PaymentTests.Path(paid).Split('?')[0].Split("/OrdersRedsys/").Last()).Order;
+        Assert.Equal((true, 1, EventsTests.EventDay(page).AddHours(20.5)), (order.IsEvent, order.ScheduleEventId, order.HourDateTime));
+        Assert.EndsWith("20:30", order.ScheduleEventHour);
     }
 }
