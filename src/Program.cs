@@ -9,6 +9,7 @@ using PeltaLin.Client;
 using PeltaLin.Client.Auth;
 using PeltaLin.Client.Helper;
 using PeltaLin.Server.Services;
+using TaltaZa.Client.Areas.Accounts;
 
 // The shop is Spanish: dates and week days are shown in Spanish.
 CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.GetCultureInfo("es-ES");
@@ -27,6 +28,7 @@ builder.Services.AddScoped<RestaurantTimeService>();
 builder.Services.AddBlazoredLocalStorage();
 builder.Services.AddAuthorizationCore();
 builder.Services.AddScoped<AuthenticationStateProvider, TokenAuthenticationStateProvider>();
+builder.Services.AddScoped<IAuthService, AuthService>();
 builder.Services.AddSingleton<JwtSecurityTokenHandler>();
 builder.Services.AddSingleton<JwtBearerValidationService>();
 builder.Services.AddValidatorsFromAssemblyContaining<Program>();

@@ -1,4 +1,4 @@
-// Stand-in for the restaurant platform's backend: orders placed by guests, kept in memory.
+// Stand-in for the restaurant platform's backend: orders placed by guests and signed-in customers, kept in memory.
 using Microsoft.AspNetCore.Mvc;
 using PeltaLin.Server.Services;
 using PeltaLin.Shared;
@@ -113,6 +113,20 @@ public class OrdersController : ControllerBase
     {
         var order = Find(orderGuid);
         return order == null ? NotFound() : order;
+    }
+
+    /// <summary>
+    /// The orders of the signed-in customer, newest first.
+    /// </summary>
+    [HttpGet("MyOrders")]
+    public ActionResult<List<OrderView>> MyOrders()
+    {
+        var email = SignedInEmail();
+        if (email == null)
+            return Unauthorized();
+        lock (_store.Orders)
+            return _store.Orders.Where(o => !o.AwaitingPayment && string.Equals(o.Owner, email, StringComparison.OrdinalIgnoreCase))
+                .Select(o => o.Order).Reverse().OrderByDescending(o => o.CreatedTime).ToList();
     }
 
     private OrderView Find(string orderGuid)
