@@ -347,7 +347,7 @@ public partial class Events
         if (OrderState.IsOrderRestaurant && OrderState.client != null)
         {
             OrderState.Order.Name = OrderState.client.Name;
-            OrderState.Order.Mail = _userEmail ?? OrderState.client.Mail;
+            OrderState.Order.Mail = OrderState.client.Mail;
             OrderState.Order.Phone = OrderState.client.Phone;
             if (
                 OrderState.Order.DeliveryMethodSelected ==
