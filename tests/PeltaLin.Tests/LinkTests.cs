@@ -132,14 +132,7 @@ public class LinkTests : IClassFixture<ShopFactory>
 /// <summary>
 /// The program started with the kitchen closed.
 /// </summary>
-public class KitchenClosedFactory : ShopFactory
-{
-    protected override void ConfigureWebHost(IWebHostBuilder builder)
-    {
-        base.ConfigureWebHost(builder);
-        builder.UseSetting("Backend:KitchenClosed", "true");
-    }
-}
+public class KitchenClosedFactory() : SettingShopFactory("Backend:KitchenClosed", "true");
 
 public class KitchenClosedTests : IClassFixture<KitchenClosedFactory>
 {

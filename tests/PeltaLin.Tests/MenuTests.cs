@@ -57,14 +57,7 @@ public class MenuTests : IClassFixture<ShopFactory>
 }
 
 /// <summary>The program started with <c>Backend:MultiBrand=true</c>.</summary>
-public class MultiBrandShopFactory : ShopFactory
-{
-    protected override void ConfigureWebHost(IWebHostBuilder builder)
-    {
-        base.ConfigureWebHost(builder);
-        builder.UseSetting("Backend:MultiBrand", "true");
-    }
-}
+public class MultiBrandShopFactory() : SettingShopFactory("Backend:MultiBrand", "true");
 
 public class MenuBrandTests : IClassFixture<MultiBrandShopFactory>
 {

@@ -108,14 +108,7 @@ public class PaymentTests : IClassFixture<ShopFactory>
 /// <summary>
 /// The program started with the bank gateway (Redsys-like), Bizum and Apple Pay.
 /// </summary>
-public class RedsysShopFactory : ShopFactory
-{
-    protected override void ConfigureWebHost(IWebHostBuilder builder)
-    {
-        base.ConfigureWebHost(builder);
-        builder.UseSetting("Backend:Gateway", "Redsys");
-    }
-}
+public class RedsysShopFactory() : SettingShopFactory("Backend:Gateway", "Redsys");
 
 public class RedsysPaymentTests : IClassFixture<RedsysShopFactory>
 {
@@ -158,14 +151,7 @@ public class RedsysPaymentTests : IClassFixture<RedsysShopFactory>
 /// <summary>
 /// The program started for a restaurant with no online gateway.
 /// </summary>
-public class NoGatewayShopFactory : ShopFactory
-{
-    protected override void ConfigureWebHost(IWebHostBuilder builder)
-    {
-        base.ConfigureWebHost(builder);
-        builder.UseSetting("Backend:Gateway", "None");
-    }
-}
+public class NoGatewayShopFactory() : SettingShopFactory("Backend:Gateway", "None");
 
 public class RefusedPaymentTests : IClassFixture<NoGatewayShopFactory>
 {

@@ -16,3 +16,15 @@ public class ShopFactory : WebApplicationFactory<Program>
             services.AddHttpClient("TemplateClient").ConfigurePrimaryHttpMessageHandler(() => Server.CreateHandler()));
     }
 }
+
+/// <summary>
+/// The program started with one setting of the backend stand-in.
+/// </summary>
+public abstract class SettingShopFactory(string key, string value) : ShopFactory
+{
+    protected override void ConfigureWebHost(IWebHostBuilder builder)
+    {
+        base.ConfigureWebHost(builder);
+        builder.UseSetting(key, value);
+    }
+}
