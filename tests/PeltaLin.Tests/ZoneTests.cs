@@ -4,7 +4,6 @@ using System.Text.Json.Nodes;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
-using Microsoft.AspNetCore.Hosting;
 using PeltaLin.Backend;
 using PeltaLin.Client.Pages;
 using PeltaLin.Client.Pages.Components;
@@ -16,14 +15,7 @@ using Index = PeltaLin.Client.Pages.Index;
 namespace PeltaLin.Tests;
 
 /// <summary>The program with the backend started in zone mode (Backend:PolygonZones=true).</summary>
-public class ZoneShopFactory : ShopFactory
-{
-    protected override void ConfigureWebHost(IWebHostBuilder builder)
-    {
-        base.ConfigureWebHost(builder);
-        builder.UseSetting("Backend:PolygonZones", "true");
-    }
-}
+public class ZoneShopFactory() : SettingShopFactory("Backend:PolygonZones", "true");
 
 /// <summary>
 /// Delivery by zones: the guest picks an address from the map's suggestions and the shop takes the
