@@ -74,13 +74,5 @@ public class ClientAddressController : ControllerBase
     /// <summary>
     /// The account of the e-mail in a valid bearer token. Callers hold the lock on Users.
     /// </summary>
-    private SeedUser SignedInUser()
-    {
-        var header = Request.Headers.Authorization.ToString();
-        var token = header.StartsWith("Bearer ") ? header["Bearer ".Length..] : null;
-        if (!_jwt.ValidateJWT(token))
-            return null;
-        var email = new System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler().ReadJwtToken(token).Claims.FirstOrDefault(c => c.Type == "email")?.Value;
-        return AccountsController.Find(Users, email);
-    }
+    private SeedUser SignedInUser() => AccountsController.Find(Users, Request.SignedInEmail(_jwt));
 }

@@ -121,7 +121,7 @@ public class OrdersController : ControllerBase
     [HttpGet("MyOrders")]
     public ActionResult<List<OrderView>> MyOrders()
     {
-        var email = SignedInEmail();
+        var email = Request.SignedInEmail(_jwt);
         if (email == null)
             return Unauthorized();
         lock (_store.Orders)
@@ -160,20 +160,8 @@ public class OrdersController : ControllerBase
             var coupon = _store.Seed.Coupons.FirstOrDefault(c => string.Equals(c.Code, order.CouponCode, StringComparison.OrdinalIgnoreCase));
             if (coupon?.UsesLeft > 0)
                 coupon.UsesLeft--;
-            _store.Orders.Add(new StoredOrder { Order = order, Owner = SignedInEmail(), AwaitingPayment = awaitingPayment });
+            _store.Orders.Add(new StoredOrder { Order = order, Owner = Request.SignedInEmail(_jwt), AwaitingPayment = awaitingPayment });
         }
         return order;
-    }
-
-    /// <summary>
-    /// The e-mail of the customer whose bearer token came with the call, if it is valid.
-    /// </summary>
-    private string SignedInEmail()
-    {
-        var header = Request.Headers.Authorization.ToString();
-        var token = header.StartsWith("Bearer ") ? header["Bearer ".Length..] : null;
-        if (!_jwt.ValidateJWT(token))
-            return null;
-        return new System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler().ReadJwtToken(token).Claims.FirstOrDefault(c => c.Type == "email")?.Value;
     }
 }
