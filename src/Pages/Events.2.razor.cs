@@ -1329,13 +1329,13 @@ namespace PeltaLin.Client.Pages
                         __builder2.AddMarkupContent(659, "<span style=\"color: tomato;\"><i class=\"fas fa-window-close\"></i></span>");
                         __builder2.CloseElement();
                     }
-                    else if (OrderState.MinAmount > OrderState.Order.GetSubTotal())
+                    else if (restaurantScheduleEventResponseSelected.MinAmount > OrderState.Order.GetSubTotal() && OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
                     {
                         __builder2.OpenElement(660, "button");
                         __builder2.AddAttribute(661, "class", "pay-button");
                         __builder2.AddAttribute(662, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => CloseCartDialog()));
                         __builder2.AddMarkupContent(663, "\r\n                            Pedido mínimo ");
-                        __builder2.AddContent(664, OrderState.GetFormattedMinAmount());
+                        __builder2.AddContent(664, restaurantScheduleEventResponseSelected.MinAmount.ToStringWithCurrency());
                         __builder2.AddMarkupContent(665, "\r\n                            ");
                         __builder2.AddMarkupContent(666, "<span style=\"color: tomato;\"><i class=\"fas fa-window-close\"></i></span>");
                         __builder2.CloseElement();

@@ -445,14 +445,10 @@ namespace PeltaLin.Client.Pages
             // differ.
             if (this.OrderState.Order.OrderLines.Where(w => w.ItemId == orderLine.ItemId && w.Toppings.Count == 0).Count() > 0 && orderLine.Toppings.Count == 0)
             {
-                // The found line replaces the local reference, so the quantity increase below
-                // lands on the line already held in the order, and the newly built line is
-                // discarded.
-                orderLine = this.OrderState.Order.OrderLines.Where(w => w.ItemId == orderLine.ItemId && w.Toppings.Count == 0).First();
-                // SelectedQuantity is added rather than the discarded line's Quantity; both come
-                // from the same source in AddToOrder, so an existing quantity of 2 plus a
-                // selection of 3 gives 5.
-                orderLine.Quantity = orderLine.Quantity + this.OrderState.SelectedQuantity;
+                // The incoming line's quantity lands on the line already held in the order, and the
+                // newly built line is discarded.
+                var existingLine = this.OrderState.Order.OrderLines.Where(w => w.ItemId == orderLine.ItemId && w.Toppings.Count == 0).First();
+                existingLine.Quantity = existingLine.Quantity + orderLine.Quantity;
             }
             else
             {

@@ -286,10 +286,8 @@ namespace PeltaLin.Client.Pages
             // gives one line of quantity 3.
             if (this.OrderState.Order.OrderLines.Where(w => w.ItemId == orderLine.ItemId && w.Toppings.Count == 0).Count() > 0 && orderLine.Toppings.Count == 0)
             {
-                orderLine = this.OrderState.Order.OrderLines.Where(w => w.ItemId == orderLine.ItemId && w.Toppings.Count == 0).First();
-                // The added amount comes from SelectedQuantity, not from the incoming line, so
-                // both must hold the same value when this runs.
-                orderLine.Quantity = orderLine.Quantity + this.OrderState.SelectedQuantity;
+                var existingLine = this.OrderState.Order.OrderLines.Where(w => w.ItemId == orderLine.ItemId && w.Toppings.Count == 0).First();
+                existingLine.Quantity = existingLine.Quantity + orderLine.Quantity;
             }
             else
             {

@@ -783,13 +783,18 @@ namespace PeltaLin.Client.Pages
         }
 
         /// <summary>
-        /// A null date becomes the default DateTimeOffset. IsShowHour is set only after the slots
-        /// have loaded, so the empty-day message does not appear while the request is still
-        /// running.
+        /// A null date becomes the default DateTimeOffset. The time picked on the earlier day, with
+        /// its fee, threshold and per-area limits, is cleared, so a time of the new day must be
+        /// picked. IsShowHour is set only after the slots have loaded, so the empty-day message
+        /// does not appear while the request is still running.
         /// </summary>
         public async Task ShowHour(DateTimeOffset? date)
         {
             SelectedDay = date.GetValueOrDefault();
+            reservation.ReservationDate = default;
+            SelectedFee = 0;
+            StartingDinersToFee = 0;
+            SelectedSaleCenterConfigs = new List<ReservationTimeConfig>();
             await GetData();
             IsShowHour = true;
         }

@@ -19,7 +19,7 @@ public class OrderViewValidator : AbstractValidator<OrderView>
             RuleFor(o => o.PhoneTrim).Matches(@"^\+?[0-9]{9,15}$").When(o => !string.IsNullOrEmpty(o.Phone))
                 .WithMessage("El número de teléfono no es válido");
         });
-        RuleFor(o => o.Mail).EmailAddress().WithMessage("El correo electrónico no es válido");
+        RuleFor(o => o.Mail).EmailAddress().When(o => !string.IsNullOrEmpty(o.Mail)).WithMessage("El correo electrónico no es válido");
         When(o => o.DeliveryMethodSelected == DeliveryMethods.Delivery, () =>
         {
             RuleFor(o => o.DeliveryAddress.Line1).NotEmpty().WithMessage("Introduce la calle y el número");

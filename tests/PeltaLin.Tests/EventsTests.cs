@@ -115,9 +115,9 @@ public class EventsTests : IClassFixture<ShopFactory>
         page.Get<BackendStore>().Seed.Config.DisablePayCreditCardInTakeAway = true;
         var events = Open(page, "Recoger");
         events.Click("3 comensal");
-        Add(events, "Croquetas caseras", () => events.Click(".amount-selector .plus", _ => true));
+        Add(events, "Croquetas caseras");
         events.OpenCart();
-        // The event's 20 € minimum is for delivery only.
+        // The event's 20 € minimum is for delivery only; the shop's 8 € for take-away is not the event's.
         events.Click("Siguiente");
         Assert.Equal(3, events.FindAll("#choose-service li").Count);
         CustomerData(events, "21:30", ("Name", "Íñigo Pérez"), ("Mail", "inigo@example.com"), ("Phone", "611000111"));

@@ -24,11 +24,13 @@ public class PaymentTests : IClassFixture<ShopFactory>
     }
 
     /// <summary>A take-away order up to the customer form, submitted with the given button.</summary>
-    internal static IRenderedComponent<Index> Checkout(ShopPage page, string button, Action<IRenderedComponent<Index>> beforePaying = null)
+    internal static IRenderedComponent<Index> Checkout(ShopPage page, string button, Action<IRenderedComponent<Index>> beforePaying = null, int refrescos = 0)
     {
         var shop = ShopTests.Open(page, "Recoger");
         shop.Click("1 comensal");
         ShopTests.Add(shop, "Pizza barbacoa");
+        if (refrescos > 0)
+            ShopTests.Add(shop, "Refresco", more: refrescos - 1);
         shop.OpenCart();
         shop.Click("Siguiente");
         shop.Click("21:00");
@@ -81,7 +83,8 @@ public class PaymentTests : IClassFixture<ShopFactory>
     public async Task CancelledPaymentOffersTheUnfinishedOrderBack()
     {
         using var page = new ShopPage(_factory);
-        var shop = Checkout(page, "Pagar ahora tarjeta");
+        // The 3x2 keeps each Refresco on a line of its own, which the recovered cart merges again.
+        var shop = Checkout(page, "Pagar ahora tarjeta", refrescos: 3);
         var session = (string)Invoked(page, shop, "striperedirect").Arguments[0];
         var cancelled = await page.Get<HttpClientHelper>().GetClient().PostAsync($"payment-gateway/checkout/{session}/cancel", null);
         var guid = Path(cancelled).Split("/cancelpaycustomer/").Last();
@@ -101,7 +104,8 @@ public class PaymentTests : IClassFixture<ShopFactory>
         shop.Click("1 comensal");
         shop.OpenCart();
         Assert.Contains("Pizza barbacoa", shop.Find("#cart").TextContent);
-        Assert.Contains("11,70 €", shop.Find("#cart .resume-total").TextContent);
+        Assert.Equal(3, shop.FindAll("#cart .resume-item").Count(l => l.TextContent.Contains("Refresco")));
+        Assert.Contains("16,10 €", shop.Find("#cart .resume-total").TextContent);
     }
 }
 

@@ -78,8 +78,13 @@ public class ReservationTests : IClassFixture<ShopFactory>
     {
         using var page = new ShopPage(_factory);
         var day = await DinnerDay(page, 2);
-        var cut = Open(page, day);
-        Pick(cut, "13:30", "4", "Salón");
+        // A time picked on another day is cleared when the day changes.
+        var cut = Open(page, day.AddDays(7));
+        Pick(cut, "13:30");
+        cut.Find("#txtStartDate").Change(day.ToString("yyyy-MM-dd"));
+        Pick(cut, "4", "Salón");
+        Assert.True(cut.FindAll("button").Single(b => b.TextContent.Trim() == "Siguiente").HasAttribute("disabled"));
+        Pick(cut, "13:30");
         Click(cut, "Siguiente");
 
         Submit(cut, "Reservar");

@@ -22,6 +22,19 @@ public class ShellTests : IClassFixture<ShopFactory>
     }
 
     [Fact]
+    public async Task HostPageLinksTheIconStylesheetThatIsServed()
+    {
+        var client = _factory.CreateClient();
+        var html = await client.GetStringAsync("/TestAuthorization");
+        const string href = "_content/BootstrapBlazor.FontAwesome/css/font-awesome.min.css";
+
+        Assert.Contains($"<link href=\"{href}\" rel=\"stylesheet\" />", html);
+        var css = await client.GetStringAsync("/" + href);
+        Assert.Contains(".fa-minus", css);
+        Assert.Contains(".fa-plus", css);
+    }
+
+    [Fact]
     public async Task UnknownAddressShowsTheNotFoundMessageInsideTheLayout()
     {
         var html = await _factory.CreateClient().GetStringAsync("/no-such-page");

@@ -140,6 +140,9 @@ public class ShopTests : IClassFixture<ShopFactory>
         shop.OpenCart();
         shop.Click("Siguiente");
         Assert.Contains("TERMINANDO PEDIDO...", shop.Markup);
+        // The e-mail is optional here: one typed and cleared again does not stop the order.
+        shop.Fill("Mail", "a");
+        shop.Fill("Mail", "");
         Pay(shop, "Pagar después");
 
         var order = WaitForStoredOrder(page, shop);
