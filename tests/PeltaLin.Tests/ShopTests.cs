@@ -174,7 +174,7 @@ public class ShopTests : IClassFixture<ShopFactory>
     }
 
     [Fact]
-    public void CouponsPercentFixedWrongAndEmpty()
+    public async Task CouponsPercentFixedWrongAndEmpty()
     {
         using var page = new ShopPage(_factory);
         var shop = Open(page, "Recoger");
@@ -182,21 +182,22 @@ public class ShopTests : IClassFixture<ShopFactory>
         Add(shop, "Pizza barbacoa");
         shop.OpenCart();
 
-        void Apply(string code)
+        // Each code is checked to the end before the next is typed, as the backend's answer comes later.
+        async Task Apply(string code)
         {
             shop.Retry(() => shop.Find("#cart input[type=text]").Change(code));
-            shop.Click("Aplicar Cupón");
+            await shop.FindAll("button").Single(b => b.TextContent.Trim() == "Aplicar Cupón").ClickAsync(new());
         }
 
-        Apply("");
+        await Apply("");
         Assert.Contains("El cupón no es válido", shop.Markup);
-        Apply("NOVALE");
+        await Apply("NOVALE");
         Assert.Contains("El cupón no es válido", shop.Markup);
-        Apply("pepa10");
+        await Apply("pepa10");
         shop.WaitForAssertion(() => Assert.Contains("10 % de descuento aplicado", shop.Markup), Wait);
         Assert.DoesNotContain("El cupón no es válido", shop.Markup);
         Assert.Contains("10,55 €", shop.Find("#cart .resume-total").TextContent);
-        Apply("MENOS5");
+        await Apply("MENOS5");
         shop.WaitForAssertion(() => Assert.Contains("5 € de descuento aplicados", shop.Markup), Wait);
         Assert.Contains("6,70 €", shop.Find("#cart .resume-total").TextContent);
     }
