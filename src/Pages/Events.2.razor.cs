@@ -1032,7 +1032,7 @@ namespace PeltaLin.Client.Pages
                     __builder.AddMarkupContent(470, "<span style=\"color: tomato;\"><i class=\"fas fa-window-close\"></i></span>");
                     __builder.CloseElement();
                 }
-                else if (restaurantScheduleEventResponseSelected.MinAmount > OrderState.Order.GetSubTotal() && OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
+                else if (IsBelowEventMinimum)
                 {
                     __builder.OpenElement(471, "button");
                     __builder.AddAttribute(472, "class", "pay-button");
@@ -1329,7 +1329,7 @@ namespace PeltaLin.Client.Pages
                         __builder2.AddMarkupContent(659, "<span style=\"color: tomato;\"><i class=\"fas fa-window-close\"></i></span>");
                         __builder2.CloseElement();
                     }
-                    else if (restaurantScheduleEventResponseSelected.MinAmount > OrderState.Order.GetSubTotal() && OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
+                    else if (IsBelowEventMinimum)
                     {
                         __builder2.OpenElement(660, "button");
                         __builder2.AddAttribute(661, "class", "pay-button");

@@ -47,6 +47,10 @@ public partial class Events
     private RestaurantScheduleEventResponse
         restaurantScheduleEventResponseSelected = new();
 
+    // The event's minimum holds deliveries only; the cart and the customer form both ask it.
+    private bool IsBelowEventMinimum => restaurantScheduleEventResponseSelected.MinAmount > OrderState.Order.GetSubTotal()
+        && OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery;
+
     private SocialMediaUrlsView socialMediaUrls = new();
     private ItemResponse selectedItem = new();
     private OrderLineView orderLineViewToDelete = new();
