@@ -20,6 +20,15 @@ namespace PeltaLin.Client.Helper
         {
            
         }
+
+        /// <summary>
+        /// A new line id from the current time in milliseconds, kept above every id already in the
+        /// order, so lines made within the same millisecond still get ids of their own.
+        /// </summary>
+        private static long NewOrderLineCreationId(OrderState orderState)
+        {
+            return Math.Max(new DateTimeOffset(DateTime.UtcNow).ToUnixTimeMilliseconds(), orderState.Order.OrderLines.Max(m => (long?)m.OrderLineCreationId) + 1 ?? 0);
+        }
         /// <summary>
         /// Clears every earlier promotion result, then applies the four strategies in fixed
         /// priority order. A strategy that applied a non-combinable promotion stops every strategy
@@ -63,18 +72,23 @@ namespace PeltaLin.Client.Helper
             if (orderState.Order.DeliveryMethodSelected == PeltaLin.Shared.DeliveryMethods.Delivery)
             {
                 // With no polygon zone, the shipping cost comes from the selected postal code
-                // configuration. The FreeFrom threshold is only checked on the polygon branch.
+                // configuration; with one, from the zone's cost and its FreeFrom threshold.
                 if (orderState.Order.PolygonZoneId == 0)
                 {
                     orderState.SetPostalCode(orderState.postalCodeConfigurationSelected);
                 }
                 else
-                if (orderState.Order.GetTotalPrice() >= orderState.FreeFrom && orderState.FreeFrom > 0)
                 {
-                    // Shipping is free only when FreeFrom is positive and the order total reaches
-                    // it. Example: FreeFrom 30 and a total of 32 give 0. A FreeFrom of 0 never
-                    // makes shipping free.
-                    orderState.Order.ShippingCosts = 0;
+                    // The zone's base cost comes back first, so a 0 or a promotional cost from an
+                    // earlier pass does not stay.
+                    orderState.Order.ShippingCosts = orderState.DeliveryCost;
+                    if (orderState.Order.GetTotalPrice() >= orderState.FreeFrom && orderState.FreeFrom > 0)
+                    {
+                        // Shipping is free only when FreeFrom is positive and the order total reaches
+                        // it. Example: FreeFrom 30 and a total of 32 give 0. A FreeFrom of 0 never
+                        // makes shipping free.
+                        orderState.Order.ShippingCosts = 0;
+                    }
                 }
             }
 
@@ -173,11 +187,9 @@ namespace PeltaLin.Client.Helper
                                             var lineAdd = Helper.CreateDeepCopy<OrderLineView>(line);
                                             lineAdd.Quantity = 1;
                                             line.Quantity -= 1;
-                                            // The id comes from the current time in milliseconds.
-                                            // Lines split within the same millisecond can get the
-                                            // same id, and promotion records link to lines by this
-                                            // id.
-                                            lineAdd.OrderLineCreationId = new DateTimeOffset(DateTime.UtcNow).ToUnixTimeMilliseconds();
+                                            // Promotion records link to lines by this id, so each
+                                            // split line gets one of its own.
+                                            lineAdd.OrderLineCreationId = NewOrderLineCreationId(orderState);
                                             orderState.Order.OrderLines.Add(lineAdd);
                                             linesPromotion.Add(lineAdd);
                                         }
@@ -356,11 +368,6 @@ namespace PeltaLin.Client.Helper
                                     // With ese the first line is which will be apply the promotion
                                     if (promotion.IsOnlyOnce)
                                     {
-                                        // The flag is set before it is known whether a matching
-                                        // line exists. So once a once-only fixed-price promotion
-                                        // is reached, the branch below returns even when nothing
-                                        // was applied.
-                                        IsOnlyOnceDone = true;
                                         // -> Verify if exist a line with quantity mayor than 1, if the case apply promotion and duplicate
                                         while (linesPromotion.Any() && linesPromotion.Any(a => a.Quantity == 1) == false)
                                         {
@@ -369,16 +376,18 @@ namespace PeltaLin.Client.Helper
                                                 var lineAdd = Helper.CreateDeepCopy<OrderLineView>(line);
                                                 lineAdd.Quantity = 1;
                                                 line.Quantity -= 1;
-                                                lineAdd.OrderLineCreationId = new DateTimeOffset(DateTime.UtcNow).ToUnixTimeMilliseconds();
+                                                lineAdd.OrderLineCreationId = NewOrderLineCreationId(orderState);
                                                 orderState.Order.OrderLines.Add(lineAdd);
                                                 linesPromotion.Add(lineAdd);
                                             }
                                         }
                                     }
 
-                                    // Any return inside this method ends processing for all
-                                    // fixed-price promotions, not only the current one.
-                                    if (IsOnlyOnceDone)
+                                    // Once a once-only promotion is applied, the return ends
+                                    // processing for all fixed-price promotions, not only the
+                                    // current one. One whose items are not in the order lets the
+                                    // next promotions run.
+                                    if (promotion.IsOnlyOnce)
                                     {
                                         OrderLineView lineToApply = linesPromotion.Where(w => w.Quantity == 1).FirstOrDefault();
                                         ItemResponse item = lineToApply == null ? null : promotion.Item.Where(w => w.Id == lineToApply.ItemId).FirstOrDefault();
@@ -406,9 +415,9 @@ namespace PeltaLin.Client.Helper
                                                 FixedPrice = promotion.PromotionPrice
                                             };
                                             orderState.Order.OrderPromotionSetFixedPriceList.Add(promotionFixedPriceApplied);
-
+                                            IsOnlyOnceDone = true;
+                                            return;
                                         }
-                                        return;
                                     }
 
                                     else
@@ -459,20 +468,25 @@ namespace PeltaLin.Client.Helper
             public override void Apply(OrderState orderState)
             {
                 // Holds for the whole pass. Once a once-only free-item promotion applies, the ones
-                // after it are still looped over, because the check only happens once at the
-                // start.
+                // after it are skipped.
                 if (IsOnlyOnceDone == false)
                 {
                     foreach (var promotion in orderState.promotionFreeFromX.Where(w => w.Item != null))
                     {
+                        if (IsOnlyOnceDone)
+                        {
+                            break;
+                        }
                         if (orderState.IsNotAcumulablePromos && promotion.IsNotAcumulable)
                         {
                             continue;
                         }
                         // The threshold compares against the order total at this point, which may
-                        // already include lines added or discounts made by earlier strategies.
+                        // already include lines added or discounts made by earlier strategies. A
+                        // free line that an earlier pass added is taken out again below X.
                         if (orderState.Order.GetTotalPrice() < promotion.X)
                         {
+                            orderState.Order.OrderLines.RemoveAll(w => w.AddedByPromotion && !w.PromotionApplied && w.ItemId == promotion.Item.Id);
                             continue;
                         }
                         // If is not available with delivery method selected
@@ -511,7 +525,8 @@ namespace PeltaLin.Client.Helper
                                             {
                                                 // Price and Discount are both set to the full price
                                                 // for the delivery method, so the new line totals
-                                                // zero.
+                                                // zero. It is marked as promoted, so no later
+                                                // promotion uses it again.
                                                 var newOrderLine = new OrderLineView()
                                                 {
                                                     ItemId = promotion.Item.Id,
@@ -519,7 +534,9 @@ namespace PeltaLin.Client.Helper
                                                     Price = promotion.Item.GetPriceByDeliveryMethods(orderState.Order.DeliveryMethodSelected),
                                                     Discount = promotion.Item.GetPriceByDeliveryMethods(orderState.Order.DeliveryMethodSelected),
                                                     Quantity = 1,
-                                                    OrderLineCreationId = new DateTimeOffset(DateTime.UtcNow).ToUnixTimeMilliseconds()
+                                                    OrderLineCreationId = NewOrderLineCreationId(orderState),
+                                                    AddedByPromotion = true,
+                                                    PromotionApplied = true
 
                                                 };
 
@@ -550,10 +567,11 @@ namespace PeltaLin.Client.Helper
                                             {
                                                 // If the total without one unit of the item falls
                                                 // below X, the item is needed to reach the
-                                                // threshold, so it cannot be free. A single-unit
-                                                // line of it is then removed, unless it is the only
-                                                // line in the order.
-                                                var lineToRemove = lineSelected.Where(w => w.Quantity == 1).FirstOrDefault();
+                                                // threshold, so it cannot be free. A free line that
+                                                // an earlier pass added is then removed, unless it
+                                                // is the only line in the order; a line the customer
+                                                // ordered stays, at its price.
+                                                var lineToRemove = lineSelected.Where(w => w.Quantity == 1 && w.AddedByPromotion).FirstOrDefault();
 
                                                 if (lineToRemove != null && orderState.Order.OrderLines.Count() > 1)
                                                     orderState.Order.OrderLines.RemoveAll(w => w == lineToRemove);
@@ -568,7 +586,7 @@ namespace PeltaLin.Client.Helper
                                                         var newOrderLine = Helper.CreateDeepCopy<OrderLineView>(line);
                                                         newOrderLine.Quantity = 1;
                                                         line.Quantity -= 1;
-                                                        newOrderLine.OrderLineCreationId = new DateTimeOffset(DateTime.UtcNow).ToUnixTimeMilliseconds();
+                                                        newOrderLine.OrderLineCreationId = NewOrderLineCreationId(orderState);
                                                         orderState.Order.OrderLines.Add(newOrderLine);
                                                         lineSelected.Add(newOrderLine);
                                                     }

@@ -77,6 +77,13 @@ public class OrderRulesTests
         Assert.Equal(15m, state.MinAmount);
         Assert.Equal(2m, state.Order.ShippingCosts);
         Assert.Equal("¡Añade 25,00 € a tu pedido y tendrás el envío GRATIS!", state.DeliveryPromoAd);
+
+        state.Order.OrderLines[0].Quantity = 10;
+        PromotionHelper.ApplyPromotion(state);
+        Assert.Equal(0m, state.Order.ShippingCosts);
+        state.Order.OrderLines[0].Quantity = 9;
+        PromotionHelper.ApplyPromotion(state);
+        Assert.Equal(3m, state.Order.ShippingCosts);
     }
 
     [Fact]
@@ -92,6 +99,8 @@ public class OrderRulesTests
         Assert.Equal(2, state.Order.OrderPromotionNxMList.Count);
         Assert.Equal(6m, state.Order.OrderPromotionNxMList.Sum(s => s.Discount));
         Assert.Equal(29m - 6m, state.Order.GetSubTotal());
+        // The five lines split off in one pass each get an id of their own.
+        Assert.Equal(5, state.Order.OrderLines.Skip(2).Select(s => s.OrderLineCreationId).Distinct().Count());
     }
 
     [Fact]
@@ -135,6 +144,44 @@ public class OrderRulesTests
         Assert.Equal(0m, free.GetTotalPrice());
         Assert.Equal(20m, state.Order.GetSubTotal());
         Assert.Equal(8, Assert.Single(state.Order.OrderPromotionFreeFromXList).PromotionFreeFromXId);
+    }
+
+    [Fact]
+    public void FreeFromXKeepsTheCustomersLineAndTakesItsOwnFreeLineOutBelowX()
+    {
+        var state = Delivery(Line(Burger, 3), Line(Fries, 1));
+        state.SetPostalCode(PostalCode());
+        state.promotionFreeFromX.Add(Everywhere(new PromotionFreeFromX { Id = 8, Name = "Patatas gratis", X = 18, Item = Fries }));
+
+        PromotionHelper.ApplyPromotion(state);
+        Assert.Equal(new[] { 3, 1 }, state.Order.OrderLines.Select(s => s.Quantity));
+        Assert.Equal(18m, state.Order.GetSubTotal());
+
+        state.Order.OrderLines.RemoveAt(1);
+        state.Order.OrderLines[0].Quantity = 4;
+        PromotionHelper.ApplyPromotion(state);
+        Assert.Equal(20m, state.Order.GetSubTotal());
+        state.Order.OrderLines[0].Quantity = 3;
+        PromotionHelper.ApplyPromotion(state);
+        Assert.Equal(Burger.Id, Assert.Single(state.Order.OrderLines).ItemId);
+        Assert.Empty(state.Order.OrderPromotionFreeFromXList);
+    }
+
+    [Fact]
+    public void OnceOnlyPromotionsStopTheirTypeOnlyOnceApplied()
+    {
+        var state = Delivery(Line(Burger, 4));
+        state.SetPostalCode(PostalCode());
+        state.promotionSetFixedPrice.Add(Everywhere(new PromotionSetFixedPrice { Id = 6, Name = "Patatas a 1", PromotionPrice = 1, Item = new() { Fries }, IsOnlyOnce = true }));
+        state.promotionSetFixedPrice.Add(Everywhere(new PromotionSetFixedPrice { Id = 7, Name = "Burger a 4", PromotionPrice = 4, Item = new() { Burger } }));
+        state.promotionFreeFromX.Add(Everywhere(new PromotionFreeFromX { Id = 8, Name = "Patatas gratis", X = 10, Item = Fries, IsOnlyOnce = true }));
+        state.promotionFreeFromX.Add(Everywhere(new PromotionFreeFromX { Id = 9, Name = "Burger gratis", X = 10, Item = Burger }));
+
+        PromotionHelper.ApplyPromotion(state);
+
+        Assert.Equal(7, Assert.Single(state.Order.OrderPromotionSetFixedPriceList).PromotionSetFixedPriceId);
+        Assert.Equal(8, Assert.Single(state.Order.OrderPromotionFreeFromXList).PromotionFreeFromXId);
+        Assert.Equal(16m, state.Order.GetSubTotal());
     }
 
     [Fact]

@@ -14,6 +14,8 @@ public class OrderLineView
     public decimal Discount { get; set; }
     public bool PromotionApplied { get; set; }
     public long OrderLineCreationId { get; set; }
+    // A free line that a free-from-X promotion added, not one the customer ordered.
+    public bool AddedByPromotion { get; set; }
 
     /// <summary>
     /// The item's price plus its toppings, times the quantity, before the line's discount.
