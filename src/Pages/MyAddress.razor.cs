@@ -328,7 +328,7 @@ namespace PeltaLin.Client.Pages
             }
 
             // This reset has to happen after a successful request. EnsureSuccessStatusCode throws
-            // on a failed POST, and the dialog then stays open with its input intact.
+            // on a failed POST or PUT, and the dialog then stays open with its input intact.
             _showAddNewAddress = false;
             _newClientAddress = new ClientAddress();
 
@@ -353,6 +353,9 @@ namespace PeltaLin.Client.Pages
         /// </summary>
         public void AddNewAddress()
         {
+            // The dialog to open depends on the config, so a click before it has loaded does nothing.
+            if (_restaurantConfigResponse is null)
+                return;
             _newClientAddress = new ClientAddress();
 
             if (_restaurantConfigResponse.IsPolygonZoneEnabled)
@@ -385,14 +388,14 @@ namespace PeltaLin.Client.Pages
         }
 
         /// <summary>
-        /// Unlike the POST path, the PUT result is not checked, and the list is reloaded whether or
-        /// not it succeeded.
+        /// Like the POST path, a failed PUT throws before the list is reloaded.
         /// </summary>
         public async Task Update(int id, ClientAddress address)
         {
             HttpClient client = _HttpClientHelper.GetClient();
 
-            await client.PutAsJsonAsync($"api/ClientAddress/{id}", address);
+            var response = await client.PutAsJsonAsync($"api/ClientAddress/{id}", address);
+            response.EnsureSuccessStatusCode();
 
             await Refresh();
         }
@@ -401,7 +404,8 @@ namespace PeltaLin.Client.Pages
         {
             HttpClient client = _HttpClientHelper.GetClient();
 
-            await client.DeleteAsync($"api/ClientAddress/{id}");
+            var response = await client.DeleteAsync($"api/ClientAddress/{id}");
+            response.EnsureSuccessStatusCode();
             await Refresh();
         }
 

@@ -177,6 +177,15 @@ public class AccountsTests : IClassFixture<ShopFactory>
         route.Retry(() => route.FindAll("button.transparent")[3].Click());
         route.WaitForAssertion(() => Assert.Single(route.FindAll("h4")), ShopPage.Wait);
         Assert.Equal("Gran Vía, 1", Assert.Single(user.Addresses).Line1);
+
+        // An edit that the backend refuses (the address is gone meanwhile) keeps the dialog and the edits.
+        route.Retry(() => route.FindAll("button.transparent")[0].Click());
+        Field(2, "3º B");
+        lock (page.Get<BackendStore>().Seed.Users)
+            user.Addresses.Clear();
+        await route.Find("form").SubmitAsync();
+        Assert.IsType<HttpRequestException>(await page.Renderer.UnhandledException.WaitAsync(ShopPage.Wait));
+        Assert.Equal("3º B", route.FindAll("#new-address input")[2].GetAttribute("value"));
     }
 
     [Fact]
