@@ -59,11 +59,14 @@ namespace PeltaLin.Client.Helper
             orderState.Order.OrderPromotionFreeFromXList.Clear();
             orderState.IsNotAcumulablePromos = false;
             // Every line is made eligible again, and its discount is reset to zero, before any
-            // strategy looks at it.
+            // strategy looks at it. A line from the cart gets its id here, so that promotion
+            // records can link to it.
             foreach (var item in orderState.Order.OrderLines)
             {
                 item.Discount = 0;
                 item.PromotionApplied = false;
+                if (item.OrderLineCreationId == 0)
+                    item.OrderLineCreationId = NewOrderLineCreationId(orderState);
             }
 
             // Shipping is worked out again before the promotions run. A delivery-cost promotion

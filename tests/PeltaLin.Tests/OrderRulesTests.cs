@@ -99,8 +99,8 @@ public class OrderRulesTests
         Assert.Equal(2, state.Order.OrderPromotionNxMList.Count);
         Assert.Equal(6m, state.Order.OrderPromotionNxMList.Sum(s => s.Discount));
         Assert.Equal(29m - 6m, state.Order.GetSubTotal());
-        // The five lines split off in one pass each get an id of their own.
-        Assert.Equal(5, state.Order.OrderLines.Skip(2).Select(s => s.OrderLineCreationId).Distinct().Count());
+        // The cart's two lines and the five split off from them in one pass each get an id of their own.
+        Assert.Equal(7, state.Order.OrderLines.Select(s => s.OrderLineCreationId).Distinct().Count());
     }
 
     [Fact]
