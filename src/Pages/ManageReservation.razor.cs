@@ -56,16 +56,23 @@ namespace PeltaLin.Client.Pages
         }
         /// <summary>
         /// The click callback wraps this as a plain Action and does not wait for it to finish, so
-        /// the explicit StateHasChanged at the end is what shows the result.
+        /// the explicit StateHasChanged at the end is what shows the result. A failed request
+        /// leaves the prompt up, so the guest can try again.
         /// </summary>
         public async void OKCancelReservation()
         {
             ShowLoading = true;
-            await client.GetAsync("api/Reservation/CancelReservation/" + ReservationGuid);
-            // The page is re-fetched after cancelling, so it shows the status the server now holds
-            // rather than assuming the cancel worked.
-            reservation = await client.GetFromJsonAsync<ReservationView>("api/Reservation/GetReservationByGuid/" + ReservationGuid);
-            ShowCancel = false;
+            try
+            {
+                await client.GetAsync("api/Reservation/CancelReservation/" + ReservationGuid);
+                // The page is re-fetched after cancelling, so it shows the status the server now
+                // holds rather than assuming the cancel worked.
+                reservation = await client.GetFromJsonAsync<ReservationView>("api/Reservation/GetReservationByGuid/" + ReservationGuid);
+                ShowCancel = false;
+            }
+            catch (Exception)
+            {
+            }
             ShowLoading = false;
             StateHasChanged();
         }

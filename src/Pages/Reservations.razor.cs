@@ -463,9 +463,9 @@ namespace PeltaLin.Client.Pages
             builder.AddMarkupContent(194, "Quiero recibir comunicaciones, ofertas y promociones de este restaurante.");
             builder.OpenElement(195, "input");
             builder.AddAttribute(196, "type", "checkbox");
-            builder.AddAttribute(197, "value", BindConverter.FormatValue(reservation.ComercialContactAcepted));
+            builder.AddAttribute(197, "checked", BindConverter.FormatValue(reservation.ComercialContactAcepted));
             builder.AddAttribute(198, "onchange", EventCallback.Factory.CreateBinder(this, (bool value) => reservation.ComercialContactAcepted = value, reservation.ComercialContactAcepted));
-            builder.SetUpdatesAttributeName("value");
+            builder.SetUpdatesAttributeName("checked");
             builder.CloseElement();
             builder.AddMarkupContent(200, "<span class=\"communication-checkmark\"></span>");
             builder.CloseElement();
@@ -489,7 +489,7 @@ namespace PeltaLin.Client.Pages
                 builder.CloseElement();
 
                 // The terms checkbox appears only when Redsys is enabled. Until it is ticked the
-                // pay buttons carry the "disable" class.
+                // pay buttons carry the "disable" class and ShowResume does not pay.
                 if (IsRedsys)
                 {
                     builder.OpenElement(214, "label");
@@ -519,9 +519,9 @@ namespace PeltaLin.Client.Pages
                     builder.AddMarkupContent(236, ".");
                     builder.OpenElement(237, "input");
                     builder.AddAttribute(238, "type", "checkbox");
-                    builder.AddAttribute(239, "value", BindConverter.FormatValue(IsPolicyCheck));
+                    builder.AddAttribute(239, "checked", BindConverter.FormatValue(IsPolicyCheck));
                     builder.AddAttribute(240, "onchange", EventCallback.Factory.CreateBinder(this, (bool value) => IsPolicyCheck = value, IsPolicyCheck));
-                    builder.SetUpdatesAttributeName("value");
+                    builder.SetUpdatesAttributeName("checked");
                     builder.CloseElement();
                     builder.OpenElement(243, "span");
                     builder.AddAttribute(244, "class", "communication-checkmark");
@@ -721,8 +721,9 @@ namespace PeltaLin.Client.Pages
         public async Task ShowResume()
         {
             // IncludeAllRuleSets also runs rule sets outside the default one. The EditForm's own
-            // validation before OnValidSubmit runs only the default one.
-            if (_fluentValidationValidator.Validate(options => options.IncludeAllRuleSets()))
+            // validation before OnValidSubmit runs only the default one. A deposit through Redsys
+            // is paid only once the terms checkbox is ticked.
+            if (_fluentValidationValidator.Validate(options => options.IncludeAllRuleSets()) && (IsPolicyCheck || !IsRedsys || reservation.Fee <= 0))
             {
 
                 // The stored token is posted once and then removed together with its timestamp, so

@@ -25,7 +25,7 @@ public class ReservationTests : IClassFixture<ShopFactory>
     }
 
     /// <summary>The first day from daysOn days on with the seed's dinner shift (Tuesday to Saturday).</summary>
-    private static async Task<DateTime> DinnerDay(ShopPage page, int daysOn)
+    internal static async Task<DateTime> DinnerDay(ShopPage page, int daysOn)
     {
         var time = page.Get<RestaurantTimeService>();
         await time.UpdateIANA();
@@ -35,7 +35,7 @@ public class ReservationTests : IClassFixture<ShopFactory>
     /// <summary>
     /// Opens /Reservations on the day.
     /// </summary>
-    private static IRenderedComponent<Reservations> Open(ShopPage page, DateTime day)
+    internal static IRenderedComponent<Reservations> Open(ShopPage page, DateTime day)
     {
         var cut = page.Render<Reservations>();
         cut.WaitForElement("#txtStartDate", TimeSpan.FromSeconds(10)).Change(day.ToString("yyyy-MM-dd"));
@@ -43,13 +43,13 @@ public class ReservationTests : IClassFixture<ShopFactory>
     }
 
     /// <summary>Clicks the time, size or area buttons with these texts, in turn.</summary>
-    private static void Pick(IRenderedComponent<Reservations> cut, params string[] texts)
+    internal static void Pick(IRenderedComponent<Reservations> cut, params string[] texts)
     {
         foreach (var text in texts)
             cut.Click("label.button-grid", l => l.TextContent == text);
     }
 
-    private static void Click<T>(IRenderedComponent<T> cut, string text) where T : IComponent => cut.Click("button", b => b.TextContent.Trim() == text);
+    internal static void Click<T>(IRenderedComponent<T> cut, string text) where T : IComponent => cut.Click("button", b => b.TextContent.Trim() == text);
 
     /// <summary>Clicks the form's button with this text, which submits the form, as a browser does.</summary>
     private static void Submit(IRenderedComponent<Reservations> cut, string text)
@@ -58,7 +58,7 @@ public class ReservationTests : IClassFixture<ShopFactory>
         cut.Find("form").Submit();
     }
 
-    private static void FillContact(IRenderedComponent<Reservations> cut)
+    internal static void FillContact(IRenderedComponent<Reservations> cut)
     {
         cut.Find("#ReservationName").Change("Ana Pérez");
         cut.Find("#ReservationPhone").Change("600 123 456");
@@ -158,6 +158,21 @@ public class ReservationTests : IClassFixture<ShopFactory>
     }
 
     [Fact]
+    public async Task AFailedCancelLeavesThePromptUp()
+    {
+        using var page = new ShopPage(_factory);
+        var guid = await Book(page, (await DinnerDay(page, 37)).AddHours(14), 2, 2);
+        var manage = page.Render<ManageReservation>(p => p.Add(m => m.ReservationGuid, guid));
+        manage.WaitForAssertion(() => Assert.Contains("Cancelar reserva", manage.Markup));
+        Click(manage, "Cancelar reserva");
+        // The connection to the backend is gone.
+        page.Get<HttpClientHelper>().Dispose();
+        Click(manage, "Cancelar reserva");
+
+        manage.WaitForAssertion(() => Assert.Contains("¿Quieres cancelar tu reserva?", manage.Markup));
+    }
+
+    [Fact]
     public async Task UnknownReservationIsNotFound()
     {
         using var page = new ShopPage(_factory);
@@ -208,4 +223,37 @@ public class ReservationTests : IClassFixture<ShopFactory>
         Assert.DoesNotContain("Precio de la fianza", cut.Markup);
         Assert.Contains("Reservar", cut.Markup);
     }
+}
+
+/// <summary>
+/// A deposit paid through the bank gateway (Redsys-like), whose terms must be accepted first.
+/// </summary>
+public class RedsysReservationTests : IClassFixture<RedsysShopFactory>
+{
+    private readonly RedsysShopFactory _factory;
+
+    public RedsysReservationTests(RedsysShopFactory factory)
+    {
+        _factory = factory;
+    }
+
+    [Fact]
+    public async Task DepositIsPaidOnlyOnceTheTermsAreAccepted()
+    {
+        using var page = new ShopPage(_factory);
+        var cut = ReservationTests.Open(page, await ReservationTests.DinnerDay(page, 9));
+        ReservationTests.Pick(cut, "20:30", "6", "Terraza");
+        ReservationTests.Click(cut, "Siguiente");
+        ReservationTests.FillContact(cut);
+        // A click on a submit button submits its form, as in a browser; the task ends with the submit.
+        await Pay(cut);
+        Assert.Empty(page.JSInterop.Invocations["GoRedsys"]);
+
+        cut.FindAll("input[type=checkbox]").Last().Change(true);
+        await Pay(cut);
+        cut.WaitForAssertion(() => page.JSInterop.VerifyInvoke("GoRedsys"));
+    }
+
+    private static Task Pay(IRenderedComponent<Reservations> cut) =>
+        cut.FindAll("button").Single(b => b.TextContent.Trim() == "Pagar con tarjeta").ClickAsync(new());
 }
