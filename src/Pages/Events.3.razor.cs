@@ -56,9 +56,9 @@ namespace PeltaLin.Client.Pages
             // never offered for selection.
             this.OrderState.brands = (await client.GetFromJsonAsync<List<BrandResponse>>("Restaurant/GetBrands")).Where(w => w.Families.Count() > 0 || w.MenuDayFamilies.Count() > 0).ToList();
 
-            // Any brand that has families counts as multibrand, so even a single such brand
-            // switches family filtering to the selected brand.
-            if (this.OrderState.brands.Count() > 0)
+            // Only more than one brand with families counts as multibrand; a single brand's
+            // families are shown without a brand to pick.
+            if (this.OrderState.brands.Count() > 1)
             {
                 IsMultibrand = true;
             }

@@ -64,9 +64,9 @@ namespace PeltaLin.Client.Pages
 
             var brands = await client.GetFromJsonAsync<List<BrandResponse>>("Restaurant/GetBrands");
             // Brands with no families and no day-menu families are dropped. Multibrand mode
-            // depends only on whether any brand remains after that.
+            // needs more than one brand to remain after that.
             this.OrderState.brands = brands.Where(w => w.Families.Count() > 0 || w.MenuDayFamilies.Count() > 0).ToList();
-            if (this.OrderState.brands.Count() > 0)
+            if (this.OrderState.brands.Count() > 1)
             {
                 IsMultibrand = true;
             }

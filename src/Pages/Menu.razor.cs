@@ -127,7 +127,7 @@ namespace PeltaLin.Client.Pages
 
             var allBrands = await client.GetFromJsonAsync<List<BrandResponse>>("Restaurant/GetBrands");
             brands = allBrands.Where(w => w.Families.Count() > 0).ToList();
-            if (brands.Count() > 0)
+            if (brands.Count() > 1)
             {
                 IsMultibrand = true;
                 BrandSelectionMessage = await client.GetStringAsync("Restaurant/GetBrandSelectionMessage");

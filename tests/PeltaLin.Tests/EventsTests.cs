@@ -131,6 +131,30 @@ public class EventsTests : IClassFixture<ShopFactory>
 }
 
 /// <summary>
+/// /events for a restaurant that sells under one brand only.
+/// </summary>
+public class OneBrandEventsTests : IClassFixture<MultiBrandShopFactory>
+{
+    private readonly MultiBrandShopFactory _factory;
+
+    public OneBrandEventsTests(MultiBrandShopFactory factory)
+    {
+        _factory = factory;
+    }
+
+    [Fact]
+    public void OneBrandsFamiliesAreShownWithNoBrandToPick()
+    {
+        using var page = new ShopPage(_factory);
+        page.Get<BackendStore>().Seed.Brands.RemoveRange(1, page.Get<BackendStore>().Seed.Brands.Count - 1);
+        var events = EventsTests.Open(page, "Recoger");
+        events.Click("1 comensal");
+        events.WaitForAssertion(() => Assert.NotEmpty(events.FindAll(".article-title")), ShopPage.Wait);
+        Assert.Empty(events.FindAll("#brands"));
+    }
+}
+
+/// <summary>
 /// /events when no event is on pre-sale any longer (the backend state is this class's own).
 /// </summary>
 public class NoEventTests : IClassFixture<ShopFactory>
