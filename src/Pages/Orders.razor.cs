@@ -439,11 +439,17 @@ namespace PeltaLin.Client.Pages
             if (!ApplicationState.TryTakeFromJson<OrderResumeView>("resume", out var restoredOrderResume)){
                 IsLoading = true;
                 orderResume = new OrderResumeView();
-                // The first fetch is not guarded. If it throws, the exception leaves the method
-                // with IsLoading still set to true.
-                var orderResult = await client!.GetFromJsonAsync<OrderResumeView>("orders/GetOrderResume/" + OrderGuid);
-                orderResume = orderResult;
-                IsLoading = false;
+                // If the first fetch fails, the page keeps loading until the polling gets the order.
+                try
+                {
+                    var orderResult = await client!.GetFromJsonAsync<OrderResumeView>("orders/GetOrderResume/" + OrderGuid);
+                    orderResume = orderResult;
+                    IsLoading = false;
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine(ex);
+                }
             } else {
                 orderResume = restoredOrderResume!;
             }
@@ -472,27 +478,27 @@ namespace PeltaLin.Client.Pages
 
         /// <summary>
         /// This is async void, so exceptions that escape are not observed by the caller. The loop
-        /// ends once the token source is replaced with null or cancelled.
+        /// ends once its own token source is cancelled.
         /// </summary>
         private async void PollForUpdates()
         {
-            // A new source is created for each call. The Cancel in OnParametersSet stops the
-            // previous loop only because that loop re-reads this field on each pass.
-            pollingCancellationToken = new CancellationTokenSource();
-            while (pollingCancellationToken != null 
-                   && !pollingCancellationToken.IsCancellationRequested)
+            // A new source is created for each call and kept by this loop, so the Cancel in
+            // OnParametersSet stops the previous loop and not the new one.
+            var cancellation = pollingCancellationToken = new CancellationTokenSource();
+            var token = cancellation.Token;
+            while (!token.IsCancellationRequested)
             {
                 
                 try
                 {
                     
-                    var orderResult = await client?.GetFromJsonAsync<OrderResumeView>("orders/GetOrderResume/" + OrderGuid, (System.Text.Json.JsonSerializerOptions)null, pollingCancellationToken.Token);
+                    var orderResult = await client?.GetFromJsonAsync<OrderResumeView>("orders/GetOrderResume/" + OrderGuid, (System.Text.Json.JsonSerializerOptions)null, token);
                     orderResume = orderResult;
+                    IsLoading = false;
                 }
                 catch (Exception ex)
                 {
-                    pollingCancellationToken?.Cancel();
-                    pollingCancellationToken = null;
+                    // A failed request is tried again on the next pass.
                     Console.Error.WriteLine(ex);
                 }
                 // The page re-renders even after a failed request. In that case it shows the last

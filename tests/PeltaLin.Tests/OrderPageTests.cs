@@ -1,5 +1,6 @@
 using System.Net.Http.Json;
 using Bunit;
+using PeltaLin.Backend;
 using PeltaLin.Client.Helper;
 using PeltaLin.Client.Pages;
 using PeltaLin.Shared;
@@ -43,5 +44,25 @@ public class OrderPageTests : IClassFixture<ShopFactory>
         orders.WaitForAssertion(() => Assert.Contains("Pedido en marcha!", orders.Markup), TimeSpan.FromSeconds(10));
         Assert.Contains("El pedido lleva un poco de retraso", orders.Markup);
         Assert.Contains("20:45", orders.Markup);
+    }
+
+    [Fact]
+    public async Task OrderPageWhoseFirstRequestsFailKeepsAskingUntilTheOrderIsThere()
+    {
+        using var page = new ShopPage(_factory);
+        var guid = Guid.NewGuid().ToString();
+        var orders = page.Render<Orders>(p => p.Add(o => o.OrderGuid, guid));
+        await Task.Delay(1000);
+
+        var client = page.Get<HttpClientHelper>().GetClient();
+        var posted = new OrderView
+        {
+            DeliveryMethodSelected = DeliveryMethods.TakeAway, Name = "Rosa", Phone = "600000002", Mail = "rosa@example.com",
+            OrderLines = { new OrderLineView { ItemId = 301, Name = "Pizza margarita", Price = 9, Quantity = 1 } }
+        };
+        var stored = (await (await client.PostAsJsonAsync("orders/InitiateCashpayment", posted)).Content.ReadFromJsonAsync<InitiateCashpaymentResponse>()).orderGuid;
+        lock (page.Get<BackendStore>().Orders)
+            page.Get<BackendStore>().Orders.Single(o => o.Order.OrderGuid == stored).Order.OrderGuid = guid;
+        orders.WaitForAssertion(() => Assert.Contains("1 x Pizza margarita", orders.Find("main").Text()), TimeSpan.FromSeconds(10));
     }
 }
