@@ -159,9 +159,9 @@ namespace PeltaLin.Client.Pages
                     // autocomplete, so that dialog is shown while it is looked up.
                     _showAddressAutocomplete = true;
                     StateHasChanged();
-                    // Latitude and Longitude are read with .Value, so business data without
-                    // coordinates throws here in polygon mode.
-                    var polygonZone = await FindZone(new LatLng() { Lat = (decimal)_businessData.Latitude.Value, Lng = (decimal)_businessData.Longitude.Value });
+                    // Business data without coordinates lies in no zone.
+                    var polygonZone = _businessData.Latitude == null || _businessData.Longitude == null ? null
+                        : await FindZone(new LatLng() { Lat = (decimal)_businessData.Latitude.Value, Lng = (decimal)_businessData.Longitude.Value });
                     _showAddressAutocomplete = false;
                     if (polygonZone is null)
                     {

@@ -141,6 +141,16 @@ public class ZoneTests : IClassFixture<ZoneShopFactory>
     }
 
     [Fact]
+    public void CompanyLinkWithoutCoordinatesAsksForTheAddress()
+    {
+        using var page = Page();
+        var guid = Guid.NewGuid().ToString();
+        page.Get<BackendStore>().Seed.BusinessData.Add(new SeedBusinessData { Guid = guid, Id = 2, Name = "Sin Mapa S.L.", Line1 = "Calle Luna 22", PostalCode = "28002", Town = "Madrid" });
+        var shop = page.Render<Index>(p => p.Add(i => i.BusinessDataGuid, guid));
+        shop.WaitForAssertion(() => Assert.Contains("Dirección fuera de la zona", shop.Find("#address-autocomplete").TextContent), ShopPage.Wait);
+    }
+
+    [Fact]
     public async Task AnAddressSavedThroughTheMapIsOfferedAtCheckoutWithItsZone()
     {
         var client = _factory.CreateClient();
