@@ -38,8 +38,8 @@ namespace PeltaLin.Client.Shared
             if (IsRedsys || ShowRestaurantData)
             {
                 var response = await http.GetFromJsonAsync<FiscalInfoView>("Restaurant/GetFiscalInformation");
-                // A JSON null body would set this to null, and the markup reads its fields.
-                fiscalInfo = response;
+                // A JSON null body keeps an empty view, as the markup reads its fields.
+                fiscalInfo = response ?? new FiscalInfoView();
             }
         }
     }

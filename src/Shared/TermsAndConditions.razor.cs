@@ -62,9 +62,10 @@ namespace PeltaLin.Client.Shared
             // terms will show it.
             if (IsRedsys || ShowRestaurantData)
             {
-                // Only this branch replaces the empty FiscalInfoView created at declaration.
+                // Only this branch replaces the empty FiscalInfoView created at declaration; a JSON
+                // null keeps an empty one.
                 var fiscalInfoResult = await http.GetFromJsonAsync<FiscalInfoView>("Restaurant/GetFiscalInformation");
-                fiscalInfo = fiscalInfoResult;
+                fiscalInfo = fiscalInfoResult ?? new FiscalInfoView();
             }
         }
 
