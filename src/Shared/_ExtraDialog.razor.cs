@@ -180,6 +180,8 @@ namespace PeltaLin.Client.Shared
             builder.AddAttribute(39, "type", "number");
             builder.AddAttribute(40, "value", this.OrderState.SelectedQuantity);
             builder.AddAttribute(41, "min", "1");
+            builder.AddAttribute(56, "onchange", EventCallback.Factory.CreateBinder(this, value => this.OrderState.SelectedQuantity = value, this.OrderState.SelectedQuantity));
+            builder.SetUpdatesAttributeName("value");
             builder.CloseElement();
 
             builder.OpenElement(42, "div");

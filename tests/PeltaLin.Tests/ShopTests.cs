@@ -174,6 +174,20 @@ public class ShopTests : IClassFixture<ShopFactory>
     }
 
     [Fact]
+    public void AQuantityTypedIntoTheProductIsTheOneAdded()
+    {
+        using var page = new ShopPage(_factory);
+        var shop = Open(page, "Recoger");
+        shop.Click("1 comensal");
+        shop.Click("article", a => a.QuerySelector(".article-title").TextContent.Trim().EndsWith("Refresco"));
+        shop.Retry(() => shop.Find(".amount-selector input").Change("3"));
+        Assert.Contains("Añadir 6,60 €", shop.Find(".add-to-cart").TextContent);
+        Added(shop);
+        shop.OpenCart();
+        Assert.Contains("3x2 en bebidas", shop.Find("#cart").TextContent);
+    }
+
+    [Fact]
     public async Task CouponsPercentFixedWrongAndEmpty()
     {
         using var page = new ShopPage(_factory);
