@@ -121,7 +121,7 @@ namespace PeltaLin.Client.Pages
                 {
                     // Only reached when the check above found a today entry that allows in-table
                     // orders, so First cannot throw here.
-                    SetDay(restaurantScheduleList.First(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.InLocalAvaliable));
+                    await SetDay(restaurantScheduleList.First(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.InLocalAvaliable));
                     this.ShowSetSalesLocation = true;
                     // The delivery method must be set before the sale location. SetDeliveryMethod
                     // clears the ticket and raises the sale-location dialog, which is then closed
@@ -138,12 +138,12 @@ namespace PeltaLin.Client.Pages
                 }
                 else
                 {
-                    OpenShowDaySelectDialog();
+                    await OpenShowDaySelectDialog();
                 }
             }
             else if (deliverymethods == "2" && restaurantScheduleList.Any(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.InLocalAvaliable))
             {
-                SetDay(restaurantScheduleList.First(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.InLocalAvaliable));
+                await SetDay(restaurantScheduleList.First(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.InLocalAvaliable));
                 await SetDeliveryMethod(DeliveryMethods.InLocal);
             }
             else if (!string.IsNullOrEmpty(RestaurantGuid))
@@ -181,12 +181,14 @@ namespace PeltaLin.Client.Pages
                     this.OrderState.SetPostalCode(postalCode);
                 }
                 
-                SetDay(restaurantScheduleList.First(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.DeliveryAvaliable));
-                await SetDeliveryMethod(DeliveryMethods.Delivery);
+                // With deliverymethods "0", SetDay has already chosen delivery.
+                await SetDay(restaurantScheduleList.First(w => w.DateOfDay.Date == this._restaurantTimeService.Now.Date && w.DeliveryAvaliable));
+                if (deliverymethods != "0")
+                    await SetDeliveryMethod(DeliveryMethods.Delivery);
             }
             else
             {
-                OpenShowDaySelectDialog();
+                await OpenShowDaySelectDialog();
             }
             this.IsLoading = false;
             StateHasChanged();
@@ -204,20 +206,20 @@ namespace PeltaLin.Client.Pages
             await JS.InvokeVoidAsync("loadJCode");
         }
 
-        private void SetDay(RestaurantScheduleDayConfigResponse day)
+        private async Task SetDay(RestaurantScheduleDayConfigResponse day)
         {
             this.OrderState.restaurantScheduleDayConfigSelected = day;
             this.ShowDaySelectDialog = false;
             // deliverymethods "0" picks delivery and "1" picks take-away, each only if the chosen
             // day allows it. Any other value, including null, opens the order configuration
-            // dialog. The call is not awaited, so its work continues after SetDay returns.
+            // dialog.
             if (deliverymethods == "0" && this.OrderState.restaurantScheduleDayConfigSelected.DeliveryAvaliable)
             {
-                SetDeliveryMethod(DeliveryMethods.Delivery);
+                await SetDeliveryMethod(DeliveryMethods.Delivery);
             }
             else if (deliverymethods == "1" && this.OrderState.restaurantScheduleDayConfigSelected.TakeAwayAvaliable)
             {
-                SetDeliveryMethod(DeliveryMethods.TakeAway);
+                await SetDeliveryMethod(DeliveryMethods.TakeAway);
             }
             else
             {

@@ -311,13 +311,13 @@ namespace PeltaLin.Client.Pages
         }
         #endregion
         
-        private void CloseLoadOrder()
+        private async Task CloseLoadOrder()
         {
             // Clearing the id stops the reload prompt from reappearing before the day selection
             // dialog opens.
             cancelpaycartId = "";
             ShowLoadOrder = false;
-            OpenShowDaySelectDialog();
+            await OpenShowDaySelectDialog();
         }
     }
 }

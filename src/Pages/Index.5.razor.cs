@@ -136,7 +136,7 @@ public partial class Index : ComponentBase
         OrderState.ApplyPostalCodeRule();
     }
 
-    private void OpenShowDaySelectDialog()
+    private async Task OpenShowDaySelectDialog()
     {
 
         ShowOrderRestaurant = false;
@@ -144,7 +144,7 @@ public partial class Index : ComponentBase
         // the dialog is skipped.
         if (restaurantScheduleList.Count() == 1)
         {
-            SetDay(restaurantScheduleList.First());
+            await SetDay(restaurantScheduleList.First());
         }
         else
         {
@@ -689,14 +689,14 @@ public partial class Index : ComponentBase
         ShowSearchClientResult = true;
     }
 
-    private void SetClient(ClientView client)
+    private async Task SetClient(ClientView client)
     {
         // Marks the order as placed by staff for this client; customer data is later filled from
         // the client.
         this.OrderState.IsOrderRestaurant = true;
         this.OrderState.client = client;
         ShowOrderRestaurant = false;
-        OpenShowDaySelectDialog();
+        await OpenShowDaySelectDialog();
     }
 
     private void GoToMenu()
