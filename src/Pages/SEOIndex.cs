@@ -331,12 +331,6 @@ namespace PeltaLin.Client.Pages
             persistingSubscription = ApplicationState.RegisterOnPersisting(Persist);
             client = HttpClientHelper.GetClient();
 
-            // Metadata is not persisted, so it is requested on both the prerender and the
-            // interactive pass. A null or empty response leaves an empty view, which still
-            // triggers the head output.
-            var metaData = await client.GetFromJsonAsync<List<RestaurantsMetaDataView>>("Restaurant/GetMetaData");
-            restaurantsMetaDataView = metaData?.FirstOrDefault() ?? new RestaurantsMetaDataView();
-
             // Each block takes the persisted value when present. Otherwise it flags loading and
             // fetches over HTTP. TryTakeFromJson removes the entry, so it can be consumed only
             // once.
@@ -391,6 +385,13 @@ namespace PeltaLin.Client.Pages
             {
                 socialMediaUrls = socialMedia!;
             }
+
+            // Metadata is not persisted, so it is requested on both the prerender and the
+            // interactive pass, after the persisted data is taken so that the page shows it while
+            // this request runs. A null or empty response leaves an empty view, which still
+            // triggers the head output.
+            var metaData = await client.GetFromJsonAsync<List<RestaurantsMetaDataView>>("Restaurant/GetMetaData");
+            restaurantsMetaDataView = metaData?.FirstOrDefault() ?? new RestaurantsMetaDataView();
 
             // Cleared only after every fetch completes. If any request throws, IsLoading stays
             // true.

@@ -1,6 +1,8 @@
 using Bunit;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Infrastructure;
 using Microsoft.Extensions.DependencyInjection;
+using PeltaLin.Client.Helper;
 using PeltaLin.Client.Pages;
 
 namespace PeltaLin.Tests;
@@ -39,4 +41,31 @@ public class WebsiteTests : IClassFixture<ShopFactory>
             Assert.Equal("http://localhost" + address, navigation.Uri);
         }
     }
+
+    [Fact]
+    public async Task SeoPageShowsItsPrerenderedDataWhileItsMetadataIsAskedFor()
+    {
+        using var page = new ShopPage(_factory);
+        var client = page.Get<HttpClientHelper>().GetClient();
+        var persisted = new Dictionary<string, byte[]>
+        {
+            ["rConfig"] = await client.GetByteArrayAsync("Restaurant/GetRestaurantOptions"),
+            ["restaurant"] = await client.GetByteArrayAsync("Restaurant/GetWebsiteRestaurantInfo"),
+            ["rConfigResponse"] = await client.GetByteArrayAsync("Restaurant/GetRestaurantConfig"),
+            ["rSchedule"] = await client.GetByteArrayAsync("Restaurant/GetWebsitePlatformSchedules"),
+            ["social"] = await client.GetByteArrayAsync("Restaurant/GetSocialMedia")
+        };
+        await page.Services.GetRequiredService<ComponentStatePersistenceManager>().RestoreStateAsync(new PersistedState(persisted));
+
+        var seo = page.Render<SEOIndex>();
+        Assert.Contains("Teléfono de contacto: 910 000 000", seo.Find(".website-info").TextContent);
+    }
+}
+
+/// <summary>What the prerendering pass left for the interactive one.</summary>
+internal class PersistedState(IDictionary<string, byte[]> state) : IPersistentComponentStateStore
+{
+    public Task<IDictionary<string, byte[]>> GetPersistedStateAsync() => Task.FromResult(state);
+
+    public Task PersistStateAsync(IReadOnlyDictionary<string, byte[]> state) => Task.CompletedTask;
 }
