@@ -10,11 +10,12 @@ namespace PeltaLin.Client.Pages.Components;
 /// <summary>
 /// Address input with place autocomplete; after the first render the script drives its DOM.
 /// </summary>
-public class GoogleMapAutocomplete : ComponentBase
+public class GoogleMapAutocomplete : ComponentBase, IDisposable
 {
 	private ElementReference _input;
 	private IJSObjectReference? module;
 	private readonly TaskCompletionSource _mapLoaded = new();
+	private DotNetObjectReference<GoogleMapAutocomplete>? _callbackReference;
 
 	[Parameter] public EventCallback<PlaceAddress> OnPlaceChanged { get; set; }
 
@@ -86,7 +87,7 @@ public class GoogleMapAutocomplete : ComponentBase
 
 			await module.InvokeVoidAsync("initMap");
 
-			await module.InvokeVoidAsync("addCallback", DotNetObjectReference.Create(this),
+			await module.InvokeVoidAsync("addCallback", _callbackReference = DotNetObjectReference.Create(this),
 				"OnPlaceChangedCallback");
 
 
@@ -111,7 +112,7 @@ public class GoogleMapAutocomplete : ComponentBase
 	public async Task<bool> InPolygon(LatLng point, List<List<LatLng>> path)
 	{
 		await _mapLoaded.Task;
-		var polygon = await module.InvokeAsync<IJSObjectReference>("createNewPolygon", Newtonsoft.Json.JsonConvert.SerializeObject(path));
+		await using var polygon = await module.InvokeAsync<IJSObjectReference>("createNewPolygon", Newtonsoft.Json.JsonConvert.SerializeObject(path));
 		
 		return await JS.InvokeAsync<bool>("google.maps.geometry.poly.containsLocation",
 			new { lat = point.Lat, lng = point.Lng }, polygon);
@@ -149,6 +150,12 @@ public class GoogleMapAutocomplete : ComponentBase
 			?.GetValue<string>();
 
 		await OnPlaceChanged.InvokeAsync(data);
+	}
+
+	/// <summary>Releases the callback reference that the script holds.</summary>
+	public void Dispose()
+	{
+		_callbackReference?.Dispose();
 	}
 
 	[Inject] private IJSRuntime JS { get; set; }

@@ -8,9 +8,10 @@ using System.Net.Http.Json;
 namespace PeltaLin.Client.Pages.Components
 {
     [Route("/PolygonInfo")]
-    public class GooglePolygonMaps : ComponentBase
+    public class GooglePolygonMaps : ComponentBase, IAsyncDisposable
     {
         private IJSObjectReference module;
+        private IJSObjectReference map;
 
         [Inject]
         private HttpClientHelper HttpClientHelper { get; set; } = null!;
@@ -44,7 +45,7 @@ namespace PeltaLin.Client.Pages.Components
 
                 var coordinates = calculateBounds(PolygonZones);
 
-                var map = await module.InvokeAsync<IJSObjectReference>("initPolygonMap", new
+                map = await module.InvokeAsync<IJSObjectReference>("initPolygonMap", new
                 {
                     swLat = coordinates.Item1.Lat,
                     swLng = coordinates.Item1.Lng,
@@ -62,6 +63,23 @@ namespace PeltaLin.Client.Pages.Components
                     }
                 }
 
+            }
+        }
+
+        /// <summary>
+        /// Releases the map and the module; a circuit already gone has released them.
+        /// </summary>
+        public async ValueTask DisposeAsync()
+        {
+            try
+            {
+                if (map is not null)
+                    await map.DisposeAsync();
+                if (module is not null)
+                    await module.DisposeAsync();
+            }
+            catch (JSDisconnectedException)
+            {
             }
         }
 
