@@ -94,11 +94,13 @@ namespace PeltaLin.Client.Pages
             ShowConfigureOrderDialog = false;
             
             // When itemId parses as a number, the product is opened directly once the menu is
-            // ready. Only families that contain an enabled item with that id are searched, so a
-            // disabled or hidden product is silently not opened.
+            // ready. Only families that contain an enabled item with that id, shown for the chosen
+            // method, are searched, so a disabled or hidden product is silently not opened.
             if (int.TryParse(itemId, out var itemIdInt))
             {
-                var family = allFamilys.Where(w => w.Items.Count(w2 => w2.Id == itemIdInt && !w2.IsDisable) > 0).FirstOrDefault();
+                var method = this.OrderState.Order.DeliveryMethodSelected;
+                var family = allFamilys.Where(w => w.Items.Count(w2 => w2.Id == itemIdInt && !w2.IsDisable && !w2.HideInNormalShop
+                    && !(method == DeliveryMethods.Delivery ? w2.HideInDelivery : method == DeliveryMethods.TakeAway ? w2.HideInTakeAway : w2.HideInSaleLocation)) > 0).FirstOrDefault();
                 if (family != null)
                 {
                     var item = family.Items.Where(w => w.Id == itemIdInt).First();
