@@ -281,7 +281,7 @@ namespace PeltaLin.Client.Shared
             // could render the empty FiscalInfoView, or data would be fetched and never shown.
             if (IsRedsys || ShowRestaurantData)
             {
-                // Uses sequence numbers 20 to 141. These never overlap the 200+ range of the
+                // Uses sequence numbers 20 to 154. These never overlap the 200+ range of the
                 // platform branch, so switching branches shows up as a change in the diff.
                 BuildRestaurantTerms(builder);
             }
@@ -361,7 +361,9 @@ namespace PeltaLin.Client.Shared
             builder.AddMarkupContent(49, "<p>Cualquier vulneraci&oacute;n de los derechos del prestador o de los leg&iacute;timos titulares.</p>");
             builder.AddMarkupContent(50, "<p>Su utilizaci&oacute;n para fines comerciales o publicitarios.</p>");
             builder.OpenElement(51, "p");
-            builder.AddContent(52, "En la utilización de la web, el Usuario se compromete a no llevar a cabo ninguna conducta que pudiera dañar la imagen, los intereses y los derechos de o de terceros o que pudiera dañar, inutilizar o sobrecargar el portal (");
+            builder.AddContent(52, "En la utilización de la web, el Usuario se compromete a no llevar a cabo ninguna conducta que pudiera dañar la imagen, los intereses y los derechos de ");
+            AddStrong(builder, 142, fiscalInfo.CommercialName);
+            builder.AddContent(144, " o de terceros o que pudiera dañar, inutilizar o sobrecargar el portal (");
             // Uses 53 and 54. The site URL is shown as bold text, not as a link.
             AddStrong(builder, 53, fiscalInfo.URL);
             builder.AddContent(55, ") o que impidiera, de cualquier forma, la normal utilización de la web. No obstante, el Usuario debe ser consciente de que las medidas de seguridad de los sistemas informáticos en Internet no son enteramente fiables y que, por tanto, no puede garantizar la inexistencia de virus u otros elementos que puedan producir alteraciones en los sistemas informáticos (software y hardware) del Usuario o en sus documentos electrónicos y ficheros contenidos en los mismos.\u00A0");
@@ -422,7 +424,11 @@ namespace PeltaLin.Client.Shared
             AddStrong(builder, 98, fiscalInfo.CommercialName);
             builder.AddContent(100, ".");
             builder.CloseElement();
-            builder.AddMarkupContent(101, "<p>El usuario conoce y acepta que la totalidad del sitio web, conteniendo sin car&aacute;cter exhaustivo el texto, software, contenidos (incluyendo estructura, selecci&oacute;n, ordenaci&oacute;n y presentaci&oacute;n de los mismos) podcast, fotograf&iacute;as, material audiovisual y gr&aacute;ficos, est&aacute; protegida por marcas, derechos de autor y otros derechos leg&iacute;timos, de acuerdo con los tratados internacionales en los que Espa&ntilde;a es parte y otros derechos de propiedad y leyes de Espa&ntilde;a. En el caso de que un usuario o un tercero consideren que se ha producido una violaci&oacute;n de sus leg&iacute;timos derechos de propiedad intelectual por la introducci&oacute;n de un determinado contenido en la web, deber&aacute; notificar dicha circunstancia a indicando:</p>");
+            builder.OpenElement(101, "p");
+            builder.AddMarkupContent(145, "El usuario conoce y acepta que la totalidad del sitio web, conteniendo sin car&aacute;cter exhaustivo el texto, software, contenidos (incluyendo estructura, selecci&oacute;n, ordenaci&oacute;n y presentaci&oacute;n de los mismos) podcast, fotograf&iacute;as, material audiovisual y gr&aacute;ficos, est&aacute; protegida por marcas, derechos de autor y otros derechos leg&iacute;timos, de acuerdo con los tratados internacionales en los que Espa&ntilde;a es parte y otros derechos de propiedad y leyes de Espa&ntilde;a. En el caso de que un usuario o un tercero consideren que se ha producido una violaci&oacute;n de sus leg&iacute;timos derechos de propiedad intelectual por la introducci&oacute;n de un determinado contenido en la web, deber&aacute; notificar dicha circunstancia a ");
+            AddStrong(builder, 146, fiscalInfo.CommercialName);
+            builder.AddContent(148, " indicando:");
+            builder.CloseElement();
             builder.AddMarkupContent(102, "<p>Datos personales del interesado titular de los derechos presuntamente infringidos, o indicar la representaci&oacute;n con la que act&uacute;a en caso de que la reclamaci&oacute;n la presente un tercero distinto del interesado.</p>");
             builder.AddMarkupContent(103, "<p>Se&ntilde;alar los contenidos protegidos por los derechos de propiedad intelectual y su ubicaci&oacute;n en la web, la acreditaci&oacute;n de los derechos de propiedad intelectual se&ntilde;alados y declaraci&oacute;n expresa en la que el interesado se responsabiliza de la veracidad de las informaciones facilitadas en la notificaci&oacute;n&nbsp;</p><br>");
 
@@ -437,7 +443,11 @@ namespace PeltaLin.Client.Shared
             builder.OpenElement(112, "p");
             builder.AddContent(113, "El Usuario que se proponga establecer cualquier dispositivo técnico de enlace desde su sitio web al portal deberá obtener la autorización previa y escrita de ");
             AddStrong(builder, 114, fiscalInfo.CommercialName);
-            builder.AddContent(116, ". El establecimiento del enlace no implica en ningún caso la existencia de relaciones entre y el propietario del sitio en el que se establezca el enlace, ni la aceptación o aprobación por parte de de sus contenidos o servicios.");
+            builder.AddContent(116, ". El establecimiento del enlace no implica en ningún caso la existencia de relaciones entre ");
+            AddStrong(builder, 149, fiscalInfo.CommercialName);
+            builder.AddContent(151, " y el propietario del sitio en el que se establezca el enlace, ni la aceptación o aprobación por parte de ");
+            AddStrong(builder, 152, fiscalInfo.CommercialName);
+            builder.AddContent(154, " de sus contenidos o servicios.");
             builder.CloseElement();
 
             builder.AddMarkupContent(117, "<br><h2>EXCLUSI&Oacute;N DE GARANT&Iacute;AS Y RESPONSABILIDAD</h2>");
@@ -469,7 +479,7 @@ namespace PeltaLin.Client.Shared
             // Uses 139 and 140, which is why the last call starts at 141.
             AddStrong(builder, 139, fiscalInfo.Phone);
             builder.CloseElement();
-            // 141 is the highest number in this branch. New content must stay below 200 to avoid
+            // 154 is the highest number in this branch. New content must stay below 200 to avoid
             // the platform range.
             builder.AddMarkupContent(141, "<p>De parte del equipo que formamos te agradecemos el tiempo dedicado en leer este Aviso Legal&nbsp;</p>");
         }
@@ -484,7 +494,7 @@ namespace PeltaLin.Client.Shared
             for (var index = 0; index < PlatformTerms.Length; index++)
             {
                 // Each entry gets the sequence number 200 plus its index. With N entries this uses
-                // 200 to 200+N−1, which stays above the restaurant range of 20 to 141 for any N.
+                // 200 to 200+N−1, which stays above the restaurant range of 20 to 154 for any N.
                 // Inserting an entry moves every later entry up by one number.
                 builder.AddMarkupContent(200 + index, PlatformTerms[index]);
             }
