@@ -428,8 +428,8 @@ namespace PeltaLin.Client.Pages
 
         protected override async Task OnInitializedAsync()
         {
-            // Subscribing before the fetch means a prerender pass can persist whatever orderResume
-            // holds when persistence runs. The next start reuses it under the "resume" key and
+            // Subscribing before the fetch means a prerender pass can persist the order it has
+            // loaded when persistence runs. The next start reuses it under the "resume" key and
             // skips the first request.
             persistingSubscription =
             ApplicationState.RegisterOnPersisting(Persist);
@@ -457,7 +457,9 @@ namespace PeltaLin.Client.Pages
 
         private Task Persist()
         {
-            ApplicationState.PersistAsJson("resume", orderResume);
+            // A page still loading has no order to hand on; the next start asks for it again.
+            if (!IsLoading)
+                ApplicationState.PersistAsJson("resume", orderResume);
 
             return Task.CompletedTask;
         }
