@@ -49,7 +49,7 @@ public class OrderState
     public string CouponCodeError { get; set; }
 
 
-    public bool IsCpuponApply { get; set; }
+    public bool IsCouponApplied { get; set; }
 
     public string SaleLocationsName { get; set; }
 
@@ -236,7 +236,7 @@ public class OrderState
         CouponCode = "";
         CouponCodeMsj = "";
         CouponCodeError = "";
-        IsCpuponApply = false;
+        IsCouponApplied = false;
         SaleLocationsName = "";
         DeliveryPromoAd = "";
     }

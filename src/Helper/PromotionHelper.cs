@@ -96,9 +96,9 @@ namespace PeltaLin.Client.Helper
             }
 
             PromotionNxMStrategy promoNxM = new PromotionNxMStrategy();
-            PromotionSetDeliveryCosttrategy promoDelCos = new PromotionSetDeliveryCosttrategy();
-            PromotionSetFixedPriceSttrategy promoFixed = new PromotionSetFixedPriceSttrategy();
-            PromotionFreeFromXSttrategy promoFree = new PromotionFreeFromXSttrategy();
+            PromotionSetDeliveryCostStrategy promoDelCos = new PromotionSetDeliveryCostStrategy();
+            PromotionSetFixedPriceStrategy promoFixed = new PromotionSetFixedPriceStrategy();
+            PromotionFreeFromXStrategy promoFree = new PromotionFreeFromXStrategy();
 
             // 1 - Prioridad 1
             promoNxM.Apply(orderState);
@@ -262,7 +262,7 @@ namespace PeltaLin.Client.Helper
         /// Sets a new shipping cost when the order holds an eligible item. This only applies to the
         /// Delivery method. It stops after the first promotion that finds a matching line.
         /// </summary>
-        public class PromotionSetDeliveryCosttrategy : PromotionStrategy
+        public class PromotionSetDeliveryCostStrategy : PromotionStrategy
         {
             public override void Apply(OrderState orderState)
             {
@@ -330,7 +330,7 @@ namespace PeltaLin.Client.Helper
         /// Charges a fixed unit price for eligible items. The discount is the difference between
         /// the list price and the promotion price.
         /// </summary>
-        public class PromotionSetFixedPriceSttrategy : PromotionStrategy
+        public class PromotionSetFixedPriceStrategy : PromotionStrategy
         {
             public override void Apply(OrderState orderState)
             {
@@ -466,7 +466,7 @@ namespace PeltaLin.Client.Helper
         /// Gives one unit of an item free once the order total reaches X. The item is added to the
         /// order if it is missing.
         /// </summary>
-        public class PromotionFreeFromXSttrategy : PromotionStrategy
+        public class PromotionFreeFromXStrategy : PromotionStrategy
         {
             public override void Apply(OrderState orderState)
             {

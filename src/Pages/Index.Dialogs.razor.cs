@@ -405,7 +405,7 @@ public partial class Index : ComponentBase
         // Bizum and Apple Pay go through the card payment path and differ only in PaymentTypeEnum.
         OrderState.Order.PayMethodSelected = PayMethodsEnum.PayNowWithCard;
     }
-    private void SetApplePAy()
+    private void SetApplePay()
     {
         OrderState.Order.PaymentTypeEnum = PaymentTypeEnum.RedsysApplePay;
         OrderState.Order.PayMethodSelected = PayMethodsEnum.PayNowWithCard;

@@ -558,7 +558,7 @@ namespace PeltaLin.Client.Pages
                     builder.AddAttribute(257, "class", "pay-button " + (IsRedsys && !IsPolicyCheck ? "disable" : ""));
                     // The click sets Apple Pay as the payment type before the submit reaches
                     // ShowResume.
-                    builder.AddAttribute(258, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetApplePAy()));
+                    builder.AddAttribute(258, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetApplePay()));
                     builder.AddMarkupContent(260,
                         "<svg xmlns=\"http://www.w3.org/2000/svg\" style=\"margin: -32px 0;\" height=\"75\" viewBox=\"0 -9 58 58\" fill=\"none\"><g id=\"SVGRepo_iconCarrier\">" +
                         "<path fill-rule=\"evenodd\" clip-rule=\"evenodd\" d=\"M27.9174 24.1182V19.6071V19.6062H30.3578C31.3639 19.6068 32.2095 19.2907 32.8945 18.6578C33.5868 18.0571 33.9738 17.1935 33.9541 16.2934C33.9678 15.3982 33.5815 14.541 32.8945 13.9422C32.2155 13.3059 31.3023 12.9587 30.3578 12.9778H26.4404V24.1182H27.9174ZM27.9174 18.2382V14.3494V14.3485H30.3945C30.9466 14.3334 31.4788 14.5487 31.856 14.9396C32.2355 15.2971 32.4496 15.7881 32.4496 16.3009C32.4496 16.8137 32.2355 17.3048 31.856 17.6622C31.4741 18.0449 30.9436 18.254 30.3945 18.2382H27.9174Z\" fill=\"#ffffff\"></path> " +
@@ -713,7 +713,7 @@ namespace PeltaLin.Client.Pages
             this.reservation.PaymentTypeEnum = PaymentTypeEnum.RedsysBizum;
             this.reservation.PayMethodSelected = PayMethodsEnum.PayNowWithCard;
         }
-        private void SetApplePAy()
+        private void SetApplePay()
         {
             this.reservation.PaymentTypeEnum = PaymentTypeEnum.RedsysApplePay;
             this.reservation.PayMethodSelected = PayMethodsEnum.PayNowWithCard;
