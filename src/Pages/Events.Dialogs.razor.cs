@@ -31,12 +31,12 @@ public partial class Events
 {
     private RedsysRequest redsysRequest = new();
 
-    private List<FamilyResponse> familys = new();
+    private List<FamilyResponse> families = new();
 
-    private List<MenuDayFamilyResponse> menuDayFamilys =
+    private List<MenuDayFamilyResponse> menuDayFamilies =
         new();
 
-    private List<FamilyResponse> allFamilys = new();
+    private List<FamilyResponse> allFamilies = new();
 
     private RestaurantConfigResponse restaurantConfigResponse =
         new();

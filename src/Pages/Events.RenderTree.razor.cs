@@ -83,13 +83,13 @@ namespace PeltaLin.Client.Pages
                     __builder.OpenElement(23, "div");
                     __builder.AddAttribute(24, "id", "nav-links");
                     __builder.AddAttribute(25, "class", "nav-links");
-                    if (allFamilys is not null)
+                    if (allFamilies is not null)
                     {
                         // Families are hidden in multibrand mode until a brand is chosen, because
                         // the menu belongs to the selected brand.
                         if (!IsMultibrand || OrderState.SelectedBrand != 0)
                         {
-                            foreach (var family in allFamilys.OrderBy(o => o.Order))
+                            foreach (var family in allFamilies.OrderBy(o => o.Order))
                             {
                                 __builder.OpenElement(26, "a");
                                 // The anchor target strips spaces from the family name so that it
@@ -213,13 +213,13 @@ namespace PeltaLin.Client.Pages
                         __builder.CloseElement();
                         __builder.CloseElement();
                     }
-                    else if (allFamilys is not null && allFamilys.Count() > 0)
+                    else if (allFamilies is not null && allFamilies.Count() > 0)
                     {
                         // The counter gives each family section a positional id, F-0, F-1 and so
                         // on, in display order. The id therefore changes if the family order
                         // changes.
                         var counter = 0;
-                        foreach (var family in allFamilys.OrderBy(o => o.Order))
+                        foreach (var family in allFamilies.OrderBy(o => o.Order))
                         {
                             __builder.OpenElement(80, "section");
                             __builder.AddAttribute(81, "class", "section-articles");

@@ -67,7 +67,7 @@ namespace PeltaLin.Client.Pages
 
             socialMediaUrls = await client.GetFromJsonAsync<SocialMediaUrlsView>("Restaurant/GetSocialMedia");
 
-            familys = (await client.GetFromJsonAsync<Response<FamilyResponse>>("Restaurant/GetMenu")).Results.ToList();
+            families = (await client.GetFromJsonAsync<Response<FamilyResponse>>("Restaurant/GetMenu")).Results.ToList();
 
             this.OrderState.promotionNxMs = await client.GetFromJsonAsync<List<PromotionNxM>>("Promotion/GetPromotionNxM");
 
@@ -188,11 +188,11 @@ namespace PeltaLin.Client.Pages
             var dateSelected = restaurantScheduleEventResponseSelected.EventDay;
             // The event date is sent in invariant culture so the route segment does not change
             // with the browser's locale.
-            menuDayFamilys = (await client.GetFromJsonAsync<Response<MenuDayFamilyResponse>>("Restaurant/GetMenuWeek/" + dateSelected.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture))).Results.ToList();
+            menuDayFamilies = (await client.GetFromJsonAsync<Response<MenuDayFamilyResponse>>("Restaurant/GetMenuWeek/" + dateSelected.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture))).Results.ToList();
 
             // Only daily-menu families for the event's weekday are kept, then reshaped into
             // FamilyResponse so they can be filtered and shown alongside the fixed menu.
-            var normalFamily = menuDayFamilys.Where(w => w.Weekday == (int)restaurantScheduleEventResponseSelected.EventDay.DayOfWeek).Select(s => new FamilyResponse()
+            var normalFamily = menuDayFamilies.Where(w => w.Weekday == (int)restaurantScheduleEventResponseSelected.EventDay.DayOfWeek).Select(s => new FamilyResponse()
             {
                 Id = s.Id,
                 Name = s.Name,
@@ -288,17 +288,17 @@ namespace PeltaLin.Client.Pages
 
             // The list is emptied first so switching method or brand never keeps families from the
             // earlier filter.
-            allFamilys.Clear();
+            allFamilies.Clear();
 
             if (DeliveryMethods.Delivery == this.OrderState.Order.DeliveryMethodSelected)
             {
                 // A family is shown only when it is enabled, not hidden for this method or for
                 // events, and still has at least one item that passes the same tests.
-                allFamilys.AddRange(familys.Where(w => w.IsDisable == false &&
+                allFamilies.AddRange(families.Where(w => w.IsDisable == false &&
                 w.HideInDelivery == false && w.HideInEvent == false &&
                 w.Items.Where(a => a.IsDisable == false && a.HideInDelivery == false && a.HideInEvent == false).Count() > 0 &&
                 (IsMultibrand ? w.Brands.Where(e => e.Id == this.OrderState.SelectedBrand).Count() > 0 : true)).ToList());
-                allFamilys.AddRange(normalFamily.Where(w => w.IsDisable == false &&
+                allFamilies.AddRange(normalFamily.Where(w => w.IsDisable == false &&
                 w.HideInDelivery == false && w.HideInEvent == false &&
                 w.Items.Where(a => a.IsDisable == false && a.HideInDelivery == false && a.HideInEvent == false).Count() > 0 &&
                 (IsMultibrand ? w.Brands.Where(e => e.Id == this.OrderState.SelectedBrand).Count() > 0 : true)).ToList());
@@ -308,11 +308,11 @@ namespace PeltaLin.Client.Pages
             // ones.
             if (DeliveryMethods.TakeAway == this.OrderState.Order.DeliveryMethodSelected)
             {
-                allFamilys.AddRange(familys.Where(w => w.IsDisable == false &&
+                allFamilies.AddRange(families.Where(w => w.IsDisable == false &&
                 w.HideInTakeAway == false && w.HideInEvent == false &&
                 w.Items.Where(a => a.IsDisable == false && a.HideInTakeAway == false && a.HideInEvent == false).Count() > 0 &&
                  (IsMultibrand ? w.Brands.Where(e => e.Id == this.OrderState.SelectedBrand).Count() > 0 : true)).ToList());
-                allFamilys.AddRange(normalFamily.Where(w => w.IsDisable == false &&
+                allFamilies.AddRange(normalFamily.Where(w => w.IsDisable == false &&
                 w.HideInTakeAway == false && w.HideInEvent == false &&
                 w.Items.Where(a => a.IsDisable == false && a.HideInTakeAway == false && a.HideInEvent == false).Count() > 0 &&
                 (IsMultibrand ? w.Brands.Where(e => e.Id == this.OrderState.SelectedBrand).Count() > 0 : true)).ToList());

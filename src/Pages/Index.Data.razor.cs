@@ -27,9 +27,9 @@ namespace PeltaLin.Client.Pages
         #endregion
 
         private RedsysRequest redsysRequest = new RedsysRequest();
-        private List<FamilyResponse> familys = new();
-        private List<MenuDayFamilyResponse> menuDayFamilys = new();
-        private List<FamilyResponse> allFamilys = new();
+        private List<FamilyResponse> families = new();
+        private List<MenuDayFamilyResponse> menuDayFamilies = new();
+        private List<FamilyResponse> allFamilies = new();
         private RestaurantConfigResponse restaurantConfigResponse = new();
         private List<RestaurantScheduleDayConfigResponse> restaurantScheduleList = new List<RestaurantScheduleDayConfigResponse>();
         public string CustomCloseMessage = "";

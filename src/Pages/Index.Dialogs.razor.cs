@@ -29,7 +29,7 @@ public partial class Index : ComponentBase
     {
         OrderView orderView = await client.GetFromJsonAsync<OrderView>($"orders/GetOrder/{cancelpaycartId}");
         List<ItemResponse> allItems = new List<ItemResponse>();
-        foreach (FamilyResponse family in familys)
+        foreach (FamilyResponse family in families)
         {
             allItems.AddRange(family.Items);
         }

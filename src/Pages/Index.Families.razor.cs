@@ -35,12 +35,12 @@ namespace PeltaLin.Client.Pages
             var dateOfDay = this.OrderState.restaurantScheduleDayConfigSelected.DateOfDay;
             // The date is formatted with the invariant culture so the route segment does not
             // depend on the browser's regional settings.
-            var generalFamilys = await client.GetFromJsonAsync<Response<MenuDayFamilyResponse>>("Restaurant/GetMenuWeek/" + dateOfDay.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
-            menuDayFamilys = generalFamilys.Results.ToList();
+            var menuWeek = await client.GetFromJsonAsync<Response<MenuDayFamilyResponse>>("Restaurant/GetMenuWeek/" + dateOfDay.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+            menuDayFamilies = menuWeek.Results.ToList();
             // Only the families whose Weekday matches the selected day are kept, and they are
             // mapped to the same FamilyResponse shape as the regular families so both lists can be
             // filtered alike.
-            var menuDay = menuDayFamilys.Where(w => w.Weekday == (int)this.OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek).Select(s => new FamilyResponse
+            var menuDay = menuDayFamilies.Where(w => w.Weekday == (int)this.OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek).Select(s => new FamilyResponse
             {
                 Id = s.Id, Name = s.Name,Description = s.Description, Order = s.Order,HideInDelivery = s.HideInDelivery, HideInDigitalMenu = s.HideInDigitalMenu,HideInEvent = s.HideInEvent,HideInNormalShop = s.HideInNormalShop,
                 HideInSaleLocation = s.HideInSaleLocation, HideInTakeAway = s.HideInTakeAway, IsDisable = s.IsDisable,IsTPVExclusive = s.IsTPVExclusive,
@@ -67,7 +67,7 @@ namespace PeltaLin.Client.Pages
 
             // The list is rebuilt on every call; without clearing it, switching delivery method or
             // day would duplicate families.
-            allFamilys.Clear();
+            allFamilies.Clear();
             
             // Each delivery method uses its own hide flag on both families and items. A family is
             // listed only when at least one of its items is visible too, and, in multibrand mode,
@@ -75,20 +75,20 @@ namespace PeltaLin.Client.Pages
             // families.
             if (this.OrderState.Order.DeliveryMethodSelected == DeliveryMethods.Delivery)
             {
-                allFamilys.AddRange(familys.Where(w => !w.IsDisable && !w.HideInDelivery && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInDelivery && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
-                allFamilys.AddRange(menuDay.Where(w => !w.IsDisable && !w.HideInDelivery && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInDelivery && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
+                allFamilies.AddRange(families.Where(w => !w.IsDisable && !w.HideInDelivery && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInDelivery && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
+                allFamilies.AddRange(menuDay.Where(w => !w.IsDisable && !w.HideInDelivery && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInDelivery && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
             }
 
             if (DeliveryMethods.TakeAway == this.OrderState.Order.DeliveryMethodSelected)
             {
-                allFamilys.AddRange(familys.Where(w => !w.IsDisable && !w.HideInTakeAway && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInTakeAway && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
-                allFamilys.AddRange(menuDay.Where(w => !w.IsDisable && !w.HideInTakeAway && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInTakeAway && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
+                allFamilies.AddRange(families.Where(w => !w.IsDisable && !w.HideInTakeAway && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInTakeAway && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
+                allFamilies.AddRange(menuDay.Where(w => !w.IsDisable && !w.HideInTakeAway && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInTakeAway && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
             }
 
             if (DeliveryMethods.InLocal == this.OrderState.Order.DeliveryMethodSelected)
             {
-                allFamilys.AddRange(familys.Where(w => !w.IsDisable && !w.HideInSaleLocation && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInSaleLocation && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
-                allFamilys.AddRange(menuDay.Where(w => !w.IsDisable && !w.HideInSaleLocation && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInSaleLocation && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
+                allFamilies.AddRange(families.Where(w => !w.IsDisable && !w.HideInSaleLocation && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInSaleLocation && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
+                allFamilies.AddRange(menuDay.Where(w => !w.IsDisable && !w.HideInSaleLocation && !w.HideInNormalShop && w.Items.Count(a => !a.IsDisable && !a.HideInSaleLocation && !a.HideInNormalShop) > 0 && (!IsMultibrand || w.Brands.Count(e => e.Id == this.OrderState.SelectedBrand) > 0)));
             }
 
             ShowConfigureOrderDialog = false;
@@ -99,7 +99,7 @@ namespace PeltaLin.Client.Pages
             if (int.TryParse(itemId, out var itemIdInt))
             {
                 var method = this.OrderState.Order.DeliveryMethodSelected;
-                var family = allFamilys.Where(w => w.Items.Count(w2 => w2.Id == itemIdInt && !w2.IsDisable && !w2.HideInNormalShop
+                var family = allFamilies.Where(w => w.Items.Count(w2 => w2.Id == itemIdInt && !w2.IsDisable && !w2.HideInNormalShop
                     && !(method == DeliveryMethods.Delivery ? w2.HideInDelivery : method == DeliveryMethods.TakeAway ? w2.HideInTakeAway : w2.HideInSaleLocation)) > 0).FirstOrDefault();
                 if (family != null)
                 {

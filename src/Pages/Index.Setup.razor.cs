@@ -86,7 +86,7 @@ namespace PeltaLin.Client.Pages
             this.socialMediaUrls = socialMediaUrls;
 
             var famResponse = await client.GetFromJsonAsync<Response<FamilyResponse>>("Restaurant/GetMenu");
-            familys = famResponse.Results.ToList();
+            families = famResponse.Results.ToList();
             this.OrderState.promotionNxMs = await client.GetFromJsonAsync<List<PromotionNxM>>("Promotion/GetPromotionNxM");
             this.OrderState.promotionSetDeliveryCost = await client.GetFromJsonAsync<List<PromotionSetDeliveryCost>>("Promotion/GetPromotionSetDeliveryCost");
             this.OrderState.promotionSetFixedPrice = await client.GetFromJsonAsync<List<PromotionSetFixedPrice>>("Promotion/GetPromotionSetFixedPrice");

@@ -44,9 +44,9 @@ namespace PeltaLin.Client.Pages
         private const string FlagIt = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAADAAAAAwCAYAAABXAvmHAAAACXBIWXMAAAsTAAALEwEAmpwYAAACqklEQVR4nO2ZT0sVURjGn0xrFaWLQLMv0Paqc7yd8W4qWtQm8QtUOHOJsFYVVDdyc0Po366yc4Qo6t4WIX2NImkblRoFntv8iRTd+MaMBiLZzOjMeIT7wAvD4Rx4fvO+A2feF2iqqaa2LCJqUZ7X23C8a8rx68r1PirHd5TjLa2E76yu1ZXjXQ32Bmew3bowXuxSrj+qXH+24fqUJJTrzwRnqYiu3I2fe8I6LMmqtmTzSY2vDzIxTyYeUD8O5mK+PNF3whLshy0ZBZECAIXBoegoTmdmvFIptdrCeGgLtvzXfKoAZhjLYTZKaE3V/FDtyB5LsNdrjWcEQKsxSSexNxXzw48KbZZgb/9lPkMACiHSyIQtjbsbmc8YgIhjbKvmB9fXfK4AZvhNDG7K/IgsHbAlU/8znwMAkYmfxNCReunkCECJS6kseg7bgi1pA2BiiUrojv/2BavEMZ8jAJGJG7HMVyposaTxVTsAji8ERF8ArQnWF9d8zhkgKqInGuApu6wtwABGoutfsrq2ABwvozMg2JTGAO+jMyCMbxoDzMTIgLGgLYCJhZ0NwPE7uoQkm9UWwMR0HIAP2gJwvIsGEMYrbQFMvIiTgUvaAnBcjAQoi/7eHX2VAGGXLYxP2gFwfI51mQtkSXZTOwAT1xFX5x/3dWv1Q8OxSAyHkES2ZGPaAJi4g6Q6O17ct7aFuI0Ac3QM+xMDaNNWGcCZTZmPW0oZA1SRSlNXGpO5A3C8Sa3JG/RHN/pTywigRgW0IU2tZILdz7y9znGPhrAbWckSxnFbsO8ZAMwRxynkofJz3m5J45YtjV8pjZiqxNGOvDX8rNC5OuSbSWpcuf60cv3bZKITmoxZC8rzrijHrynXn1KO1whGrA3HWwyfwzW/Fu7xvIIWY9ammsLO1x/s6ifRA+3NsQAAAABJRU5ErkJggg==";
         private const string FlagDe = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAADAAAAAwCAYAAABXAvmHAAAACXBIWXMAAAsTAAALEwEAmpwYAAACo0lEQVR4nO2YzWsTQRiHJxVnEGn9OuhB/wZp8SRJe8hMjR6ti86EEnEmvVVB0YIfpMeiNto/wYvURlE8C5mlPXgpAfGq1dL0pB6qPSSHvrIbG4hNyCbZ7GxoXvjBHjbJ88z7zs4ShPrVr351XJZlHbiQnBqhPH2LcpmjXBaoUOuUy203lesCE2qJCXkzfu3GsPMZZLrGrNQpKtQMFXKNCQUtpsiEnBu/ev1M4OCJZHKIcfmMcVluA7w2XJYpV1nnOwOBZ0l1hXK52TH4f6FcbsZ5eqKb7BHG5SwTasdveFYjohYymcyAr+SJxDShQr3vJjirHat3lmVhX+Cd1ag8PQKCF9VOLPrSCSbk86Dh2a6EkPMdwVMuL5mCZ9WkL7YHb00dcQ4g4wJcboylUkfbWH2VNQ4vdiXU05bgxy15nAn52zi4qIRy9Sc+OXnCswDj8pFpaLZHQj7wBA8IRSCGvkEMQagSRWsOW3OB8+iccdhYw4w0F4iieyEAhboZRXe8CLw2DhprmJwXgU8hAIUGKTQXiKFfIQCFuomiH14EysZBYw1T2hcCP3t7hKK9v4lzIQCFBlnyInA3xCN0u7dfJUbRcFOBf1340rMvc06BjR+CTSBU0fg+8lqwjI6BJlvhgSdbDpNngUoXyHyIBB63BO8KfERDoPG6eXj8HVbQYMsCrkSeUNBkx6hAniTagq9KaJI1ODpPOoJ3BQBFwMYvDAi8BED+/MkLnxEGTd4GCP/G+U1f4Gs7QWYD2BMLvq18XREbT4DGRf/nHRdB48tdA6+RWEGD7jmhScmHjVpyNmvbj8qORD4cPgkaz4DGX1uHxxtgkznIHzodOPgeEUADsHzwLOTJNNjkFWiy6h5AmmxX4l6vgiaL7j3Ovd2c8371ax/VX6LSuxQeEZ/4AAAAAElFTkSuQmCC";
 
-        private List<FamilyResponse> familys = new();
-        private List<MenuDayFamilyResponse> menuDayFamilys = new();
-        private List<FamilyResponse> allFamilys = new();
+        private List<FamilyResponse> families = new();
+        private List<MenuDayFamilyResponse> menuDayFamilies = new();
+        private List<FamilyResponse> allFamilies = new();
         private ItemResponse selctedItem = new();
         private SocialMediaUrlsView socialMediaUrls = new();
         private List<BannerConfigView> bannerConfig = new();
@@ -134,7 +134,7 @@ namespace PeltaLin.Client.Pages
             }
 
             var ResultadoAPI = await client.GetFromJsonAsync<Response<FamilyResponse>>("Restaurant/GetMenu");
-            familys = ResultadoAPI.Results.ToList();
+            families = ResultadoAPI.Results.ToList();
 
             await ShowFamilies();
 
@@ -170,24 +170,24 @@ namespace PeltaLin.Client.Pages
 
             if (!ApplicationState.TryTakeFromJson<List<FamilyResponse>>("allFamilies", out var restored))
             {
-                allFamilys.Clear();
+                allFamilies.Clear();
 
-                allFamilys.AddRange(
-                    familys
+                allFamilies.AddRange(
+                    families
                         .Where(w => !w.IsDisable && !w.HideInDigitalMenu && !w.IsTPVExclusive)
                         .Where(w => w.Items.Any(a => !a.IsDisable && !a.HideInDigitalMenu && !a.IsTPVExclusive) && (!IsMultibrand || w.Brands.Count(e => e.Id == SelectedBrand) > 0))
                 );
             }
             else
             {
-                allFamilys = restored;
+                allFamilies = restored;
             }
         }
         private Task PersistMenu()
         {
-            if (allFamilys.Count > 0)
+            if (allFamilies.Count > 0)
             {
-                ApplicationState.PersistAsJson("allFamilies", allFamilys);
+                ApplicationState.PersistAsJson("allFamilies", allFamilies);
             }
             ApplicationState.PersistAsJson("social", socialMediaUrls);
 
@@ -479,9 +479,9 @@ namespace PeltaLin.Client.Pages
             builder.OpenElement(169, "div");
             builder.AddAttribute(170, "id", "nav-links");
             builder.AddAttribute(171, "class", "nav-links");
-            if (allFamilys != null && (!IsMultibrand || SelectedBrand != 0))
+            if (allFamilies != null && (!IsMultibrand || SelectedBrand != 0))
             {
-                foreach (var family in allFamilys.OrderBy(o => o.Order))
+                foreach (var family in allFamilies.OrderBy(o => o.Order))
                 {
                     builder.OpenElement(172, "a");
                     builder.AddAttribute(173, "data-go-to", family.Name.Replace(" ", ""));
@@ -526,7 +526,7 @@ namespace PeltaLin.Client.Pages
             {
                 RenderBrandSelection(builder);
             }
-            else if (allFamilys != null && allFamilys.Count > 0)
+            else if (allFamilies != null && allFamilies.Count > 0)
             {
                 RenderFamilies(builder);
             }
@@ -578,7 +578,7 @@ namespace PeltaLin.Client.Pages
         private void RenderFamilies(RenderTreeBuilder builder)
         {
             var index = 0;
-            foreach (var family in allFamilys.OrderBy(o => o.Order))
+            foreach (var family in allFamilies.OrderBy(o => o.Order))
             {
                 builder.OpenElement(204, "section");
                 builder.AddAttribute(205, "class", "section-articles");
