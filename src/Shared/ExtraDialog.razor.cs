@@ -158,10 +158,10 @@ namespace PeltaLin.Client.Shared
             builder.CloseElement();
 
             builder.OpenElement(30, "ul");
-            foreach (var y in selectedOrderLineTopping.OrderBy(o => o.OrderLineToppingOrder))
+            foreach (var line in selectedOrderLineTopping.OrderBy(o => o.OrderLineToppingOrder))
             {
                 builder.OpenElement(31, "li");
-                builder.AddContent(32, y.Name);
+                builder.AddContent(32, line.Name);
                 builder.CloseElement();
             }
             builder.CloseElement();
@@ -200,7 +200,7 @@ namespace PeltaLin.Client.Shared
             builder.AddContent(50, "Añadir ");
             builder.AddContent(51, HidePrices
                 ? "(" + this.OrderState.SelectedQuantity.ToString() + ")"
-                : ((decimal)this.OrderState.SelectedQuantity * (toppingManager.GetToppingPrice() + selectedItem.GetPriceByDeliveryMethods(deliveryMethodSelected))).ToStringWithCurrency());
+                : (this.OrderState.SelectedQuantity * (toppingManager.GetToppingPrice() + selectedItem.GetPriceByDeliveryMethods(deliveryMethodSelected))).ToStringWithCurrency());
             builder.CloseElement();
 
             builder.OpenElement(52, "button");
@@ -289,109 +289,109 @@ namespace PeltaLin.Client.Shared
                 .Where(w => !w.IsDisable)
                 .OrderBy(o => o.Name)
                 .OrderBy(o => o.Order);
-            foreach (var toping in toppings)
+            foreach (var topping in toppings)
             {
                 builder.OpenRegion(28);
                 if (response.MinSelected > 0 && response.MaxSelected == 1)
                 {
-                    AddRadioTopping(builder, toping, group, radioName);
+                    AddRadioTopping(builder, topping, group, radioName);
                 }
                 else if (response.MaxMultipleTopping > 1)
                 {
-                    AddCounterTopping(builder, toping, group);
+                    AddCounterTopping(builder, topping, group);
                 }
                 else
                 {
-                    AddCheckTopping(builder, toping, group);
+                    AddCheckTopping(builder, topping, group);
                 }
                 builder.CloseRegion();
             }
             builder.CloseElement();
         }
 
-        private void AddRadioTopping(RenderTreeBuilder builder, ToppingRepresentation toping, ToppingGroupRepresentation group, string radioName)
+        private void AddRadioTopping(RenderTreeBuilder builder, ToppingRepresentation topping, ToppingGroupRepresentation group, string radioName)
         {
             builder.OpenElement(0, "label");
             builder.AddAttribute(1, "class", "topping-radio-container");
-            builder.AddContent(2, toping.Name);
+            builder.AddContent(2, topping.Name);
 
             builder.OpenElement(3, "input");
             builder.AddAttribute(4, "type", "radio");
             builder.AddAttribute(5, "name", radioName);
-            builder.AddAttribute(6, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, () => ClickToppingOneSelectedRequired(toping, group)));
+            builder.AddAttribute(6, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, () => ClickToppingOneSelectedRequired(topping, group)));
             builder.CloseElement();
 
             builder.AddMarkupContent(7, "<span class=\"topping-radio\"></span>");
-            AddToppingDetails(builder, 8, toping);
+            AddToppingDetails(builder, 8, topping);
             builder.CloseElement();
         }
 
-        private void AddCounterTopping(RenderTreeBuilder builder, ToppingRepresentation toping, ToppingGroupRepresentation group)
+        private void AddCounterTopping(RenderTreeBuilder builder, ToppingRepresentation topping, ToppingGroupRepresentation group)
         {
             builder.OpenElement(0, "div");
-            builder.AddAttribute(1, "class", CheckContainerClass(toping));
+            builder.AddAttribute(1, "class", CheckContainerClass(topping));
 
             builder.OpenElement(2, "div");
             builder.AddAttribute(3, "class", "topping-counter");
-            if (toping.selected > 0)
+            if (topping.selected > 0)
             {
                 builder.OpenElement(4, "span");
                 builder.AddAttribute(5, "class", "topping-minus");
-                builder.AddAttribute(6, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => MinusToppingQuantity(toping, group)));
+                builder.AddAttribute(6, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => MinusToppingQuantity(topping, group)));
                 builder.CloseElement();
 
                 builder.OpenElement(7, "span");
                 builder.AddAttribute(8, "class", "topping-quantity");
-                builder.AddContent(9, toping.selected);
+                builder.AddContent(9, topping.selected);
                 builder.CloseElement();
             }
             builder.OpenElement(10, "span");
-            builder.AddAttribute(11, "class", "topping-plus " + (toping.IsMaxToppingReached ? "disable-full" : ""));
-            builder.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => PlusToppingQuantity(toping, group)));
+            builder.AddAttribute(11, "class", "topping-plus " + (topping.IsMaxToppingReached ? "disable-full" : ""));
+            builder.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => PlusToppingQuantity(topping, group)));
             builder.CloseElement();
             builder.CloseElement();
 
             builder.OpenElement(13, "div");
             builder.AddAttribute(14, "style", "flex-grow:1;");
-            builder.AddAttribute(15, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ClickToppingOneSelectedNotRequired(toping, group)));
-            builder.AddContent(16, toping.Name);
-            AddToppingDetails(builder, 17, toping);
+            builder.AddAttribute(15, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ClickToppingOneSelectedNotRequired(topping, group)));
+            builder.AddContent(16, topping.Name);
+            AddToppingDetails(builder, 17, topping);
             builder.CloseElement();
 
             builder.CloseElement();
         }
 
-        private void AddCheckTopping(RenderTreeBuilder builder, ToppingRepresentation toping, ToppingGroupRepresentation group)
+        private void AddCheckTopping(RenderTreeBuilder builder, ToppingRepresentation topping, ToppingGroupRepresentation group)
         {
             builder.OpenElement(0, "div");
-            builder.AddAttribute(1, "class", CheckContainerClass(toping));
-            builder.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ClickToppingOneSelectedNotRequired(toping, group)));
+            builder.AddAttribute(1, "class", CheckContainerClass(topping));
+            builder.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ClickToppingOneSelectedNotRequired(topping, group)));
             builder.AddMarkupContent(3, "<span class=\"topping-checkmark\"></span>");
 
             builder.OpenElement(4, "div");
             builder.AddAttribute(5, "style", "flex-grow:1;");
-            builder.AddContent(6, toping.Name);
-            AddToppingDetails(builder, 7, toping);
+            builder.AddContent(6, topping.Name);
+            AddToppingDetails(builder, 7, topping);
             builder.CloseElement();
 
             builder.CloseElement();
         }
 
-        private void AddToppingDetails(RenderTreeBuilder builder, int sequence, ToppingRepresentation toping)
+        private void AddToppingDetails(RenderTreeBuilder builder, int sequence, ToppingRepresentation topping)
         {
             builder.OpenRegion(sequence);
 
-            if (!HidePrices && toping.Price > decimal.Zero)
+            if (!HidePrices && topping.Price > decimal.Zero)
             {
                 builder.OpenElement(0, "span");
                 builder.AddAttribute(1, "class", "topping-price-container");
                 builder.AddContent(2, "+");
-                builder.AddContent(3, toping.Price);
+                builder.AddContent(3, topping.Price);
                 builder.CloseElement();
             }
 
-            bool[] flags = TagFlags(toping);
-            bool hasDescription = HasDescription(toping.Description);
+            bool[] flags = TagFlags(topping);
+            bool hasDescription = HasDescription(topping.Description);
             bool hasTags = flags.Any(f => f);
             if (hasDescription || hasTags)
             {
@@ -399,7 +399,7 @@ namespace PeltaLin.Client.Shared
                 builder.AddAttribute(5, "class", "topping-description");
                 if (hasDescription)
                 {
-                    builder.AddContent(6, (MarkupString)toping.Description);
+                    builder.AddContent(6, (MarkupString)topping.Description);
                     if (hasTags)
                     {
                         builder.AddMarkupContent(7, "<hr>");
@@ -437,20 +437,20 @@ namespace PeltaLin.Client.Shared
             item.NoFructose, item.NoLactose, item.HalalFood, item.KosherFood
         };
 
-        private static bool[] TagFlags(ToppingRepresentation toping) => new[]
+        private static bool[] TagFlags(ToppingRepresentation topping) => new[]
         {
-            toping.AllergenCelery, toping.AllergenMustard, toping.AllergenSesame, toping.AllergenSulphites,
-            toping.AllergenLupins, toping.AllergenMollusks, toping.AllergenNuts, toping.AllergenSoya,
-            toping.AllergenMilk, toping.AllergenPeanuts, toping.AllergenGluten, toping.AllergenCrustaceans,
-            toping.AllergenEggs, toping.AllergenFish, toping.Vegan, toping.Spicy, toping.GlutenFree,
-            toping.NoFructose, toping.NoLactose, toping.HalalFood, toping.KosherFood
+            topping.AllergenCelery, topping.AllergenMustard, topping.AllergenSesame, topping.AllergenSulphites,
+            topping.AllergenLupins, topping.AllergenMollusks, topping.AllergenNuts, topping.AllergenSoya,
+            topping.AllergenMilk, topping.AllergenPeanuts, topping.AllergenGluten, topping.AllergenCrustaceans,
+            topping.AllergenEggs, topping.AllergenFish, topping.Vegan, topping.Spicy, topping.GlutenFree,
+            topping.NoFructose, topping.NoLactose, topping.HalalFood, topping.KosherFood
         };
 
         private static bool HasDescription(string description) =>
             description != null && description != "" && description != " " && description != "<p><br></p>";
 
-        private static string CheckContainerClass(ToppingRepresentation toping) =>
-            "topping-check-container " + (toping.IsDisableFull ? "disable-full" : "") + " " + (toping.selected > 0 ? "topping-selected" : "");
+        private static string CheckContainerClass(ToppingRepresentation topping) =>
+            "topping-check-container " + (topping.IsDisableFull ? "disable-full" : "") + " " + (topping.selected > 0 ? "topping-selected" : "");
 
         private static int SelectedCount(ToppingGroupRepresentation group) =>
             group.SelectedItem.Where(w => w.selected > 0).Sum(s => s.selected);
@@ -479,10 +479,10 @@ namespace PeltaLin.Client.Shared
         private void ClickToppingOneSelectedRequired(ToppingRepresentation toppingRepresentation, ToppingGroupRepresentation toppingGroupRepresentation)
         {
             toppingGroupRepresentation.SelectedItem.ToList().ForEach(a => a.selected = 0);
-            var toping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
-            toping.selected++;
-            toping.Name = toppingRepresentation.Name;
-            toping.Price = toppingRepresentation.Price;
+            var topping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
+            topping.selected++;
+            topping.Name = toppingRepresentation.Name;
+            topping.Price = toppingRepresentation.Price;
             toppingGroupRepresentation.UpdateState();
         }
 
@@ -490,14 +490,14 @@ namespace PeltaLin.Client.Shared
         {
             if (!toppingGroupRepresentation.IsFull || toppingRepresentation.selected > 0)
             {
-                var toping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
-                if (toping.selected > 0)
+                var topping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
+                if (topping.selected > 0)
                 {
-                    toping.selected = 0;
+                    topping.selected = 0;
                 }
                 else
                 {
-                    toping.selected++;
+                    topping.selected++;
                 }
                 toppingGroupRepresentation.UpdateState();
             }
@@ -507,11 +507,11 @@ namespace PeltaLin.Client.Shared
         {
             if (!toppingGroupRepresentation.IsFull)
             {
-                var toping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
+                var topping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
 
-                if (toping.selected < (toppingGroupRepresentation.ToppingGroupResponse.MaxMultipleTopping))
+                if (topping.selected < (toppingGroupRepresentation.ToppingGroupResponse.MaxMultipleTopping))
                 {
-                    toping.selected++;
+                    topping.selected++;
                 }
                 toppingGroupRepresentation.UpdateState();
             }
@@ -519,14 +519,14 @@ namespace PeltaLin.Client.Shared
 
         private void MinusToppingQuantity(ToppingRepresentation toppingRepresentation, ToppingGroupRepresentation toppingGroupRepresentation)
         {
-            var toping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
-            if (toping.selected > 1)
+            var topping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
+            if (topping.selected > 1)
             {
-                toping.selected--;
+                topping.selected--;
             }
-            else if (toping.selected == 1)
+            else if (topping.selected == 1)
             {
-                toping.selected--;
+                topping.selected--;
             }
 
             toppingGroupRepresentation.UpdateState();
