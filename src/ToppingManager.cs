@@ -11,29 +11,29 @@ public class ToppingManager
 
 {
 
-    public ToppingGroupRepresentation[] ToppingRepresentations;
+    public ToppingGroupRepresentation[] ToppingGroupRepresentations;
 
  
 
-    public ToppingManager(List<ToppingGroupResponse> ToppingGroupResponse, bool IsCollapsedRestaurant)
+    public ToppingManager(List<ToppingGroupResponse> toppingGroupResponses, bool isCollapsedRestaurant)
 
     {
 
         // One representation per response group, in the same order, so index i here matches
         // element i of the list.
-        this.ToppingRepresentations = new ToppingGroupRepresentation[ToppingGroupResponse.Count()];
+        this.ToppingGroupRepresentations = new ToppingGroupRepresentation[toppingGroupResponses.Count()];
 
-        for (int i = 0; i < ToppingGroupResponse.Count(); i++)
+        for (int i = 0; i < toppingGroupResponses.Count(); i++)
 
         {
 
             // Every topping starts unselected and not disabled-for-full; only IsDisable comes from
             // the server.
-            this.ToppingRepresentations[i] = new ToppingGroupRepresentation()
+            this.ToppingGroupRepresentations[i] = new ToppingGroupRepresentation()
 
             {
 
-                SelectedItem = ToppingGroupResponse.ElementAt(i).ToppingResponse.Select(s => new ToppingRepresentation()
+                Toppings = toppingGroupResponses.ElementAt(i).ToppingResponse.Select(s => new ToppingRepresentation()
 
                 {
 
@@ -97,9 +97,9 @@ public class ToppingManager
 
                 }).ToArray(),
 
-                ToppingGroupResponse = ToppingGroupResponse.ElementAt(i),
+                ToppingGroupResponse = toppingGroupResponses.ElementAt(i),
 
-                IsCollapsed = IsCollapsedRestaurant
+                IsCollapsed = isCollapsedRestaurant
 
             };
 
@@ -115,23 +115,23 @@ public class ToppingManager
 
     {
 
-        decimal ToppingPrice = 0;
+        decimal toppingPrice = 0;
 
-        foreach (var item in this.ToppingRepresentations)
+        foreach (var item in this.ToppingGroupRepresentations)
 
         {
 
-            foreach (var item2 in item.SelectedItem.Where(w => w.selected > 0))
+            foreach (var topping in item.Toppings.Where(w => w.selected > 0))
 
             {
 
-                ToppingPrice += (item2.Price * item2.selected);
+                toppingPrice += (topping.Price * topping.selected);
 
             }
 
         }
 
-        return ToppingPrice;
+        return toppingPrice;
 
     }
     /// <summary>
@@ -141,7 +141,7 @@ public class ToppingManager
     public bool Validate()
     {
 
-        foreach (var item in this.ToppingRepresentations)
+        foreach (var item in this.ToppingGroupRepresentations)
 
         {
 
@@ -149,7 +149,7 @@ public class ToppingManager
 
         }
 
-        foreach (var group in this.ToppingRepresentations)
+        foreach (var group in this.ToppingGroupRepresentations)
 
         {
 
@@ -158,7 +158,7 @@ public class ToppingManager
 
             {
 
-                var totalSelected = group.SelectedItem.Where(w => w.selected > 0).Sum(s => s.selected);
+                var totalSelected = group.Toppings.Where(w => w.selected > 0).Sum(s => s.selected);
 
                 if (group.ToppingGroupResponse.MinSelected > totalSelected)
 
@@ -187,7 +187,7 @@ public class ToppingGroupRepresentation
 
     public bool IsCollapsed { get; set; }
 
-    public ToppingRepresentation[] SelectedItem { get; set; }
+    public ToppingRepresentation[] Toppings { get; set; }
 
     public ToppingGroupResponse ToppingGroupResponse { get; set; }
 
@@ -206,13 +206,13 @@ public class ToppingGroupRepresentation
 
         // Full means the total quantity equals MaxSelected exactly. A total above the maximum
         // counts as not full.
-        if (ToppingGroupResponse.MaxSelected == SelectedItem.Where(w => w.selected > 0).Sum(s => s.selected))
+        if (ToppingGroupResponse.MaxSelected == Toppings.Where(w => w.selected > 0).Sum(s => s.selected))
 
         {
 
             IsFull = true;
 
-            foreach (var item in SelectedItem)
+            foreach (var item in Toppings)
 
             {
 
@@ -236,7 +236,7 @@ public class ToppingGroupRepresentation
 
             IsFull = false;
 
-            foreach (var item in SelectedItem)
+            foreach (var item in Toppings)
 
             {
 
@@ -252,7 +252,7 @@ public class ToppingGroupRepresentation
         // the group isn't full. With a limit of 1 or less the flag is always cleared.
         if (this.ToppingGroupResponse.MaxMultipleTopping > 1)
 
-            foreach (var item in SelectedItem)
+            foreach (var item in Toppings)
 
             {
 
@@ -264,7 +264,7 @@ public class ToppingGroupRepresentation
 
         else
 
-            foreach (var item in SelectedItem)
+            foreach (var item in Toppings)
 
                 item.IsMaxToppingReached = false;
 
@@ -282,7 +282,7 @@ public class ToppingGroupRepresentation
 
         {
 
-            var totalSelected = SelectedItem.Where(w => w.selected > 0).Sum(s => s.selected);
+            var totalSelected = Toppings.Where(w => w.selected > 0).Sum(s => s.selected);
 
             if (totalSelected < this.ToppingGroupResponse.MinSelected)
 

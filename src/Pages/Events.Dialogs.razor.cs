@@ -176,11 +176,11 @@ public partial class Events
     )
     {
         toppingGroupRepresentation
-            .SelectedItem.ToList()
+            .Toppings.ToList()
             .ForEach(
                 (ToppingRepresentation a) => { a.selected = 0; }
             );
-        var tr = toppingGroupRepresentation.SelectedItem.Where(
+        var tr = toppingGroupRepresentation.Toppings.Where(
             (ToppingRepresentation w) =>
                 w.ToppingId == toppingResponse.Id
         ).FirstOrDefault();
@@ -198,7 +198,7 @@ public partial class Events
         ToppingGroupRepresentation toppingGroupRepresentation
     )
     {
-        var tr = toppingGroupRepresentation.SelectedItem.Where(
+        var tr = toppingGroupRepresentation.Toppings.Where(
             (ToppingRepresentation w) =>
                 w.ToppingId == toppingResponse.Id
         ).FirstOrDefault();

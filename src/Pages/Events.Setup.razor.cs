@@ -402,9 +402,9 @@ namespace PeltaLin.Client.Pages
                 // Only topping groups with at least one selection are copied, ordered by group
                 // name, so lines built from the same choices list their toppings in the same
                 // order.
-                foreach (var item in toppingManager.ToppingRepresentations.Where(w => w.SelectedItem.Any(a => a.selected > 0)).ToList().OrderBy(o => o.ToppingGroupResponse.Name))
+                foreach (var item in toppingManager.ToppingGroupRepresentations.Where(w => w.Toppings.Any(a => a.selected > 0)).ToList().OrderBy(o => o.ToppingGroupResponse.Name))
                 {
-                    foreach (var topping in item.SelectedItem.Where(w => w.selected > 0).ToList())
+                    foreach (var topping in item.Toppings.Where(w => w.selected > 0).ToList())
                     {
                         // The topping details come from the group's own topping list by id; the
                         // selection only carries the id and the selected count.

@@ -202,15 +202,15 @@ public partial class Index : ComponentBase
         // Single-choice required group: every option is cleared first so exactly one ends up
         // selected. The lookup assumes the clicked topping belongs to this group; otherwise the
         // next line throws.
-        toppingGroupRepresentation.SelectedItem.ToList().ForEach(a => a.selected = 0);
-        ToppingRepresentation toppingRepresentation = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingResponse.Id).FirstOrDefault();
+        toppingGroupRepresentation.Toppings.ToList().ForEach(a => a.selected = 0);
+        ToppingRepresentation toppingRepresentation = toppingGroupRepresentation.Toppings.Where(w => w.ToppingId == toppingResponse.Id).FirstOrDefault();
         toppingRepresentation.selected += 1;
         toppingRepresentation.Name = toppingResponse.Name;
         toppingRepresentation.Price = toppingResponse.Price;
     }
     private void ClickToppingOneSelectedNotRequired(ToppingResponse toppingResponse, ToppingGroupRepresentation toppingGroupRepresentation)
     {
-        ToppingRepresentation toppingRepresentation = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingResponse.Id).FirstOrDefault();
+        ToppingRepresentation toppingRepresentation = toppingGroupRepresentation.Toppings.Where(w => w.ToppingId == toppingResponse.Id).FirstOrDefault();
         // Single-choice optional group: clicking toggles the option between 0 and 1.
         if (toppingRepresentation.selected > 0)
         {

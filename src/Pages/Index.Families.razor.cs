@@ -246,9 +246,9 @@ namespace PeltaLin.Client.Pages
                 // Only groups with at least one selected topping are used, ordered by group name,
                 // and each topping keeps its group's Order so the line can be sorted by group
                 // later.
-                foreach (var toppingGroupRepresentation in toppingManager.ToppingRepresentations.Where(w => w.SelectedItem.Any(a => a.selected > 0)).ToList().OrderBy(o => o.ToppingGroupResponse.Name))
+                foreach (var toppingGroupRepresentation in toppingManager.ToppingGroupRepresentations.Where(w => w.Toppings.Any(a => a.selected > 0)).ToList().OrderBy(o => o.ToppingGroupResponse.Name))
                 {
-                    foreach (var toppingRepresentation in toppingGroupRepresentation.SelectedItem.Where(w => w.selected > 0).ToList())
+                    foreach (var toppingRepresentation in toppingGroupRepresentation.Toppings.Where(w => w.selected > 0).ToList())
                     {
                         // The topping is looked up by id within its own group; the selection ids
                         // are expected to come from this same group.

@@ -296,7 +296,7 @@ namespace PeltaLin.Client.Pages
 
             builder.OpenElement(50, "div");
             builder.AddAttribute(51, "class", "side-to-side mb");
-            foreach (var group in toppingManager.ToppingRepresentations
+            foreach (var group in toppingManager.ToppingGroupRepresentations
                 .OrderBy(o => o.ToppingGroupResponse.Order)
                 .ThenBy(o => o.ToppingGroupResponse.Name))
             {
@@ -305,7 +305,7 @@ namespace PeltaLin.Client.Pages
                     RenderToppingGroupHeader(builder, group);
                 }
 
-                foreach (var topping in group.SelectedItem
+                foreach (var topping in group.Toppings
                     .Where(w => !w.IsDisable)
                     .OrderBy(o => o.Order)
                     .ThenBy(o => o.Name))
@@ -342,7 +342,7 @@ namespace PeltaLin.Client.Pages
         private static void RenderToppingGroupHeader(RenderTreeBuilder builder, ToppingGroupRepresentation group)
         {
             var response = group.ToppingGroupResponse;
-            var selectedCount = group.SelectedItem.Count(w => w.selected > 0);
+            var selectedCount = group.Toppings.Count(w => w.selected > 0);
 
             builder.OpenElement(52, "div");
             builder.AddAttribute(53, "class", "topping-name-container " + (group.InError ? "in-error" : ""));

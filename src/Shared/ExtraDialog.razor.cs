@@ -143,7 +143,7 @@ namespace PeltaLin.Client.Shared
 
             builder.OpenElement(27, "div");
             builder.AddAttribute(28, "class", "side-to-side mb");
-            var groups = toppingManager.ToppingRepresentations
+            var groups = toppingManager.ToppingGroupRepresentations
                 .OrderBy(o => o.ToppingGroupResponse.Name)
                 .OrderBy(o => o.ToppingGroupResponse.Order);
             foreach (var toppingGroupRepresentation in groups)
@@ -285,7 +285,7 @@ namespace PeltaLin.Client.Shared
 
             builder.OpenElement(26, "div");
             builder.AddAttribute(27, "style", "overflow: hidden; max-height: " + (group.IsCollapsed ? "0" : ""));
-            var toppings = group.SelectedItem
+            var toppings = group.Toppings
                 .Where(w => !w.IsDisable)
                 .OrderBy(o => o.Name)
                 .OrderBy(o => o.Order);
@@ -453,7 +453,7 @@ namespace PeltaLin.Client.Shared
             "topping-check-container " + (topping.IsDisableFull ? "disable-full" : "") + " " + (topping.selected > 0 ? "topping-selected" : "");
 
         private static int SelectedCount(ToppingGroupRepresentation group) =>
-            group.SelectedItem.Where(w => w.selected > 0).Sum(s => s.selected);
+            group.Toppings.Where(w => w.selected > 0).Sum(s => s.selected);
 
         private async Task CloseExtraDialog()
         {
@@ -478,8 +478,8 @@ namespace PeltaLin.Client.Shared
 
         private void ClickToppingOneSelectedRequired(ToppingRepresentation toppingRepresentation, ToppingGroupRepresentation toppingGroupRepresentation)
         {
-            toppingGroupRepresentation.SelectedItem.ToList().ForEach(a => a.selected = 0);
-            var topping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
+            toppingGroupRepresentation.Toppings.ToList().ForEach(a => a.selected = 0);
+            var topping = toppingGroupRepresentation.Toppings.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
             topping.selected++;
             topping.Name = toppingRepresentation.Name;
             topping.Price = toppingRepresentation.Price;
@@ -490,7 +490,7 @@ namespace PeltaLin.Client.Shared
         {
             if (!toppingGroupRepresentation.IsFull || toppingRepresentation.selected > 0)
             {
-                var topping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
+                var topping = toppingGroupRepresentation.Toppings.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
                 if (topping.selected > 0)
                 {
                     topping.selected = 0;
@@ -507,7 +507,7 @@ namespace PeltaLin.Client.Shared
         {
             if (!toppingGroupRepresentation.IsFull)
             {
-                var topping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
+                var topping = toppingGroupRepresentation.Toppings.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
 
                 if (topping.selected < (toppingGroupRepresentation.ToppingGroupResponse.MaxMultipleTopping))
                 {
@@ -519,7 +519,7 @@ namespace PeltaLin.Client.Shared
 
         private void MinusToppingQuantity(ToppingRepresentation toppingRepresentation, ToppingGroupRepresentation toppingGroupRepresentation)
         {
-            var topping = toppingGroupRepresentation.SelectedItem.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
+            var topping = toppingGroupRepresentation.Toppings.Where(w => w.ToppingId == toppingRepresentation.ToppingId).FirstOrDefault();
             if (topping.selected > 1)
             {
                 topping.selected--;

@@ -233,15 +233,15 @@ public class OrderRulesTests
         };
         var manager = new ToppingManager(new List<ToppingGroupResponse> { sauce, extras }, false);
 
-        manager.ToppingRepresentations[1].SelectedItem[0].selected = 2;
+        manager.ToppingGroupRepresentations[1].Toppings[0].selected = 2;
         Assert.False(manager.Validate());
-        Assert.True(manager.ToppingRepresentations[0].InError);
+        Assert.True(manager.ToppingGroupRepresentations[0].InError);
 
-        manager.ToppingRepresentations[0].SelectedItem[1].selected = 1;
-        manager.ToppingRepresentations[0].UpdateState();
+        manager.ToppingGroupRepresentations[0].Toppings[1].selected = 1;
+        manager.ToppingGroupRepresentations[0].UpdateState();
         Assert.True(manager.Validate());
         Assert.Equal(3.2m, manager.GetToppingPrice());
-        Assert.True(manager.ToppingRepresentations[0].SelectedItem[0].IsDisableFull);
+        Assert.True(manager.ToppingGroupRepresentations[0].Toppings[0].IsDisableFull);
     }
 
     [Fact]
