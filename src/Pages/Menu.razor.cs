@@ -47,7 +47,7 @@ namespace PeltaLin.Client.Pages
         private List<FamilyResponse> families = new();
         private List<MenuDayFamilyResponse> menuDayFamilies = new();
         private List<FamilyResponse> allFamilies = new();
-        private ItemResponse selctedItem = new();
+        private ItemResponse selectedItem = new();
         private SocialMediaUrlsView socialMediaUrls = new();
         private List<BannerConfigView> bannerConfig = new();
         HttpClient client;
@@ -133,15 +133,14 @@ namespace PeltaLin.Client.Pages
                 BrandSelectionMessage = await client.GetStringAsync("Restaurant/GetBrandSelectionMessage");
             }
 
-            var ResultadoAPI = await client.GetFromJsonAsync<Response<FamilyResponse>>("Restaurant/GetMenu");
-            families = ResultadoAPI.Results.ToList();
+            var menuResponse = await client.GetFromJsonAsync<Response<FamilyResponse>>("Restaurant/GetMenu");
+            families = menuResponse.Results.ToList();
 
             await ShowFamilies();
 
             if (!ApplicationState.TryTakeFromJson<SocialMediaUrlsView>("social", out var restored))
             {
-                var SocialResult = await client.GetFromJsonAsync<SocialMediaUrlsView>("Restaurant/GetSocialMedia");
-                socialMediaUrls = SocialResult;
+                socialMediaUrls = await client.GetFromJsonAsync<SocialMediaUrlsView>("Restaurant/GetSocialMedia");
             }
             else
             {
@@ -152,8 +151,7 @@ namespace PeltaLin.Client.Pages
             {
                 var todayDay = (int)RestaurantTimeService.Now.DayOfWeek;
                 var todayDeliveryMethod = -1;
-                var bannerConfigResp = await client.GetFromJsonAsync<List<BannerConfigView>>($"api/Banner/GetByDayDeliveryMethos/{todayDay}/{todayDeliveryMethod}");
-                bannerConfig = bannerConfigResp;
+                bannerConfig = await client.GetFromJsonAsync<List<BannerConfigView>>($"api/Banner/GetByDayDeliveryMethos/{todayDay}/{todayDeliveryMethod}");
             }
             catch (Exception ex)
             {
@@ -203,7 +201,7 @@ namespace PeltaLin.Client.Pages
 
             toppingManager = new(item.ToppingGroupResponse.ToList(), false);
             ToppingManagerValid = true;
-            selctedItem = item;
+            selectedItem = item;
 
 
 
@@ -245,7 +243,7 @@ namespace PeltaLin.Client.Pages
 
         private void RenderExtraDialog(RenderTreeBuilder builder)
         {
-            var hasPicture = !string.IsNullOrEmpty(selctedItem.ImageBigUrl);
+            var hasPicture = !string.IsNullOrEmpty(selectedItem.ImageBigUrl);
 
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "id", "modal-wrapper");
@@ -259,7 +257,7 @@ namespace PeltaLin.Client.Pages
             {
                 builder.OpenElement(8, "div");
                 builder.AddAttribute(9, "class", "detail-image");
-                builder.AddAttribute(10, "style", $"background-image:url('{selctedItem.ImageBigUrl}');");
+                builder.AddAttribute(10, "style", $"background-image:url('{selectedItem.ImageBigUrl}');");
                 builder.CloseElement();
             }
 
@@ -270,21 +268,21 @@ namespace PeltaLin.Client.Pages
 
             builder.OpenElement(15, "h2");
             builder.AddAttribute(16, "class", "mb");
-            RenderNameTags(builder, selctedItem);
-            builder.AddContent(19, selctedItem.Name);
+            RenderNameTags(builder, selectedItem);
+            builder.AddContent(19, selectedItem.Name);
             builder.CloseElement();
 
             builder.OpenElement(21, "h2");
             builder.AddAttribute(22, "class", "price mb");
-            builder.AddContent(23, selctedItem.BasePrice.ToStringWithCurrency());
+            builder.AddContent(23, selectedItem.BasePrice.ToStringWithCurrency());
             builder.CloseElement();
 
             builder.OpenElement(25, "p");
             builder.AddAttribute(26, "class", "mb");
-            builder.AddContent(27, (MarkupString)selctedItem.Description);
+            builder.AddContent(27, (MarkupString)selectedItem.Description);
             builder.CloseElement();
 
-            foreach (var tag in DietTags(selctedItem))
+            foreach (var tag in DietTags(selectedItem))
             {
                 builder.AddMarkupContent(28, $"<div class=\"tag tag-text tag-{tag.Css} mb\">{tag.Label}</div>");
             }

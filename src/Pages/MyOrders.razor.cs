@@ -27,7 +27,7 @@ public class MyOrders : ComponentBase
     /// One expand flag per order, matched by index to _orderViews. True shows the order's body. The
     /// list only grows during rendering, so flags keep their index across re-renders.
     /// </summary>
-    private List<bool> _collaps = new List<bool>();
+    private List<bool> _expanded = new List<bool>();
 
     private List<OrderView>? _orderViews;
 
@@ -39,12 +39,12 @@ public class MyOrders : ComponentBase
     }
 
     /// <summary>
-    /// Precondition: index is below _collaps.Count. The render loop adds the flag before the button
+    /// Precondition: index is below _expanded.Count. The render loop adds the flag before the button
     /// that calls this exists.
     /// </summary>
     private void CollapseClick(int index) 
     { 
-        _collaps[index] = !_collaps[index];
+        _expanded[index] = !_expanded[index];
         // Requests a re-render so the button's collapse-enable or collapse-disable class flips,
         // which runs the CSS max-height transition.
         StateHasChanged(); 
@@ -86,15 +86,15 @@ public class MyOrders : ComponentBase
                 var order = _orderViews[index];
                 // Creates the order's flag on first render as false, so every order starts with
                 // its body at max-height 0.
-                if (_collaps.Count <= index)
-                    _collaps.Add(false);
+                if (_expanded.Count <= index)
+                    _expanded.Add(false);
                 // Copies the loop variable because a for-loop variable is shared by all lambdas.
                 // Capturing index directly would pass Count on every click and go out of range.
                 var clickedIndex = index;
 
                 builder.OpenElement(17, "button");
                 builder.AddAttribute(18, "onclick", new Action(() => CollapseClick(clickedIndex)));
-                builder.AddAttribute(19, "class", "d--f fd--r fc--fs fw--w collapse-parent " + (_collaps[index] ? "collapse-enable" : "collapse-disable"));
+                builder.AddAttribute(19, "class", "d--f fd--r fc--fs fw--w collapse-parent " + (_expanded[index] ? "collapse-enable" : "collapse-disable"));
                 builder.AddAttribute(20, "style", "cursor: pointer;");
 
                 builder.OpenElement(21, "p");
