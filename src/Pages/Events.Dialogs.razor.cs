@@ -42,7 +42,7 @@ public partial class Events
         new();
 
     private List<RestaurantScheduleEventResponse>
-        restaurantScheduleEventResponse = new();
+        restaurantScheduleEventResponses = new();
 
     private RestaurantScheduleEventResponse
         restaurantScheduleEventResponseSelected = new();
@@ -105,7 +105,7 @@ public partial class Events
     /// Runs after the user confirms in the delete dialog; the line removed is the one stored
     /// earlier by OpenSureDelete.
     /// </summary>
-    private async Task RemoveToOrder()
+    private async Task RemoveFromOrder()
     {
         IsCalculating = true;
         SureDelete = false;
@@ -509,12 +509,12 @@ public partial class Events
         else
         {
             await CloseCartDialog();
-            await openTimeDialog();
+            await OpenTimeDialog();
         }
     }
 
     //TIME DIALOG
-    protected async Task openTimeDialog()
+    protected async Task OpenTimeDialog()
     {
         ShowTimeDialog = true;
     }

@@ -406,7 +406,7 @@ namespace PeltaLin.Client.Pages
                 __builder.AddAttribute(151, "class", "modal-body");
                 __builder.AddMarkupContent(152, "<h3 class=\"mb\">Selecciona evento</h3>");
                 // With no events, the dialog shows only a message and offers no way to close it.
-                if (restaurantScheduleEventResponse.Count() == 0)
+                if (restaurantScheduleEventResponses.Count() == 0)
                 {
                     __builder.AddMarkupContent(153, "<h3 class=\"mb\">Actualmente no tenemos ningún evento especial en marcha. Gracias!</h3>");
                 }
@@ -415,14 +415,14 @@ namespace PeltaLin.Client.Pages
                     __builder.OpenElement(154, "ul");
                     // Events are listed by their pre-order close time, so the one that closes
                     // soonest comes first.
-                    foreach (var restaurantSchedule in restaurantScheduleEventResponse.OrderBy(o => o.EndPreOrderSell))
+                    foreach (var scheduleEvent in restaurantScheduleEventResponses.OrderBy(o => o.EndPreOrderSell))
                     {
                         __builder.OpenElement(155, "li");
-                        __builder.AddAttribute(156, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => SetEvent(restaurantSchedule)));
+                        __builder.AddAttribute(156, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => SetEvent(scheduleEvent)));
                         __builder.AddAttribute(157, "style", " border-bottom: 1px solid #CCC;");
                         __builder.OpenElement(158, "h2");
                         __builder.AddAttribute(159, "class", "date-button");
-                        __builder.AddContent(160, (MarkupString)(restaurantSchedule.EventName));
+                        __builder.AddContent(160, (MarkupString)(scheduleEvent.EventName));
                         __builder.CloseElement();
                         __builder.CloseElement();
                     }
@@ -1705,7 +1705,7 @@ namespace PeltaLin.Client.Pages
                 __builder.AddMarkupContent(891, "\r\n                ");
                 __builder.OpenElement(892, "div");
                 __builder.OpenElement(893, "button");
-                __builder.AddAttribute(894, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => RemoveToOrder()));
+                __builder.AddAttribute(894, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => RemoveFromOrder()));
                 __builder.AddMarkupContent(895, "Sí");
                 __builder.CloseElement();
                 __builder.AddMarkupContent(896, "\r\n                    ");

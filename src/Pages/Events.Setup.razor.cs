@@ -63,7 +63,7 @@ namespace PeltaLin.Client.Pages
                 IsMultibrand = true;
             }
 
-            restaurantScheduleEventResponse = await client.GetFromJsonAsync<List<RestaurantScheduleEventResponse>>("Restaurant/GetScheduleEvents");
+            restaurantScheduleEventResponses = await client.GetFromJsonAsync<List<RestaurantScheduleEventResponse>>("Restaurant/GetScheduleEvents");
 
             socialMediaUrls = await client.GetFromJsonAsync<SocialMediaUrlsView>("Restaurant/GetSocialMedia");
 
@@ -177,10 +177,9 @@ namespace PeltaLin.Client.Pages
             try
             {
                 // The weekday number comes from the C# DayOfWeek enum, where Sunday is 0.
-                var numberOfWeek = (int)this.OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek;
-                int deliveryMethos = (int)this.OrderState.Order.DeliveryMethodSelected;
-                var bannerResult = await client.GetFromJsonAsync<List<BannerConfigView>>($"api/Banner/GetByDayDeliveryMethos/{numberOfWeek}/{deliveryMethos}");
-                bannerConfig = bannerResult;
+                var dayOfWeek = (int)this.OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek;
+                int deliveryMethod = (int)this.OrderState.Order.DeliveryMethodSelected;
+                bannerConfig = await client.GetFromJsonAsync<List<BannerConfigView>>($"api/Banner/GetByDayDeliveryMethos/{dayOfWeek}/{deliveryMethod}");
             }
             catch (Exception ex)
             {
@@ -192,7 +191,7 @@ namespace PeltaLin.Client.Pages
 
             // Only daily-menu families for the event's weekday are kept, then reshaped into
             // FamilyResponse so they can be filtered and shown alongside the fixed menu.
-            var normalFamily = menuDayFamilies.Where(w => w.Weekday == (int)restaurantScheduleEventResponseSelected.EventDay.DayOfWeek).Select(s => new FamilyResponse()
+            var menuDay = menuDayFamilies.Where(w => w.Weekday == (int)restaurantScheduleEventResponseSelected.EventDay.DayOfWeek).Select(s => new FamilyResponse()
             {
                 Id = s.Id,
                 Name = s.Name,
@@ -298,7 +297,7 @@ namespace PeltaLin.Client.Pages
                 w.HideInDelivery == false && w.HideInEvent == false &&
                 w.Items.Where(a => a.IsDisable == false && a.HideInDelivery == false && a.HideInEvent == false).Count() > 0 &&
                 (IsMultibrand ? w.Brands.Where(e => e.Id == this.OrderState.SelectedBrand).Count() > 0 : true)).ToList());
-                allFamilies.AddRange(normalFamily.Where(w => w.IsDisable == false &&
+                allFamilies.AddRange(menuDay.Where(w => w.IsDisable == false &&
                 w.HideInDelivery == false && w.HideInEvent == false &&
                 w.Items.Where(a => a.IsDisable == false && a.HideInDelivery == false && a.HideInEvent == false).Count() > 0 &&
                 (IsMultibrand ? w.Brands.Where(e => e.Id == this.OrderState.SelectedBrand).Count() > 0 : true)).ToList());
@@ -312,7 +311,7 @@ namespace PeltaLin.Client.Pages
                 w.HideInTakeAway == false && w.HideInEvent == false &&
                 w.Items.Where(a => a.IsDisable == false && a.HideInTakeAway == false && a.HideInEvent == false).Count() > 0 &&
                  (IsMultibrand ? w.Brands.Where(e => e.Id == this.OrderState.SelectedBrand).Count() > 0 : true)).ToList());
-                allFamilies.AddRange(normalFamily.Where(w => w.IsDisable == false &&
+                allFamilies.AddRange(menuDay.Where(w => w.IsDisable == false &&
                 w.HideInTakeAway == false && w.HideInEvent == false &&
                 w.Items.Where(a => a.IsDisable == false && a.HideInTakeAway == false && a.HideInEvent == false).Count() > 0 &&
                 (IsMultibrand ? w.Brands.Where(e => e.Id == this.OrderState.SelectedBrand).Count() > 0 : true)).ToList());

@@ -53,11 +53,11 @@ public partial class Index : ComponentBase
                     // first matching group supplies the display order.
                     if (findItem.ToppingGroupResponse.Where(w => w.ToppingResponse.Any(a => a.Id == topping.ToppingId)).Count() > 0)
                     {
-                        ToppingGroupResponse findTopping = findItem.ToppingGroupResponse.Where(w => w.ToppingResponse.Any(a => a.Id == topping.ToppingId)).FirstOrDefault();
-                        if (findTopping != null)
+                        ToppingGroupResponse toppingGroup = findItem.ToppingGroupResponse.Where(w => w.ToppingResponse.Any(a => a.Id == topping.ToppingId)).FirstOrDefault();
+                        if (toppingGroup != null)
                         {
 
-                            ToppingResponse toppingResponse = findTopping.ToppingResponse.Where(w => w.Id == topping.ToppingId).FirstOrDefault();
+                            ToppingResponse toppingResponse = toppingGroup.ToppingResponse.Where(w => w.Id == topping.ToppingId).FirstOrDefault();
                             if (toppingResponse != null)
                             {
                                 OrderLineToppingView orderLineToppingView = new OrderLineToppingView()
@@ -65,7 +65,7 @@ public partial class Index : ComponentBase
                                     Name = toppingResponse.Name,
                                     Price = toppingResponse.Price,
                                     ToppingId = toppingResponse.Id,
-                                    OrderLineToppingOrder = findTopping.Order,
+                                    OrderLineToppingOrder = toppingGroup.Order,
                                     Quantity = topping.Quantity
                                 };
                                 line.Toppings.Add(orderLineToppingView);
@@ -122,7 +122,7 @@ public partial class Index : ComponentBase
         OrderState.ApplyPostalCodeRule();
     }
 
-    private void RemoveToOrder()
+    private void RemoveFromOrder()
     {
         // The calculating flag is cleared before the promotion and surcharge helpers run, so it
         // covers only the removal itself.
@@ -484,11 +484,11 @@ public partial class Index : ComponentBase
         else
         {
             CloseCartDialog();
-            openTimeDialog();
+            OpenTimeDialog();
         }
     }
 
-    protected void openTimeDialog()
+    protected void OpenTimeDialog()
     {
         ShowTimeDialog = true;
         // Opening the time dialog resets ASAP; only SetASAPHour sets it back to true.

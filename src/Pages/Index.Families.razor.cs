@@ -23,10 +23,10 @@ namespace PeltaLin.Client.Pages
                 // The banner lookup is keyed by day of week and delivery method as integers; any
                 // failure here is swallowed, so the menu still loads when banners are unavailable
                 // and the previous bannerConfig is kept.
-                int DayOfWeek = (int)this.OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek;
+                int dayOfWeek = (int)this.OrderState.restaurantScheduleDayConfigSelected.DateOfDay.DayOfWeek;
                 int typeDelivery = (int)this.OrderState.Order.DeliveryMethodSelected;
 
-                bannerConfig = await client.GetFromJsonAsync<List<BannerConfigView>>($"api/Banner/GetByDayDeliveryMethos/{DayOfWeek}/{typeDelivery}");
+                bannerConfig = await client.GetFromJsonAsync<List<BannerConfigView>>($"api/Banner/GetByDayDeliveryMethos/{dayOfWeek}/{typeDelivery}");
             }
             catch (Exception)
             {
