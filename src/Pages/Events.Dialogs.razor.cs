@@ -143,20 +143,17 @@ public partial class Events
     /// </summary>
     private async Task OpenExtraDialog(ItemResponse item)
     {
-        _ = OrderState.Order.DeliveryMethodSelected;
-        {
-            toppingManager = new ToppingManager(
-                item.ToppingGroupResponse.ToList(),
-                restaurantConfigResponse.IsCollapsedRestaurant
-            );
-            ToppingManagerValid = true;
+        toppingManager = new ToppingManager(
+            item.ToppingGroupResponse.ToList(),
+            restaurantConfigResponse.IsCollapsedRestaurant
+        );
+        ToppingManagerValid = true;
 
-            selectedItem = item;
-            OrderState.SelectedQuantity = 1;
+        selectedItem = item;
+        OrderState.SelectedQuantity = 1;
 
-            ShowExtraDialog = true;
-            await JS.InvokeVoidAsync("showModal");
-        }
+        ShowExtraDialog = true;
+        await JS.InvokeVoidAsync("showModal");
     }
 
     private async Task CloseExtraDialog()
@@ -295,10 +292,7 @@ public partial class Events
     //SMALL CART DIALOG
     private async Task OpenCartDialog()
     {
-        _ = OrderState.Order.DeliveryMethodSelected;
-        {
-            ShowCartDialog = true;
-        }
+        ShowCartDialog = true;
     }
 
     private async Task CloseCartDialog()

@@ -41,12 +41,10 @@ namespace PeltaLin.Client.Pages
             // e-mail claim exists, the e-mail input is locked to it.
             if (user.Identity.IsAuthenticated)
             {
-                var authState1 = await authenticationStateTask;
-                _userEmail = authState1?.User.FindFirst(c =>
-                    c.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/emailaddress")?.Value;
+                _userEmail = user.FindFirst(c =>
+                    c.Type == System.Security.Claims.ClaimTypes.Email)?.Value;
                 _disableEmailInput = _userEmail != null;
-                var addressResult = await client.GetFromJsonAsync<List<ClientAddress>>("api/ClientAddress");
-                _clientAddresses = addressResult;
+                _clientAddresses = await client.GetFromJsonAsync<List<ClientAddress>>("api/ClientAddress");
             }
 
 
@@ -85,14 +83,11 @@ namespace PeltaLin.Client.Pages
             _polygonZones = polygonZonesResult.OrderByDescending(e => e.Priority).ToList();
             _isPolygonMode = restaurantConfigResponse.IsPolygonZoneEnabled;
 
-            var IsRedsysResult = await client.GetFromJsonAsync<bool>("RestaurantConfig/GetResysEnable");
-            IsRedsys = IsRedsysResult;
+            IsRedsys = await client.GetFromJsonAsync<bool>("RestaurantConfig/GetResysEnable");
 
             IsLoading = false;
 
             ShowEventSelectDialog = true;
-
-            IsLoading = false;
 
             StateHasChanged();
         }
@@ -381,8 +376,6 @@ namespace PeltaLin.Client.Pages
 
         async Task AddToOrder()
         {
-            var deliveryMethod = OrderState.Order.DeliveryMethodSelected;
-
             if (toppingManager.Validate())
             {
                 IsCalculating = true;

@@ -58,11 +58,9 @@ namespace PeltaLin.Client.Pages
         {
             // GetFromJsonAsync can return null for a JSON null body, so fullSchedule may end up
             // null rather than an empty list.
-            var list = await client.GetFromJsonAsync<List<SettingDaysOfWeekView>>("Restaurant/GetSchedules");
-            fullSchedule = list;
+            fullSchedule = await client.GetFromJsonAsync<List<SettingDaysOfWeekView>>("Restaurant/GetSchedules");
 
-            var scheduleExceptions = await client.GetFromJsonAsync<List<ScheduleException>>("Restaurant/GetNextWeekExceptions");
-            nextWeekExceptions = scheduleExceptions;
+            nextWeekExceptions = await client.GetFromJsonAsync<List<ScheduleException>>("Restaurant/GetNextWeekExceptions");
 
 
             // Set the flag before calling showModal so the schedule content is already part of the

@@ -684,17 +684,16 @@ public partial class Index : ComponentBase
     {
         ShowSearchClientResult = false;
 
-        List<ClientView> clientsView = await client.GetFromJsonAsync<List<ClientView>>("/Client/GetByPhone/" + PhoneSearch + "/" + RestaurantGuid);
-        clientViews = clientsView;
+        clientViews = await client.GetFromJsonAsync<List<ClientView>>("/Client/GetByPhone/" + PhoneSearch + "/" + RestaurantGuid);
         ShowSearchClientResult = true;
     }
 
-    private async Task SetClient(ClientView client)
+    private async Task SetClient(ClientView clientView)
     {
         // Marks the order as placed by staff for this client; customer data is later filled from
         // the client.
         this.OrderState.IsOrderRestaurant = true;
-        this.OrderState.client = client;
+        this.OrderState.client = clientView;
         ShowOrderRestaurant = false;
         await OpenShowDaySelectDialog();
     }

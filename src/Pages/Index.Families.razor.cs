@@ -193,7 +193,7 @@ namespace PeltaLin.Client.Pages
             // Choosing a sale location replaces any delivery setup: the postal code, its warning,
             // the minimum amount, the free-shipping threshold and the shipping costs are all reset
             // to empty or zero.
-            this.OrderState.Order.OrderSaleLocationView.IdSaleCenter = saleLocationResponse.IdSaleCenter is null ? null : saleLocationResponse.IdSaleCenter;
+            this.OrderState.Order.OrderSaleLocationView.IdSaleCenter = saleLocationResponse.IdSaleCenter;
             this.OrderState.Order.OrderSaleLocationView.Name = saleLocationResponse.Name;
             this.OrderState.Order.OrderSaleLocationView.NameSaleCenter = saleLocationResponse.NameSaleCenter;
             this.OrderState.Order.OrderSaleLocationView.IdSaleLocation = saleLocationResponse.Id;
@@ -225,8 +225,6 @@ namespace PeltaLin.Client.Pages
         
         private async Task AddToOrder()
         {
-            var deliverySelected = this.OrderState.Order.DeliveryMethodSelected;
-
             // Adding happens only when the topping selection passes validation; otherwise the flag
             // set in the else branch lets the dialog show the error.
             if (toppingManager.Validate())

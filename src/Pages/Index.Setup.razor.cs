@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.JSInterop;
-using TaltaZa.Shared.Abstract;
 using PeltaLin.Client.Helper;
 using PeltaLin.Shared;
 using PeltaLin.Shared.Responses;
@@ -42,16 +41,14 @@ namespace PeltaLin.Client.Pages
             // throw.
             if (user.Identity.IsAuthenticated)
             {
-                _userEmail = (await authenticationStateTask)?.User.FindFirst(e => e.Type == ClaimTypes.Email)?.Value;
+                _userEmail = user.FindFirst(e => e.Type == ClaimTypes.Email)?.Value;
                 // An email taken from the login claim locks the email input. Without that claim
                 // the field stays editable.
                 _disableEmailInput = _userEmail != null;
-                var clientAddresses = await client.GetFromJsonAsync<List<ClientAddress>>("api/ClientAddress");
-                _clientAddresses = clientAddresses;
+                _clientAddresses = await client.GetFromJsonAsync<List<ClientAddress>>("api/ClientAddress");
             }
 
-            var restaurantConfigView = await client.GetFromJsonAsync<RestaurantConfigView>("Restaurant/GetRestaurantOptions");
-            RestaurantConfigView = restaurantConfigView;
+            RestaurantConfigView = await client.GetFromJsonAsync<RestaurantConfigView>("Restaurant/GetRestaurantOptions");
             // The restaurant link (RestaurantGuid) keeps the page open even when both online and
             // in-table ordering are disabled. Loading continues after GoToMenu in either case.
             if (!RestaurantConfigView.IsOrderSystemEnable && !RestaurantConfigView.IsInLocalOrdersEnable && string.IsNullOrEmpty(RestaurantGuid)) 
@@ -59,8 +56,7 @@ namespace PeltaLin.Client.Pages
                 GoToMenu();
             }
 
-            var response = await client.GetFromJsonAsync<RestaurantConfigResponse>("Restaurant/GetRestaurantConfig");
-            restaurantConfigResponse = response;
+            restaurantConfigResponse = await client.GetFromJsonAsync<RestaurantConfigResponse>("Restaurant/GetRestaurantConfig");
 
             var brands = await client.GetFromJsonAsync<List<BrandResponse>>("Restaurant/GetBrands");
             // Brands with no families and no day-menu families are dropped. Multibrand mode
@@ -71,8 +67,7 @@ namespace PeltaLin.Client.Pages
                 IsMultibrand = true;
             }
 
-            var listRestaurant = await client.GetFromJsonAsync<List<RestaurantScheduleDayConfigResponse>>("Restaurant/GetSchedule");
-            restaurantScheduleList = listRestaurant;
+            restaurantScheduleList = await client.GetFromJsonAsync<List<RestaurantScheduleDayConfigResponse>>("Restaurant/GetSchedule");
 
             // The kitchen counts as closed only when no schedule entry is open. An empty schedule
             // also counts as closed.
@@ -82,8 +77,7 @@ namespace PeltaLin.Client.Pages
                 this.CustomCloseMessage = await client.GetStringAsync("Restaurant/GetScheduleExceptionCustomCloseMessage");
             }
 
-            var socialMediaUrls = await client.GetFromJsonAsync<SocialMediaUrlsView>("Restaurant/GetSocialMedia");
-            this.socialMediaUrls = socialMediaUrls;
+            this.socialMediaUrls = await client.GetFromJsonAsync<SocialMediaUrlsView>("Restaurant/GetSocialMedia");
 
             var famResponse = await client.GetFromJsonAsync<Response<FamilyResponse>>("Restaurant/GetMenu");
             families = famResponse.Results.ToList();
@@ -102,8 +96,7 @@ namespace PeltaLin.Client.Pages
             IsRedsysApplePay = await client.GetFromJsonAsync<bool>("RestaurantConfig/GetRedsysApplePayEnable");
             if (!string.IsNullOrEmpty(BusinessDataGuid))
             {
-                var businessData = await client.GetFromJsonAsync<BusinessData>("Client/GetBusinessData/" + BusinessDataGuid);
-                _businessData = businessData;
+                _businessData = await client.GetFromJsonAsync<BusinessData>("Client/GetBusinessData/" + BusinessDataGuid);
             }
             IsLoading = false;
             // Prerendering has no JavaScript, which following the links below calls, so the
@@ -263,7 +256,7 @@ namespace PeltaLin.Client.Pages
                         Address = _businessData.Line1 + ", " + _businessData.Line2 + ", " + _businessData.Town + ", " + _businessData.PostalCode,
                         MailMessage = _businessData.MailMessage,
                         Name = _businessData.Name,
-                        BusinessDataId = ((IdEntity)_businessData).Id
+                        BusinessDataId = _businessData.Id
                     };
 
                     this.OrderState.Order.DeliveryAddress.Line1 = _businessData.Line1;//Calle
