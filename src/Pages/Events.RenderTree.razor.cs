@@ -94,9 +94,8 @@ namespace PeltaLin.Client.Pages
                                 __builder.OpenElement(26, "a");
                                 // The anchor target strips spaces from the family name so that it
                                 // matches the h2 id written below. For example, "Platos Calientes"
-                                // becomes "PlatosCalientes". The "?? ''" never applies, because
-                                // Replace does not return null.
-                                __builder.AddAttribute(27, "data-go-to", family.Name.Replace(" ", "") ?? "");
+                                // becomes "PlatosCalientes".
+                                __builder.AddAttribute(27, "data-go-to", family.Name.Replace(" ", ""));
                                 __builder.AddContent(28, family.Name);
                                 __builder.CloseElement();
                             }
@@ -1561,8 +1560,7 @@ namespace PeltaLin.Client.Pages
                         __builder2.CloseElement();
                     }
                     // Both buttons appear only when local card payment and cash are both allowed.
-                    // If both flags are set, none of the three branches matches and the form shows
-                    // no submit button.
+                    // Otherwise one button shows: the card one whenever cash is disabled.
                     if (restaurantConfigResponse.DisablePayCreditCardInLocal is false && restaurantConfigResponse.DisablePayCash is false)
                     {
                         __builder2.OpenElement(806, "button");

@@ -75,7 +75,7 @@ namespace PeltaLin.Client.Pages
         private string searchInput;
         private bool _isPolygonMode = false;
         /// <summary>
-        /// Also null until assigned, unlike the selected zone below.
+        /// Also null until assigned, like the selected zone below.
         /// </summary>
         private List<PolygonZone> _polygonZones;
         /// <summary>

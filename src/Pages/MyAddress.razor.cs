@@ -289,15 +289,13 @@ namespace PeltaLin.Client.Pages
         {
             var client = _HttpClientHelper.GetClient();
 
-            var request = await client.GetFromJsonAsync<RestaurantConfigResponse>("Restaurant/GetRestaurantConfig");
-            _restaurantConfigResponse = request;
+            _restaurantConfigResponse = await client.GetFromJsonAsync<RestaurantConfigResponse>("Restaurant/GetRestaurantConfig");
 
             if (_restaurantConfigResponse.IsPolygonZoneEnabled)
             {
                 // A fresh client is taken for each request, matching the other calls in this page.
                 client = _HttpClientHelper.GetClient();
-                var request2 = await client.GetFromJsonAsync<List<PolygonZone>>($"api/PolygonZone");
-                _polygonZones = request2;
+                _polygonZones = await client.GetFromJsonAsync<List<PolygonZone>>($"api/PolygonZone");
             }
 
             await Refresh();
@@ -343,9 +341,7 @@ namespace PeltaLin.Client.Pages
         {
             var client = _HttpClientHelper.GetClient();
 
-            var request = await client.GetFromJsonAsync<List<ClientAddress>>("api/ClientAddress");
-
-            _clientAddresses = request;
+            _clientAddresses = await client.GetFromJsonAsync<List<ClientAddress>>("api/ClientAddress");
         }
 
         /// <summary>

@@ -65,8 +65,8 @@ namespace PeltaLin.Client.Pages
                 return;
             }
 
-            // Past this point orderResume and its order must be non-null. Both a failed first
-            // fetch and a poll that deserializes null would reach this line.
+            // Past this point orderResume and its order must be non-null. A poll that deserializes
+            // null would reach this line.
             var order = orderResume.order;
 
             builder.OpenElement(11, "header");
@@ -442,8 +442,7 @@ namespace PeltaLin.Client.Pages
                 // If the first fetch fails, the page keeps loading until the polling gets the order.
                 try
                 {
-                    var orderResult = await client!.GetFromJsonAsync<OrderResumeView>("orders/GetOrderResume/" + OrderGuid);
-                    orderResume = orderResult;
+                    orderResume = await client.GetFromJsonAsync<OrderResumeView>("orders/GetOrderResume/" + OrderGuid);
                     IsLoading = false;
                 }
                 catch (Exception ex)
@@ -494,8 +493,7 @@ namespace PeltaLin.Client.Pages
                 try
                 {
                     
-                    var orderResult = await client?.GetFromJsonAsync<OrderResumeView>("orders/GetOrderResume/" + OrderGuid, (System.Text.Json.JsonSerializerOptions)null, token);
-                    orderResume = orderResult;
+                    orderResume = await client.GetFromJsonAsync<OrderResumeView>("orders/GetOrderResume/" + OrderGuid, token);
                     IsLoading = false;
                 }
                 catch (Exception ex)

@@ -640,14 +640,11 @@ namespace PeltaLin.Client.Pages
 
             SelectedDay = _restaurantTimeService.Now;
             restaurantName = await client.GetStringAsync("Restaurant/GetRestaurantName");
-            var _config = await client.GetFromJsonAsync<ReservationRestaurantConfig>($"api/Reservation/GetConfig");
-            config = _config;
+            config = await client.GetFromJsonAsync<ReservationRestaurantConfig>($"api/Reservation/GetConfig");
 
-            var _saleCenters = await client.GetFromJsonAsync<List<SaleCenterView>>($"api/Reservation/GetSaleCenters");
-            saleCenters = _saleCenters;
+            saleCenters = await client.GetFromJsonAsync<List<SaleCenterView>>($"api/Reservation/GetSaleCenters");
 
-            var _restaurantConfigResponse = await client.GetFromJsonAsync<RestaurantConfigResponse>($"Restaurant/GetRestaurantConfig");
-            restaurantConfigResponse = _restaurantConfigResponse;
+            restaurantConfigResponse = await client.GetFromJsonAsync<RestaurantConfigResponse>($"Restaurant/GetRestaurantConfig");
 
             // A MaxGroupSize of 0 in the config is taken as 10. Example: 0 gives the buttons 1..9
             // plus "+", while 6 gives 1..5 plus "+".
@@ -661,14 +658,11 @@ namespace PeltaLin.Client.Pages
 
             // Each payment flag is fetched separately. Bizum and Apple Pay need both IsRedsys and
             // their own flag, while the card button shows whenever a deposit applies.
-            var _IsRedsys = await client.GetFromJsonAsync<bool>($"RestaurantConfig/GetResysEnable");
-            IsRedsys = _IsRedsys;
+            IsRedsys = await client.GetFromJsonAsync<bool>($"RestaurantConfig/GetResysEnable");
 
-            _IsRedsys = await client.GetFromJsonAsync<bool>($"RestaurantConfig/GetRedsysBizumEnable");
-            IsRedsysBizum = _IsRedsys;
+            IsRedsysBizum = await client.GetFromJsonAsync<bool>($"RestaurantConfig/GetRedsysBizumEnable");
 
-            _IsRedsys = await client.GetFromJsonAsync<bool>($"RestaurantConfig/GetRedsysApplePayEnable");
-            IsRedsysApplePay = _IsRedsys;
+            IsRedsysApplePay = await client.GetFromJsonAsync<bool>($"RestaurantConfig/GetRedsysApplePayEnable");
 
             // ShowCalendar also sets DinerNum to 0, so the page starts with no party size.
             ShowCalendar();
@@ -683,8 +677,7 @@ namespace PeltaLin.Client.Pages
         {
             reservationDayResponses.Clear();
             string stringDate = this.SelectedDay.ToString("yyyy-MM-dd");
-            var _reservationDayResponses = await client.GetFromJsonAsync<List<ReservationDayResponse>>($"api/Reservation/GetScheduleReservation/{stringDate}");
-            reservationDayResponses = _reservationDayResponses;
+            reservationDayResponses = await client.GetFromJsonAsync<List<ReservationDayResponse>>($"api/Reservation/GetScheduleReservation/{stringDate}");
         }
 
         /// <summary>
@@ -902,8 +895,7 @@ namespace PeltaLin.Client.Pages
 
         public async Task SetReservation()
         {
-            var _reservationDayResponses = await client.GetFromJsonAsync<List<ReservationDayResponse>>($"api/Reservation/GetScheduleReservation/{reservation.ReservationDate.ToString("yyyy-MM-d")}");
-            reservationDayResponses = _reservationDayResponses;
+            reservationDayResponses = await client.GetFromJsonAsync<List<ReservationDayResponse>>($"api/Reservation/GetScheduleReservation/{reservation.ReservationDate.ToString("yyyy-MM-d")}");
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace PeltaLin.Client.Pages
             {
                 request.Ds_Signature = _Ds_Signature;
             }
-            // This post is awaited, unlike the one for orders, so navigation only happens after
+            // This post is awaited, so navigation only happens after
             // the server has replied. That happens whatever status code comes back, because the
             // response is not checked. If the post throws, the page does not navigate.
             await client.PostAsJsonAsync("api/reservation/ConfirmPayRedsysInternalCall", request);

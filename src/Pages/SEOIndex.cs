@@ -282,14 +282,14 @@ namespace PeltaLin.Client.Pages
                 builder.CloseElement();
             }
 
-            // The footer is rendered in every state, including processing.
+            // The footer follows the content in every state but processing, which has returned.
             builder.OpenComponent<FooterSection>(100);
             builder.AddAttribute(101, "socialMediaUrlsView", socialMediaUrls);
             builder.CloseComponent();
         }
 
         /// <summary>
-        /// Maps a DaysOfWeek value to its Spanish day name. Any value not matched, including
+        /// Maps a weekday number (as in DayOfWeek) to its Spanish day name. Any value not matched, including
         /// out-of-range numbers, falls through to Sunday.
         /// </summary>
         private static string GetDayName(int weekday)
@@ -356,14 +356,14 @@ namespace PeltaLin.Client.Pages
                 restaurant = restaurantResult!;
             }
 
-            if (!ApplicationState.TryTakeFromJson<RestaurantConfigResponse>("rConfigResponse", out var configList))
+            if (!ApplicationState.TryTakeFromJson<RestaurantConfigResponse>("rConfigResponse", out var configResponse))
             {
                 IsLoading = true;
                 restaurantConfigResponse = await client.GetFromJsonAsync<RestaurantConfigResponse>($"Restaurant/GetRestaurantConfig");
             }
             else
             {
-                restaurantConfigResponse = configList!;
+                restaurantConfigResponse = configResponse!;
             }
 
             if (!ApplicationState.TryTakeFromJson<List<SettingDaysOfWeekView>>("rSchedule", out var schedule))

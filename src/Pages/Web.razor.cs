@@ -203,7 +203,7 @@ namespace PeltaLin.Client.Pages
                 // Monday to Saturday and then Sunday.
                 foreach (SettingDaysOfWeekView day in restaurantScheduleList)
                 {
-                    if (day.Weekday == 0)
+                    if (day.Weekday == (int)DayOfWeek.Sunday)
                     {
                         continue;
                     }
@@ -213,7 +213,7 @@ namespace PeltaLin.Client.Pages
                     builder.AddAttribute(71, "class", "schedule");
                     builder.OpenElement(72, "span");
                     builder.AddAttribute(73, "class", "schedule-day");
-                    builder.AddContent(74, GetDayName((int)day.Weekday));
+                    builder.AddContent(74, GetDayName(day.Weekday));
                     builder.CloseElement();
                     builder.OpenElement(76, "span");
                     builder.AddAttribute(77, "class", "schedule-hour");
@@ -236,7 +236,7 @@ namespace PeltaLin.Client.Pages
                     builder.CloseElement();
                 }
 
-                var sunday = restaurantScheduleList.FirstOrDefault(w => w.Weekday == 0);
+                var sunday = restaurantScheduleList.FirstOrDefault(w => w.Weekday == (int)DayOfWeek.Sunday);
                 if (sunday != null)
                 {
                     builder.AddMarkupContent(87, "<hr>");
@@ -288,11 +288,11 @@ namespace PeltaLin.Client.Pages
         {
             switch (weekday)
             {
-                case 1: return "Lunes";
-                case 2: return "Martes";
-                case 3: return "Miércoles";
-                case 4: return "Jueves";
-                case 5: return "Viernes";
+                case (int)DayOfWeek.Monday: return "Lunes";
+                case (int)DayOfWeek.Tuesday: return "Martes";
+                case (int)DayOfWeek.Wednesday: return "Miércoles";
+                case (int)DayOfWeek.Thursday: return "Jueves";
+                case (int)DayOfWeek.Friday: return "Viernes";
                 default: return "Sábado";
             }
         }

@@ -11,7 +11,7 @@ using PeltaLin.Shared.View;
 namespace PeltaLin.Client.Shared;
 /// <summary>
 /// Layout for every page: puts the shop's title, description, icon, keywords and theme into the
-/// page head and removes a stored login token older than 30 days.
+/// page head and removes a stored conversion token (rwgToken) older than 30 days.
 /// </summary>
 public class MainLayout: LayoutComponentBase, IDisposable
 {
@@ -77,8 +77,8 @@ public class MainLayout: LayoutComponentBase, IDisposable
         {
             // A missing timestamp reads as "0", the Unix epoch, so a token stored without one
             // always counts as older than 30 days and is removed.
-            DateTimeOffset now = DateTimeOffset.FromUnixTimeMilliseconds(Convert.ToInt64(await _LocalStorageService.GetItemAsStringAsync("rwgTokenUnixTimestamp")??"0"));
-            if (DateTimeOffset.Now - now > TimeSpan.FromDays(30))
+            DateTimeOffset tokenStoredAt = DateTimeOffset.FromUnixTimeMilliseconds(Convert.ToInt64(await _LocalStorageService.GetItemAsStringAsync("rwgTokenUnixTimestamp")??"0"));
+            if (DateTimeOffset.Now - tokenStoredAt > TimeSpan.FromDays(30))
             {
                 await _LocalStorageService.RemoveItemsAsync(new ReadOnlyCollection<string>(new List<string>(){"rwgToken","rwgTokenUnixTimestamp"}));
             }
@@ -107,16 +107,16 @@ public class MainLayout: LayoutComponentBase, IDisposable
             theme = storedTheme;
         }
         
-        if (!ApplicationState.TryTakeFromJson<RestaurantsMetaDataView>("meta", out var restaurantsMetaDataViewStorage))
+        if (!ApplicationState.TryTakeFromJson<RestaurantsMetaDataView>("meta", out var storedMetaData))
         {
-            var restaurant = await client.GetFromJsonAsync<List<RestaurantsMetaDataView>>("Restaurant/GetMetaData");
+            var metaData = await client.GetFromJsonAsync<List<RestaurantsMetaDataView>>("Restaurant/GetMetaData");
             // An empty or null list falls back to an empty view, so the head tags still render
             // with no values.
-            this.restaurantsMetaDataView = restaurant?.FirstOrDefault() ?? new RestaurantsMetaDataView();
+            this.restaurantsMetaDataView = metaData?.FirstOrDefault() ?? new RestaurantsMetaDataView();
         }
         else
         {
-            this.restaurantsMetaDataView = restaurantsMetaDataViewStorage;
+            this.restaurantsMetaDataView = storedMetaData;
         }
     }
     

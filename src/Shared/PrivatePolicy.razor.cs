@@ -27,10 +27,8 @@ namespace PeltaLin.Client.Shared
         protected override async Task OnInitializedAsync()
         {
             http = HttpClientHelper.GetClient();
-            var resys = await http.GetFromJsonAsync<bool>("RestaurantConfig/GetResysEnable");
-            IsRedsys = resys;
-            var show = await http.GetFromJsonAsync<bool>("RestaurantConfig/GetShowRestaurantData");
-            ShowRestaurantData = show;
+            IsRedsys = await http.GetFromJsonAsync<bool>("RestaurantConfig/GetResysEnable");
+            ShowRestaurantData = await http.GetFromJsonAsync<bool>("RestaurantConfig/GetShowRestaurantData");
 
 
             // Must match the condition the markup uses to choose the store-specific policy, so the

@@ -53,10 +53,8 @@ namespace PeltaLin.Client.Shared
             // The result is deserialized as a JSON boolean. A body that is not a valid boolean
             // makes GetFromJsonAsync throw, and initialization stops before the later requests
             // run.
-            var result = await http.GetFromJsonAsync<bool>("RestaurantConfig/GetResysEnable");
-            IsRedsys = result;
-            result = await http.GetFromJsonAsync<bool>("RestaurantConfig/GetShowRestaurantData");
-            ShowRestaurantData = result;
+            IsRedsys = await http.GetFromJsonAsync<bool>("RestaurantConfig/GetResysEnable");
+            ShowRestaurantData = await http.GetFromJsonAsync<bool>("RestaurantConfig/GetShowRestaurantData");
             // The same condition selects the branch in BuildRenderTree. If one test changes,
             // change the other with it, so the fiscal data is loaded exactly when the restaurant
             // terms will show it.
@@ -289,7 +287,7 @@ namespace PeltaLin.Client.Shared
             {
                 BuildPlatformTerms(builder);
             }
-            // The three closes match, in order, the body div (5), the modal div (2) and the
+            // The three closes match, in order, the body div (6), the modal div (3) and the
             // wrapper div (0).
             builder.CloseElement();
             builder.CloseElement();
