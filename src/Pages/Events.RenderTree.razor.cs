@@ -966,7 +966,7 @@ namespace PeltaLin.Client.Pages
                     __builder.AddMarkupContent(435, "<div>Total</div>\r\n                            ");
                     __builder.OpenElement(436, "div");
                     __builder.AddAttribute(437, "class", "resume-price");
-                    __builder.AddContent(438, OrderState.Order.GetTotalPriceWhitShippingCosts().ToStringWithCurrency());
+                    __builder.AddContent(438, OrderState.Order.GetTotalPriceWithShippingCosts().ToStringWithCurrency());
                     __builder.CloseElement();
                     __builder.CloseElement();
                 }

@@ -105,7 +105,7 @@ public class MyOrders : ComponentBase
                 builder.AddMarkupContent(25, "\r\n                    ");
 
                 builder.OpenElement(26, "p");
-                builder.AddContent(27, order.GetTotalPriceWhitShippingCosts().ToStringWithCurrency());
+                builder.AddContent(27, order.GetTotalPriceWithShippingCosts().ToStringWithCurrency());
                 builder.CloseElement();
                 builder.AddMarkupContent(28, "\r\n                    ");
 

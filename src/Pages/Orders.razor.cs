@@ -344,7 +344,7 @@ namespace PeltaLin.Client.Pages
                 builder.AddAttribute(143, "class", "order-final-total");
                 builder.AddMarkupContent(144, "<strong>Total:&nbsp;</strong>\r\n                                    ");
                 builder.OpenElement(145, "strong");
-                builder.AddContent(146, order.GetTotalPriceWhitShippingCosts().ToStringWithCurrency());
+                builder.AddContent(146, order.GetTotalPriceWithShippingCosts().ToStringWithCurrency());
                 builder.CloseElement();
                 builder.CloseElement();
                 builder.CloseElement();

@@ -254,7 +254,7 @@ public class OrderRulesTests
         Assert.Equal(24m, order.GetSubTotal());
         Assert.Equal(2.4m, order.GetTotalDiscount());
         Assert.Equal(22.2m, order.GetTotalPrice());
-        Assert.Equal(24.2m, order.GetTotalPriceWhitShippingCosts());
+        Assert.Equal(24.2m, order.GetTotalPriceWithShippingCosts());
 
         order.DiscountPercent = 0;
         order.Discount = 5;

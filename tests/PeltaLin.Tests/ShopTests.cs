@@ -103,7 +103,7 @@ public class ShopTests : IClassFixture<ShopFactory>
         Assert.Equal(("28002", "Marta Ruiz", 2), (order.DeliveryAddress.PostalCode, order.Name, order.NumberDiners));
         Assert.Equal(20, order.HourDateTime.Hour);
         Assert.Equal(new[] { "Queso", "Al punto" }, order.OrderLines.Single().Toppings.Select(t => t.Name));
-        Assert.Equal(25.7m, order.GetTotalPriceWhitShippingCosts());
+        Assert.Equal(25.7m, order.GetTotalPriceWithShippingCosts());
     }
 
     [Fact]
@@ -125,7 +125,7 @@ public class ShopTests : IClassFixture<ShopFactory>
 
         var order = WaitForStoredOrder(page, shop);
         Assert.Equal((DeliveryMethods.TakeAway, PaymentTypeEnum.DataPhone), (order.DeliveryMethodSelected, order.PaymentTypeEnum));
-        Assert.Equal(11m, order.GetTotalPriceWhitShippingCosts());
+        Assert.Equal(11m, order.GetTotalPriceWithShippingCosts());
     }
 
     [Fact]
@@ -148,7 +148,7 @@ public class ShopTests : IClassFixture<ShopFactory>
         var order = WaitForStoredOrder(page, shop);
         Assert.Equal(DeliveryMethods.InLocal, order.DeliveryMethodSelected);
         Assert.Equal((2, "Mesa 2", "Salón"), (order.OrderSaleLocationView.IdSaleLocation, order.OrderSaleLocationView.Name, order.OrderSaleLocationView.NameSaleCenter));
-        Assert.Equal(4.5m, order.GetTotalPriceWhitShippingCosts());
+        Assert.Equal(4.5m, order.GetTotalPriceWithShippingCosts());
     }
 
     [Fact]

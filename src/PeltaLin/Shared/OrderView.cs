@@ -74,7 +74,7 @@ public class OrderView
         return GetSubTotal() - GetTotalDiscount() + Surcharges;
     }
 
-    public decimal GetTotalPriceWhitShippingCosts()
+    public decimal GetTotalPriceWithShippingCosts()
     {
         return GetTotalPrice() + ShippingCosts;
     }

@@ -24,7 +24,7 @@ public class BackOfficeController : ControllerBase
         lock (_store.Orders)
             foreach (var order in _store.Orders.Select(o => o.Order).Reverse())
             {
-                html.Append($"<tr><td>{order.FriendlyCode}</td><td>{WebUtility.HtmlEncode(order.Name)}</td><td>{order.GetTotalPriceWhitShippingCosts().ToStringWithCurrency()}</td>");
+                html.Append($"<tr><td>{order.FriendlyCode}</td><td>{WebUtility.HtmlEncode(order.Name)}</td><td>{order.GetTotalPriceWithShippingCosts().ToStringWithCurrency()}</td>");
                 html.Append($"<td>{order.Confirmed}</td><td>{order.Delay}</td><td>{order.Delivered}</td><td>{order.PaidOut}</td><td>{order.IsCancel}</td><td>");
                 foreach (var move in new[] { "accept", "delay", "deliver", "cancel" })
                     html.Append($"<form method=\"post\" action=\"/backoffice/orders/{order.OrderGuid}/{move}\" style=\"display:inline\"><button>{move}</button></form>");

@@ -46,7 +46,7 @@ public class OrdersController : ControllerBase
         return _store.Payments.Start(new PaymentSession
         {
             Reference = stored.OrderGuid,
-            Amount = stored.GetTotalPriceWhitShippingCosts(),
+            Amount = stored.GetTotalPriceWithShippingCosts(),
             Description = $"Pedido {stored.FriendlyCode} en {seed.RestaurantName}",
             SuccessUrl = host + "/LoadingOrders/{CHECKOUT_SESSION_ID}",
             ReturnUrl = $"{host}/OrdersRedsys/{stored.OrderGuid}",
