@@ -131,12 +131,12 @@ public class OrderState
                         // tier's discount would bring the full delivery cost to zero or below, the
                         // message promises free delivery. With cost 4 and the next tier (40, 3),
                         // shipping there is 1, so the message offers to save 3.
-                        var discount = DeliveryCost - nextRule.Discount > 0 ? DeliveryCost - nextRule.Discount : 0;
+                        var nextTierShipping = DeliveryCost - nextRule.Discount > 0 ? DeliveryCost - nextRule.Discount : 0;
                         // With a total of 25 and the next tier at 40, the message asks for 15
                         // more.
                         var leftAmount = nextRule.InitAmount - total;
 
-                        DeliveryPromoAd = $"¡Añade {leftAmount.ToStringWithCurrency()} a tu pedido y {(discount > 0 ? $"ahorra {nextRule.Discount.ToStringWithCurrency()} en el envío" : " tendrás el envío GRATIS")}!";
+                        DeliveryPromoAd = $"¡Añade {leftAmount.ToStringWithCurrency()} a tu pedido y {(nextTierShipping > 0 ? $"ahorra {nextRule.Discount.ToStringWithCurrency()} en el envío" : " tendrás el envío GRATIS")}!";
                     }
                     else if (FreeFrom > 0 && total < FreeFrom)
                     {
@@ -165,10 +165,10 @@ public class OrderState
                     {
                         var nextRule = polygonZoneSelected.PolygonZoneConfigurationRules.OrderBy(o => o.InitAmount).First(w => w.InitAmount >= total);
 
-                        var discount = DeliveryCost - nextRule.Discount > 0 ? DeliveryCost - nextRule.Discount : 0;
+                        var nextTierShipping = DeliveryCost - nextRule.Discount > 0 ? DeliveryCost - nextRule.Discount : 0;
                         var leftAmount = nextRule.InitAmount - total;
 
-                        DeliveryPromoAd = $"¡Añade {leftAmount.ToStringWithCurrency()} a tu pedido y {(discount > 0 ? $"ahorra {nextRule.Discount.ToStringWithCurrency()} en el envío" : " tendrás el envío GRATIS")}!";
+                        DeliveryPromoAd = $"¡Añade {leftAmount.ToStringWithCurrency()} a tu pedido y {(nextTierShipping > 0 ? $"ahorra {nextRule.Discount.ToStringWithCurrency()} en el envío" : " tendrás el envío GRATIS")}!";
                     }
                     else if (FreeFrom > 0 && total < FreeFrom)
                     {

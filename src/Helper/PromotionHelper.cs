@@ -96,7 +96,7 @@ namespace PeltaLin.Client.Helper
             }
 
             PromotionNxMStrategy promoNxM = new PromotionNxMStrategy();
-            PromotionSetDeliveryCostStrategy promoDelCos = new PromotionSetDeliveryCostStrategy();
+            PromotionSetDeliveryCostStrategy promoDeliveryCost = new PromotionSetDeliveryCostStrategy();
             PromotionSetFixedPriceStrategy promoFixed = new PromotionSetFixedPriceStrategy();
             PromotionFreeFromXStrategy promoFree = new PromotionFreeFromXStrategy();
 
@@ -107,8 +107,8 @@ namespace PeltaLin.Client.Helper
             if (!promoNxM.IsNotAcumulable)
             {
                 // 2 - Prioridad 2
-                promoDelCos.Apply(orderState);
-                if (!promoDelCos.IsNotAcumulable)
+                promoDeliveryCost.Apply(orderState);
+                if (!promoDeliveryCost.IsNotAcumulable)
                 {
                     // 3 - Prioridad 3
                     promoFixed.Apply(orderState);
@@ -206,7 +206,7 @@ namespace PeltaLin.Client.Helper
                                     {
                                         // The cheapest unit is the one given away. Its discount
                                         // equals its full total price.
-                                        var LinesToApplyPromo = linesPromotion.Where(w => w.PromotionApplied == false).OrderBy(o => o.GetTotalPrice())
+                                        var freeLines = linesPromotion.Where(w => w.PromotionApplied == false).OrderBy(o => o.GetTotalPrice())
                                         .Take(1).ToList();
 
                                         // Takes the N-1 most expensive remaining units as the paid
@@ -214,21 +214,21 @@ namespace PeltaLin.Client.Helper
                                         // run in the foreach below, after the free unit is already
                                         // flagged. That is what keeps the free unit out of this
                                         // selection.
-                                        var LinesToApply = linesPromotion.Where(w => w.PromotionApplied == false).OrderByDescending(o => o.GetTotalPrice())
+                                        var paidLines = linesPromotion.Where(w => w.PromotionApplied == false).OrderByDescending(o => o.GetTotalPrice())
                                         .Take(promotion.N - 1);
 
                                         OrderPromotionNxMView promotionApplied = new OrderPromotionNxMView();
-                                        promotionApplied.Discount = LinesToApplyPromo.First().GetTotalPrice();
+                                        promotionApplied.Discount = freeLines.First().GetTotalPrice();
                                         promotionApplied.Name = promotion.Name;
                                         promotionApplied.PromotionNxMId = promotion.Id;
-                                        LinesToApplyPromo.First().Discount = LinesToApplyPromo.First().GetTotalPrice();
-                                        LinesToApplyPromo.First().PromotionApplied = true;
+                                        freeLines.First().Discount = freeLines.First().GetTotalPrice();
+                                        freeLines.First().PromotionApplied = true;
                                         promotionApplied.OrderPromotionNxMItem.Add(new OrderPromotionNxMItemView()
                                         {
-                                            OrderLineCreationId = LinesToApplyPromo.First().OrderLineCreationId
+                                            OrderLineCreationId = freeLines.First().OrderLineCreationId
                                         });
 
-                                        foreach (var line in LinesToApply)
+                                        foreach (var line in paidLines)
                                         {
                                             line.PromotionApplied = true;
                                             promotionApplied.OrderPromotionNxMItem.Add(new OrderPromotionNxMItemView()
