@@ -632,27 +632,27 @@ namespace PeltaLin.Client.Pages
                         __builder.AddMarkupContent(261, "<hr>");
                     }
                 }
-                foreach (var PostalCodeConfigurationResponse in restaurantConfigResponse.PostalCodeConfigurationResponse.OrderBy(o => o.PostalCode))
+                foreach (var postalCode in restaurantConfigResponse.PostalCodeConfigurationResponse.OrderBy(o => o.PostalCode))
                 {
                     // A disabled postal code cannot be chosen. Clicking it only toggles its
                     // explanation.
-                    if (PostalCodeConfigurationResponse.IsDisabled)
+                    if (postalCode.IsDisabled)
                     {
                         __builder.OpenElement(262, "li");
                         __builder.AddAttribute(263, "class", "postal-code-button disable");
-                        __builder.AddAttribute(264, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => PostalCodeConfigurationResponse.ShowDisabledMessage = !PostalCodeConfigurationResponse.ShowDisabledMessage));
+                        __builder.AddAttribute(264, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => postalCode.ShowDisabledMessage = !postalCode.ShowDisabledMessage));
                         __builder.OpenElement(265, "h2");
-                        __builder.AddContent(266, PostalCodeConfigurationResponse.PostalCode);
+                        __builder.AddContent(266, postalCode.PostalCode);
                         __builder.AddMarkupContent(267, " <i class=\"fas fa-info-circle\"></i>");
                         __builder.CloseElement();
-                        if (PostalCodeConfigurationResponse.ShowDisabledMessage)
+                        if (postalCode.ShowDisabledMessage)
                         {
                             __builder.OpenElement(268, "p");
                             __builder.AddAttribute(269, "class", "disable-message");
                             // If no custom message is set, a default text is used. Either text is
                             // rendered as raw markup.
-                            __builder.AddContent(270, (MarkupString)(string.IsNullOrEmpty(PostalCodeConfigurationResponse.DisabledMessage) ? "Esta zona de reparto no está disponible actualmente."
-                                                : PostalCodeConfigurationResponse.DisabledMessage));
+                            __builder.AddContent(270, (MarkupString)(string.IsNullOrEmpty(postalCode.DisabledMessage) ? "Esta zona de reparto no está disponible actualmente."
+                                                : postalCode.DisabledMessage));
                             __builder.CloseElement();
                         }
                         __builder.CloseElement();
@@ -660,10 +660,10 @@ namespace PeltaLin.Client.Pages
                     else
                     {
                         __builder.OpenElement(271, "li");
-                        __builder.AddAttribute(272, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => SetPostalCode(PostalCodeConfigurationResponse)));
+                        __builder.AddAttribute(272, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => SetPostalCode(postalCode)));
                         __builder.OpenElement(273, "h2");
                         __builder.AddAttribute(274, "class", "postal-code-button");
-                        __builder.AddContent(275, PostalCodeConfigurationResponse.PostalCode);
+                        __builder.AddContent(275, postalCode.PostalCode);
                         __builder.CloseElement();
                         __builder.CloseElement();
                     }
