@@ -38,7 +38,7 @@ public class JwtBearerValidationService
     /// </summary>
     public string? CreateToken(IEnumerable<Claim> claims)
     {
-        var signingCredentials = new SigningCredentials(new SymmetricSecurityKey(Encoding.UTF8.GetBytes(_configuration.GetSection("Jwt")?["SecurityKey"])!), "HS256");
+        var signingCredentials = new SigningCredentials(new SymmetricSecurityKey(Encoding.UTF8.GetBytes(_configuration.GetSection("Jwt")?["SecurityKey"])!), SecurityAlgorithms.HmacSha256);
         DateTime expiration;
 
 
