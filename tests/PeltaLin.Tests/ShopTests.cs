@@ -245,25 +245,11 @@ public class ShopTests : IClassFixture<ShopFactory>
     }
 }
 
-/// <summary>
-/// The program with the restaurant's clock stopped at noon on a Monday, so "as soon as possible"
-/// is offered whatever the time the tests run.
-/// </summary>
-public class ShopAtNoonFactory : ShopFactory
+public class ShopAtNoonTests : IClassFixture<ShopFactory>
 {
-    protected override void ConfigureWebHost(Microsoft.AspNetCore.Hosting.IWebHostBuilder builder)
-    {
-        base.ConfigureWebHost(builder);
-        builder.ConfigureServices(services => services.AddSingleton<NodaTime.IClock>(
-            new NodaTime.Testing.FakeClock(NodaTime.Instant.FromUtc(2030, 1, 7, 11, 0))));
-    }
-}
+    private readonly ShopFactory _factory;
 
-public class ShopAtNoonTests : IClassFixture<ShopAtNoonFactory>
-{
-    private readonly ShopAtNoonFactory _factory;
-
-    public ShopAtNoonTests(ShopAtNoonFactory factory)
+    public ShopAtNoonTests(ShopFactory factory)
     {
         _factory = factory;
     }
